@@ -1,0 +1,16 @@
+using PagesSystem;
+using Pages.Minigames;
+
+namespace Pages
+{
+	/// <summary>
+	/// Both fields are filled after construction by the caller.
+	/// </summary>
+	public class MinigameResultPageNavigationParameters : NavigationParameters
+	{
+		public Minigame  MinigamePrefab;
+		public MinigameResult   Result;
+
+		public MinigameResultPageNavigationParameters() {}
+	}
+}

@@ -1,0 +1,26 @@
+using UniRx;
+using UnityEngine;
+
+namespace Pages.Minigames.MapDecoder
+{
+    public class MapNodeVisualEnd : MonoBehaviour
+    {
+        private void OnEnable()
+        {
+            var mapNodeVisual = GetComponentInParent<MapNodeVisual>();
+            var animator = GetComponent<Animator>();
+
+            // The end marker stays hidden while the map is being prepared or memorised and appears
+            // in every other state.
+            mapNodeVisual.State
+                .CombineLatest(
+                    mapNodeVisual.Type,
+                    (state, type) =>
+                        state != MapNodeVisualState.ShowingMap &&
+                        state != MapNodeVisualState.PrepareMap &&
+                        type == MapNodeVisualType.End
+                )
+                .Subscribe(isShowing => { animator.SetBool("IsShowing", isShowing); }).AddTo(this);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ScoreCounterTest : MonoBehaviour
+{
+    /// <summary>
+    /// Debug button; a ScoreCounter with a breakdown already set must sit on the same GameObject.
+    /// </summary>
+    public void OnGUI()
+    {
+        if (GUILayout.Button("Run breakdown"))
+        {
+            ScoreCounter scoreCounter = GetComponent<ScoreCounter>();
+            scoreCounter.RunBreakdownAnimation();
+        }
+    }
+}
