@@ -3,7 +3,6 @@ using Challenges;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using ButtonScripts;
 
 /// <summary>
 /// Single popup that queues completed-challenge elements and slides each one in, holds it, then

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ButtonScripts;
 using Challenges;
 
 /// <summary>

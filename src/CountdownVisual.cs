@@ -39,6 +39,12 @@ public class CountdownVisual : MonoBehaviour
         }
     }
 
+    void OnDisable()
+    {
+        // A disabled object loses its coroutines, so the handle is cleared to let Play start again.
+        m_AnimationRoutine = null;
+    }
+
     public Coroutine Play()
     {
         if (m_AnimationRoutine == null)

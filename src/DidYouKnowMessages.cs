@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using CodeStage.AntiCheat.ObscuredTypes;
-using Audio;
 using UnityEngine.SceneManagement;
 using Pages.Minigames;
 

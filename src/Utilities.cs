@@ -32,7 +32,7 @@ public static class Utilities
 	/// Picks the largest unit with at least one whole count and rounds the total; e.g. 36 hours
 	/// gives "2 DAYS", and 90 minutes gives "2 HOURS".
 	/// </summary>
-	public static string TimeToLargestUnit ( TimeSpan timeSpan )
+	public static string TimeToLargestUnit ( this TimeSpan timeSpan )
 	{
 		double days = timeSpan.TotalDays;
 		double hours = timeSpan.TotalHours;

@@ -20,7 +20,7 @@ namespace Challenges
 
             // A popup appears only for a found challenge that is not yet completed, so finishing
             // again shows nothing.
-            if(!ChallengeSystem.instance.CheckChallengeStatus(tempChallenge) && tempChallenge != null)
+            if(tempChallenge != null && !ChallengeSystem.instance.CheckChallengeStatus(tempChallenge))
             {
                 ChallengePopup.CreateChallengeElement(tempChallenge, ChallengeElementPrefab);
             }

@@ -5,7 +5,7 @@ namespace Pages
     using System.Collections.Generic;
     using System.Linq;
     using PagesSystem;
-    using Rewards;
+    using global::Rewards;
     using UnityEngine;
     using UnityEngine.UI;
 

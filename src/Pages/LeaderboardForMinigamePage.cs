@@ -107,6 +107,8 @@ namespace Pages
                 PleaseWait.Show("GETTING SCORES", true, () => { PageStack.Instance.GoBack(true); });
                 numberOfGlobal = p.GlobalLeaderboard.Scores.Length;
                 numberOfFriends = p.FriendsLeaderboard.Scores.Length;
+                // Refresh the visible tab's status text with the new counts.
+                (ContentFriends.activeSelf ? GoToFriends : GoToGlobal).onClick.Invoke();
 
                 // The friends board is built only after the global one completes, so only one
                 // user-profile load runs at a time.
@@ -194,7 +196,11 @@ namespace Pages
             }
             else
             {
-                Error.text = "Scores are empty";
+                // Only the board of the visible tab writes the shared text.
+                if ((parentForRecords == ParentFriend) == ContentFriends.activeSelf)
+                {
+                    Error.text = "Scores are empty";
+                }
                 if (nextAction == null)
                 {
                     PopUp.PleaseWait.Hide();
@@ -295,11 +301,11 @@ namespace Pages
 
         public void OnPageAnimateTransition(float animationProgress, float easedAnimationProgress, PageAnimationTransitionDirection transitionDirection)
         {
-            // Going forwards, the background fades in with progress. Going back, it fades out, but
-            // contentGroup still follows raw progress.
+            // Going forwards, the background and content fade in with progress. Going back, they
+            // fade out.
             float backgroundAlpha = transitionDirection == PageAnimationTransitionDirection.Forwards ? animationProgress : 1f - animationProgress;
 
-            contentGroup.alpha = animationProgress;
+            contentGroup.alpha = backgroundAlpha;
             background.color = Color.Lerp(new Color(1f, 1f, 1f, 0f), Color.gray, backgroundAlpha);
         }
     }

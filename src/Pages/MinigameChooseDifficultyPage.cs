@@ -3,7 +3,6 @@ using Audio;
 using DebugHelpers;
 using Evrefen;
 using Pages.Minigames;
-using Pages.Settings;
 using Profile;
 using PagesSystem;
 using UnityEngine;
@@ -140,6 +139,8 @@ namespace Pages
 		private void OnEnable()
 		{
 			AudioMasterSystem.PlayBackgroundMusicAudio(Singleton<AudioLibrary>.Instance.MenuBackgroundMusic);
+			// Reloads the saved difficulty, which a difficulty-unlock reward may have changed.
+			LoadDifficulty ();
 			UpdateLevelShield ();
 			UpdateDifficultyLabel();
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Audio;
 using Challenges;
 using Pages.Minigames;
-using Pages.Settings;
 using PagesSystem;
 using UnityEngine;
 using UnityEngine.UI;

@@ -127,7 +127,7 @@ namespace Pages
 			
 		private void OnGameFinished()
 		{
-            MinigameResultPageNavigationParameters navParams = new MinigameResultPageNavigationParameters { Result = _minigame.GetResult(), MinigamePrefab = _minigamePrefab };
+            MinigameResultPageNavigationParameters navParams = new MinigameResultPageNavigationParameters { Result = _minigame.GetResult(), MinigamePrefab = _minigamePrefab, MinigameDifficulty = _minigame._difficulty };
 
             int score = navParams.Result.ScoreBreakdown.GetTotalScore();
 

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using PagesSystem;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.Impl;
 using System.Collections.Generic;
 using System.Linq;
 using Leaderboard;
@@ -146,7 +145,7 @@ namespace Pages
                 SetResult(navigationParameters.Result);
                 _minigame = navigationParameters.MinigamePrefab;
 
-                AnalyticsCommunication.SendRecord("Game completed", Singleton<ProfileLevel>.Instance.GetCurrentRank().displayName, _minigame.GameName, _minigame._difficulty.ToString(), Singleton<ProfileLevel>.Instance.GetIntelSortLevel(), Singleton<ProfileLevel>.Instance.GetMapDecoderLevel(), Singleton<ProfileLevel>.Instance.GetCodebreakerLevel());
+                AnalyticsCommunication.SendRecord("Game completed", Singleton<ProfileLevel>.Instance.GetCurrentRank().displayName, _minigame.GameName, navigationParameters.MinigameDifficulty.ToString(), Singleton<ProfileLevel>.Instance.GetIntelSortLevel(), Singleton<ProfileLevel>.Instance.GetMapDecoderLevel(), Singleton<ProfileLevel>.Instance.GetCodebreakerLevel());
 
 
                 if (navigationParameters.Result.Success)

@@ -10,6 +10,10 @@ namespace Pages
 	{
 		public Minigame  MinigamePrefab;
 		public MinigameResult   Result;
+		/// <summary>
+		/// The difficulty played; the prefab's own _difficulty is never set.
+		/// </summary>
+		public MinigameDifficulty MinigameDifficulty;
 
 		public MinigameResultPageNavigationParameters() {}
 	}

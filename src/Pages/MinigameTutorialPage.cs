@@ -5,8 +5,6 @@ using PagesSystem;
 using Profile;
 using UnityEngine;
 using UnityEngine.UI;
-using Logos;
-using ButtonScripts;
 using Pages.Minigames.TutorialMessages;
 using Pages.Minigames.TutorialMessages.TutHelperClasses;
 
@@ -19,7 +17,7 @@ namespace Pages
     public class MinigameTutorialPage : PageContent
     {
         [SerializeField]
-        private Glitchers.OldFilmBackground Background;
+        private Evrefen.OldFilmBackground Background;
         [SerializeField]
         private Image TutorialImage;
         [SerializeField]
@@ -127,12 +125,12 @@ namespace Pages
 
             // Both calls use the same type name, difficulty and current minigame level, so the
             // flag and message describe the same entry.
-            bool isMinigameTutorial = MinigamePreGameTexts.IsCurrentMessageInstructional(_minigame.GetType().ToString(),
+            TutorialMessage tm = MinigamePreGameTexts.GetTutMessageForMinigame(_minigame.GetType().ToString(),
                 navigationParameters.MinigameDifficulty,
                 Singleton<ProfileLevel>.Instance.GetMinigameLevel(_minigame).Level.Value);
 
 
-            TutorialMessage tm = MinigamePreGameTexts.GetTutMessageForMinigame(_minigame.GetType().ToString(),
+            bool isMinigameTutorial = MinigamePreGameTexts.IsCurrentMessageInstructional(_minigame.GetType().ToString(),
                 navigationParameters.MinigameDifficulty,
                 Singleton<ProfileLevel>.Instance.GetMinigameLevel(_minigame).Level.Value);
 

@@ -42,8 +42,9 @@ namespace Pages
 					{
 						OneSignalManager.SubscribeForPrizeDropNotification();
 						// Called by hand to refresh the button label to COMPLETED after
-						// subscribing.
+						// subscribing, then the colours that follow the button.
 						OnEnable();
+						ElementsToChangeOnButton.OnButtonStateChanged(Enter);
 					}
 				}
 				else
@@ -53,7 +54,9 @@ namespace Pages
 				
 			});
 			
-			BackButton.AddListenerToPageButton<MissionsPage>(true);
+			// The page is only reached from MissionsPage (or a stack rebuilt to end with it), so
+			// going back returns there without pushing another MissionsPage.
+			BackButton.onClick.AddListener(() => PageStack.Instance.GoBack(true));
 		}
 
 		/// <summary>

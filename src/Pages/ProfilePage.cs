@@ -20,7 +20,7 @@ namespace Pages
         public Button addCodeButton;
 
         private Rank currentRank;
-        private Rewards.RewardData rewardData;
+        private global::Rewards.RewardData rewardData;
         private List<GameObject> objectsCreated;
         private bool pageInitialized = false;
         private bool pageInitComplete = false;
@@ -45,7 +45,7 @@ namespace Pages
 
         private void Start()
         {
-            this.rewardData = Rewards.RewardData.ReadFromPrefs();
+            this.rewardData = global::Rewards.RewardData.ReadFromPrefs();
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace Pages
         /// </summary>
         private void OnEnable()
         {
-            this.rewardData = Rewards.RewardData.ReadFromPrefs();
+            this.rewardData = global::Rewards.RewardData.ReadFromPrefs();
             InstantiateRewards();
         }
 

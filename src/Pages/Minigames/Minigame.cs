@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UniRx;
-using Backend;
 using Evrefen;
 
 namespace Pages.Minigames {

@@ -8,11 +8,11 @@ namespace Pages.Minigames
         /// <summary>
         /// The minigame the is preparing to start, player cannot interact with it.
         /// </summary>
-        Preparing,
+        ShowingTutorial,
         /// <summary>
         /// the minigame started.
         /// </summary>
-        Started,
+        Playing,
 
         /// <summary>
         /// The minigame is paused.
@@ -22,7 +22,7 @@ namespace Pages.Minigames
         /// <summary>
         /// The minigame has been ended and the user achived success.
         /// </summary>
-        Success,
+        Finished,
 
         /// <summary>
         /// The minigame has been ended and the user lost/did not achive success.

@@ -1,6 +1,4 @@
-using Audio;
 using Leaderboard;
-using Minigames.Codebreaker;
 using UnityEngine;
 using UnityEngine.UI;
 

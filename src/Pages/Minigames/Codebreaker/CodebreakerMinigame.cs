@@ -4,8 +4,6 @@ using System.Linq;
 using Audio;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Leaderboard;
-using Minigames;
-using Minigames.Codebreaker;
 using UniRx;
 using UnityEngine;
 
@@ -163,7 +161,7 @@ namespace Pages.Minigames.Codebreaker
         {
             // A tip types the correct sign at the current position as if pressed. A tip that
             // completes a correct code therefore also triggers the win.
-            if (_numberOfTipsLeft > 0)
+            if (_numberOfTipsLeft > 0 && KeypadSpawner.Keypads[0].KeypadButton.interactable)
             {
                 PlayerPressedKey(_passcode[_currentCodeSignPosition]);
                 _numberOfTipsLeft--;

@@ -40,7 +40,7 @@ namespace Pages.Minigames.Codebreaker
             if (shuffleKeys)
             {
                 List<char> allChars = new List<char>(allSignsWeCanSpawnOnKeyboard);
-                for (int i = 0; i < MAX_NUMBER_OF_KEYS; i++)
+                for (int i = 0; i < Mathf.Max(MAX_NUMBER_OF_KEYS, numberOfKeyToSpawn); i++)
                 {
                     if (i >= numberOfKeyToSpawn)
                     {
@@ -60,7 +60,7 @@ namespace Pages.Minigames.Codebreaker
             }
             else
             {
-                for (int i = 0; i < MAX_NUMBER_OF_KEYS; i++)
+                for (int i = 0; i < Mathf.Max(MAX_NUMBER_OF_KEYS, numberOfKeyToSpawn); i++)
                 {
                     if (i >= numberOfKeyToSpawn)
                     {
@@ -120,7 +120,7 @@ namespace Pages.Minigames.Codebreaker
                 }
             }
 
-            for (int i = 0; i < MAX_NUMBER_OF_KEYS; i++)
+            for (int i = 0; i < Mathf.Max(MAX_NUMBER_OF_KEYS, numberOfKeyToSpawn); i++)
             {
                 if (i >= numberOfKeyToSpawn)
                 {
@@ -167,7 +167,7 @@ namespace Pages.Minigames.Codebreaker
             return keypadComponent;
         }
 
-        public void MakeAllKeypadsActive(bool value)
+        public void MakeAllKeypadsActive(bool value = true)
         {
             for (int i = 0; i < this.Keypads.Length; i++)
             {

@@ -98,7 +98,7 @@ namespace Pages.Minigames.IntelSort
             if (IsFinished.Value)
                 return;
             
-            while (CardsQueue.Cards.Count < CardsAmountToKeepInQueue)
+            while (CardsQueue.Cards.Count < CardsAmountToKeepInQueue && !IsFinished.Value)
             {
                 // The very first card is always regular, so a round never opens with a bomb.
                 Card newCard = UseBombs && _firstCardProvided && UnityEngine.Random.Range(0f, 1f) < BombCardChance
@@ -119,7 +119,7 @@ namespace Pages.Minigames.IntelSort
             // New symbols unlock gradually: with NextSymbolAfter 5, cards 1 to 4 use two types, 5
             // to 9 use three, capped at the difficulty's type count. NextSymbolAfter of zero gives
             // infinity, which the clamp then limits to the maximum.
-            _currentRegularCardTypesUsedAmount = 2 + Mathf.FloorToInt((float) _providedCards.Value / NextSymbolAfter);
+            _currentRegularCardTypesUsedAmount = NextSymbolAfter > 0 ? 2 + Mathf.FloorToInt((float) _providedCards.Value / NextSymbolAfter) : RegularCardTypesUsedAmount;
             _currentRegularCardTypesUsedAmount = Mathf.Clamp(_currentRegularCardTypesUsedAmount, 2, RegularCardTypesUsedAmount);
             
             RegularCardType regularCardType = RegularCardTypes[UnityEngine.Random.Range(0, _currentRegularCardTypesUsedAmount)];

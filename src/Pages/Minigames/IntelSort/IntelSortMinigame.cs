@@ -1,14 +1,9 @@
 using System.Linq;
 using Audio;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Context.Model.Filth;
-using Context.Model.Shared;
 using Leaderboard;
 using Pages.Minigames.IntelSort.Cards;
 using Pages.Minigames.IntelSort.Effects;
-using Singleton;
-using UI.Basic.Button;
-using UI.Pages;
 using UniRx;
 using UnityEngine;
 
@@ -133,7 +128,7 @@ namespace Pages.Minigames.IntelSort
                     RecordStat("Planes Avoided", diffusedBombs, StatGathering.StatType.Increase, false);
                     RecordStat("Planes Crashed", explodedBombs, StatGathering.StatType.Increase, false);
                     RecordStat("Cards Sorted", cardsSorted, StatGathering.StatType.Increase, false);
-                    RecordStat("Games Played", 1, StatGathering.StatType.Increase, false);
+                    RecordStat("Games Played", 1, StatGathering.StatType.Increase, true);
                 })
                 .AddTo(this);
 
@@ -146,7 +141,7 @@ namespace Pages.Minigames.IntelSort
 
             // Effects
             _timeManager.TimeLeft.Subscribe(timeLeft => { _effects.SetTimeLow(timeLeft < 5f); }).AddTo(this);
-            _streakManager.Streak.Subscribe(streak => { _effects.SetState(streak > 0 ? IntelSortEffects.GameState.Successful : IntelSortEffects.GameState.Normal); }).AddTo(this);
+            _streakManager.Streak.Subscribe(streak => { _effects.SetState(streak > 0 ? IntelSortEffects.GameState.Streak : IntelSortEffects.GameState.Default); }).AddTo(this);
 
             // Achievements
             _streakManager.Streak.Subscribe(streak =>

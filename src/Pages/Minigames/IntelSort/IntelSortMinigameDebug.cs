@@ -1,4 +1,3 @@
-using Context.Model.Filth;
 using PagesSystem;
 using UnityEngine;
 using UnityEngine.UI;

@@ -18,7 +18,7 @@ namespace Pages.Minigames.IntelSort {
 
 		public IReadOnlyReactiveProperty<int> Score { get { return _score; } }
 
-		public IObservable<ScoreChange> ScoreChanges { get { return _scoreChanges; } }
+		public System.IObservable<ScoreChange> ScoreChanges { get { return _scoreChanges; } }
 
 		private void Start() {
 			// Regular cards score 6 if a streak is already showing, otherwise 3. Handlers attach

@@ -50,6 +50,49 @@ namespace Pages.Minigames.MapDecoder
         }
 
         /// <summary>
+        /// Returns a shortest route from start to end inclusive that steps only on Walkable cells
+        /// (breadth-first), or an empty sequence when every route is blocked by walls or bombs.
+        /// </summary>
+        public IEnumerable<MapPosition> FindShortestSafePath(MapPosition start, MapPosition end)
+        {
+            var startMapNode = _map[start];
+            var endMapNode = _map[end];
+
+            var parents = new Dictionary<MapNode, MapNode> { { startMapNode, null } };
+            var queue = new Queue<MapNode>();
+            queue.Enqueue(startMapNode);
+
+            while (queue.Count > 0 && !parents.ContainsKey(endMapNode))
+            {
+                var current = queue.Dequeue();
+                foreach (var next in GetAdjacentMapNodes(current))
+                {
+                    if (next.Type != MapNodeType.Walkable || parents.ContainsKey(next))
+                    {
+                        continue;
+                    }
+
+                    parents.Add(next, current);
+                    queue.Enqueue(next);
+                }
+            }
+
+            var path = new List<MapPosition>();
+            if (!parents.ContainsKey(endMapNode))
+            {
+                return path;
+            }
+
+            for (var mapNode = endMapNode; mapNode != null; mapNode = parents[mapNode])
+            {
+                path.Add(mapNode.Position);
+            }
+            path.Reverse();
+
+            return path;
+        }
+
+        /// <summary>
         /// Recursive and depth-first: the first route reaching the end wins, so the result need not
         /// be the shortest. Closed nodes are never revisited, which bounds the recursion by the
         /// number of walkable cells.

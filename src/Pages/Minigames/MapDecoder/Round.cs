@@ -239,7 +239,7 @@ namespace Pages.Minigames.MapDecoder
             else
             {
                 MapPathFinder mapPathFinder = new MapPathFinder(MapVisual.Map.Value);
-                MapPosition[] shortestPath = mapPathFinder.FindPath(MapVisual.Map.Value.StartPoint, MapVisual.Map.Value.EndPoint).ToArray();
+                MapPosition[] shortestPath = mapPathFinder.FindShortestSafePath(MapVisual.Map.Value.StartPoint, MapVisual.Map.Value.EndPoint).ToArray();
                 // Reports the difference in length between the player's path and the shortest
                 // path. For example, shortest 7 against drawn 9 gives 2.
                 _unnecessarySteps.Value = Mathf.Abs(shortestPath.Length - PlayerPath.Path.Count);

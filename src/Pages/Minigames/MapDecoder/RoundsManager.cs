@@ -1,5 +1,4 @@
 using System;
-using Backend;
 using UniRx;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Minigames;
 using System;
 using System.Collections.Generic;
 
@@ -241,6 +240,7 @@ namespace Pages.Minigames.Transmission
                         if (CheckIfPlayerTunedInRange(5, false))
                         {
                             EndOfGame(true);
+                            return;
                         }
                 }
 

@@ -48,7 +48,7 @@ namespace Pages.Minigames.TutorialMessages
             }
 
             // This call advances the message cursor, so IsCurrentMessageInstructional should be
-            // checked before it for the same tip.
+            // checked after it for the same tip.
             return _instance._dic[minigameId].GetMessage(difficulty);
         }
 

@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.UI.RawImage (Unity engine): a UI texture with its UV rectangle; nothing is drawn.
+namespace UnityEngine.UI
+{
+    public class RawImage : MaskableGraphic
+    {
+        [SerializeField] private Texture m_Texture;
+        [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
+
+        public Texture texture
+        {
+            get { return m_Texture; }
+            set
+            {
+                if (m_Texture == value)
+                    return;
+                m_Texture = value;
+                SetVerticesDirty();
+                SetMaterialDirty();
+            }
+        }
+
+        public Rect uvRect
+        {
+            get { return m_UVRect; }
+            set
+            {
+                if (m_UVRect.Equals(value))
+                    return;
+                m_UVRect = value;
+                SetVerticesDirty();
+            }
+        }
+    }
+}
