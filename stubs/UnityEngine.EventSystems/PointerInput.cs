@@ -52,6 +52,8 @@ namespace UnityEngine.EventSystems
             data.pointerCurrentRaycast = Raycast(go, screenPos);
             data.pointerPressRaycast = data.pointerCurrentRaycast;
             s_Presses[go] = data;
+            Input.SetMousePosition(screenPos);
+            Input.SetMouseButton(0, true);
 
             GameObject press = ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
             if (press == null)
@@ -180,6 +182,7 @@ namespace UnityEngine.EventSystems
         private static void Release(GameObject go, PointerEventData data, bool sendClick)
         {
             s_Presses.Remove(go);
+            Input.SetMouseButton(0, s_Presses.Count > 0);
             data.delta = Vector2.zero;
             Execute<IPointerUpHandler>(data.pointerPress, data, (h, d) => h.OnPointerUp(d));
             if (sendClick && data.eligibleForClick && data.pointerPress != null
