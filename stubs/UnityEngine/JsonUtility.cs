@@ -55,6 +55,19 @@ namespace UnityEngine
 			return result == null ? default(T) : (T)result;
 		}
 
+		/// <summary>Reads the JSON into the fields of an existing object (a component or asset too).</summary>
+		public static void FromJsonOverwrite(string json, object objectToOverwrite)
+		{
+			if (string.IsNullOrEmpty(json))
+			{
+				return;
+			}
+			using (var reader = new JsonTextReader(new StringReader(json)))
+			{
+				UnityJsonRules.CreateSerializer().Populate(reader, objectToOverwrite);
+			}
+		}
+
 		/// <summary>A new object of the type read from the JSON; null for a null or empty string.</summary>
 		public static object FromJson(string json, Type type)
 		{

@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class IntelSortArea
+	{
+		public static void Register()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class LeaderboardsArea
+	{
+		public static void Register()
+		{
+		}
+	}
+}

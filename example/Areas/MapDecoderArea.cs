@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class MapDecoderArea
+	{
+		public static void Register()
+		{
+		}
+	}
+}

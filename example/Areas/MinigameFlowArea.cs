@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class MinigameFlowArea
+	{
+		public static void Register()
+		{
+		}
+	}
+}

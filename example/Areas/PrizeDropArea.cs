@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class PrizeDropArea
+	{
+		public static void Register()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class ProgressionArea
+	{
+		public static void Register()
+		{
+		}
+	}
+}

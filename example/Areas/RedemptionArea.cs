@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class RedemptionArea
+	{
+		public static void Register()
+		{
+		}
+	}
+}

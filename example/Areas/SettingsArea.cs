@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class SettingsArea
+	{
+		public static void Register()
+		{
+		}
+	}
+}

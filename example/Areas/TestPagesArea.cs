@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class TestPagesArea
+	{
+		public static void Register()
+		{
+		}
+	}
+}
