@@ -20,7 +20,7 @@ namespace Example
 		{
 			string dataPath = Environment.GetEnvironmentVariable("GAME_DATA") ??
 				Path.Combine(Path.GetTempPath(), "game-host-data");
-			Start(dataPath);
+			Start(dataPath, args.Length > 0 ? args[0] : Scenes.First);
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{
@@ -33,13 +33,13 @@ namespace Example
 			return 0;
 		}
 
-		/// <summary>Sets the data folder, registers the scenes and opens the first one.</summary>
-		public static void Start(string dataPath)
+		/// <summary>Sets the data folder, registers the scenes and opens the first (or the named) one.</summary>
+		public static void Start(string dataPath, string scene = Scenes.First)
 		{
 			Directory.CreateDirectory(dataPath);
 			Application.SetPersistentDataPath(dataPath);
 			Scenes.Register();
-			SceneManager.LoadScene(Scenes.First);
+			SceneManager.LoadScene(scene);
 			EngineLoop.Step();
 		}
 
