@@ -7,6 +7,7 @@ namespace Example
 	{
 		public static void Register()
 		{
+			PageSystemArea.Register();
 			MinigameFlowArea.Register();
 			IntelSortArea.Register();
 			MapDecoderArea.Register();

@@ -71,6 +71,25 @@ namespace Example
 			return go;
 		}
 
+		/// <summary>
+		/// A child control (Button by default, or Toggle or Slider) whose click or change calls the
+		/// target's public method, as a call wired in the inspector would.
+		/// </summary>
+		public static GameObject Control<TControl>(Component target, string name, string method) where TControl : Component
+		{
+			GameObject control = Object(name, target.transform);
+			control.AddComponent<TControl>();
+			InspectorCall call = control.AddComponent<InspectorCall>();
+			call.Target = target;
+			call.Method = method;
+			return control;
+		}
+
+		public static GameObject Button(Component target, string name, string method)
+		{
+			return Control<UnityEngine.UI.Button>(target, name, method);
+		}
+
 		/// <summary>Adds the component and fills its serialized references.</summary>
 		public static Component Add(GameObject go, Type type, int depth)
 		{

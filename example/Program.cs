@@ -22,7 +22,7 @@ namespace Example
 				Path.Combine(Path.GetTempPath(), "game-host-data");
 			Start(dataPath, args.Length > 0 ? args[0] : Scenes.First);
 			string line;
-			while ((line = Console.ReadLine()) != null)
+			while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
 			{
 				string answer = Run(line);
 				if (answer.Length > 0)
@@ -51,7 +51,10 @@ namespace Example
 			{
 				return string.Empty;
 			}
-			string argument = words.Length > 1 ? words[1] : string.Empty;
+			// A path may hold spaces, as names the game gives do ("Regulator bar 0"): for click and
+			// hover it runs to the end of the line, for drag up to the two numbers.
+			int pathWords = words[0] == "click" || words[0] == "hover" ? words.Length - 1 : words[0] == "drag" ? words.Length - 3 : 1;
+			string argument = words.Length > 1 ? string.Join(" ", words, 1, Math.Max(1, pathWords)) : string.Empty;
 			switch (words[0])
 			{
 				case "wait":
@@ -61,6 +64,17 @@ namespace Example
 					return Show();
 				case "key":
 					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
+					EngineLoop.Step();
+					return string.Empty;
+				case "tilt":
+					// The accelerometer reading (x y z in g), kept until the next tilt.
+					Input.SetAcceleration(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture),
+						float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
+					EngineLoop.Step();
+					return string.Empty;
+				case "gui":
+					// A click on the immediate-mode (OnGUI) button with that caption.
+					GUI.Press(string.Join(" ", words.Skip(1)));
 					EngineLoop.Step();
 					return string.Empty;
 			}
@@ -78,9 +92,10 @@ namespace Example
 					target.GetComponent<InputField>().text = string.Join(" ", words.Skip(2));
 					break;
 				case "drag":
-					Vector2 delta = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture),
-						float.Parse(words[3], CultureInfo.InvariantCulture));
-					PointerInput.Down(target, Vector2.zero);
+					Vector2 delta = new Vector2(float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture),
+						float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture));
+					// Pressed where the object is (on an overlay canvas, world is screen position).
+					PointerInput.Down(target, target.transform.position);
 					EngineLoop.Step();
 					PointerInput.Drag(target, delta);
 					EngineLoop.Step();
@@ -88,6 +103,12 @@ namespace Example
 					break;
 				case "hover":
 					PointerInput.Enter(target);
+					break;
+				case "press":
+					PointerInput.Down(target, target.transform.position);
+					break;
+				case "release":
+					PointerInput.Up(target);
 					break;
 				default:
 					return "unknown command " + words[0];
@@ -130,6 +151,12 @@ namespace Example
 						lines.Add("  " + PathOf(button.transform) + " [button" + (button.interactable ? "" : ", off") + "]");
 					}
 				}
+			}
+			List<string> drawn = GUI.Drawn;
+			if (drawn.Count > 0)
+			{
+				lines.Add("[GUI]");
+				lines.AddRange(drawn.Select(text => "  " + text.Replace("\n", "\n  ")));
 			}
 			return string.Join(Environment.NewLine, lines);
 		}

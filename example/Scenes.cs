@@ -21,6 +21,9 @@ namespace Example
 	{
 		public const string First = "Splash";
 
+		/// <summary>How long a page slides or fades in or out.</summary>
+		public const float PageTransitionSeconds = 0.3f;
+
 		/// <summary>Areas add to the main scene here; each runs once the scene's objects stand.</summary>
 		public static readonly List<Action> SceneBuilt = new List<Action>();
 
@@ -37,7 +40,7 @@ namespace Example
 			RegisterOverlays();
 			Areas.Register();
 			SceneManager.RegisterScene(First, BuildSplash);
-			SceneManager.RegisterScene("Scene", BuildScene);
+			SceneManager.RegisterScene("Scene", () => BuildScene("InitialPage"));
 		}
 
 		/// <summary>The prefab of a page, to change in place.</summary>
@@ -56,7 +59,10 @@ namespace Example
 				Type type = pageTypes.FirstOrDefault(t => t.Name == name);
 				if (type != null)
 				{
-					Resources.Register(record.path, Prefabs.Create(name, type).gameObject);
+					GameObject page = Prefabs.Create(name, type).gameObject;
+					((RectTransform)page.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+					page.AddComponent<PageAnimator>().Duration = PageTransitionSeconds;
+					Resources.Register(record.path, page);
 				}
 			}
 		}
@@ -65,7 +71,9 @@ namespace Example
 		{
 			Resources.Register("PopUp/PleaseWait", Overlay<PopUp.PleaseWait>("PleaseWait"));
 			Resources.Register("PopUp/PopUp", Overlay<PopUp.PopUp>("PopUp"));
-			Resources.Register("PopUp/LoadingIndicator", Overlay<PopUp.SendingRequest>("LoadingIndicator"));
+			GameObject loading = Overlay<PopUp.SendingRequest>("LoadingIndicator");
+			Prefabs.Add(loading, typeof(LoadingIndicator), 0);
+			Resources.Register("PopUp/LoadingIndicator", loading);
 		}
 
 		/// <summary>An overlay prefab: its own canvas on the top sorting layer.</summary>
@@ -101,8 +109,11 @@ namespace Example
 			});
 		}
 
-		/// <summary>The main scene: camera, profile, audio, leaderboards, and the page stack on a canvas.</summary>
-		private static void BuildScene()
+		/// <summary>
+		/// The main scene: camera, profile, audio, leaderboards, and the page stack on a canvas,
+		/// which starts on the named page.
+		/// </summary>
+		public static void BuildScene(string firstPageName)
 		{
 			Prefabs.Scene<Camera>("Main Camera", camera =>
 			{
@@ -128,6 +139,7 @@ namespace Example
 				canvas.gameObject.AddComponent<GraphicRaycaster>();
 				var stack = Prefabs.Add(Prefabs.Object("PageStack", canvas.transform), typeof(PageStack), 0) as PageStack;
 				stack.PageList = PageList;
+				stack.FirstPageName = firstPageName;
 				stack.RootCanvas = canvas;
 				stack.TitleText.gameObject.transform.SetParent(stack.TitleArea.transform, false);
 				stack.TitleArea.transform.SetParent(stack.TitleBar.transform, false);
@@ -160,6 +172,10 @@ namespace Example
 			if (top != null)
 			{
 				shown.Add(top.gameObject);
+			}
+			if (stack.TitleBar != null && stack.TitleBar.activeInHierarchy)
+			{
+				shown.Add(stack.TitleBar);
 			}
 			shown.AddRange(EngineLoop.AllGameObjects.Where(o => o.transform.parent == null && o.activeInHierarchy &&
 				o.GetComponent<Canvas>() != null && o.name != "Canvas"));

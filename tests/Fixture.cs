@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace Tests
@@ -9,10 +10,20 @@ namespace Tests
 	{
 		public static string StartHost(string scene = Example.Scenes.First)
 		{
-			EngineLoop.Reset();
 			string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-			Example.Program.Start(dataPath, scene);
+			Relaunch(dataPath, scene);
 			return dataPath;
+		}
+
+		/// <summary>
+		/// Starts the host on a data folder as a new launch of the game would: the engine starts
+		/// afresh and the statistics the game keeps in memory are read from the saved data again.
+		/// </summary>
+		public static void Relaunch(string dataPath, string scene = Example.Scenes.First)
+		{
+			EngineLoop.Reset();
+			typeof(StatGathering.StatGatherScript).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+			Example.Program.Start(dataPath, scene);
 		}
 
 		/// <summary>Starts the host and plays the splash until the home page shows.</summary>
@@ -21,6 +32,12 @@ namespace Tests
 			string dataPath = StartHost();
 			Run("wait 6");
 			return dataPath;
+		}
+
+		/// <summary>The page on top of the stack.</summary>
+		public static PagesSystem.PageContent TopPage()
+		{
+			return PagesSystem.PageStack.Instance.GetComponentsInChildren<PagesSystem.PageContent>(false).LastOrDefault();
 		}
 
 		/// <summary>Runs host commands, one a line, and returns what the last one printed.</summary>

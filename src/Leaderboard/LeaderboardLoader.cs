@@ -427,6 +427,13 @@ namespace Leaderboard
 			{
 				Debug.LogFormat("TKOU LEADERBOARD TEST {0} - {1}, {2} {3}", p.GlobalLeaderboard.Scores.Length, p.FriendsLeaderboard.Scores.Length, p.GlobalLeaderboard.GetStringState(), p.FriendsLeaderboard.GetStringState());
 
+				// As on the cache path, the friends board's copy of the player's score raises the
+				// local high score and never lowers it.
+				if (p.FriendsLeaderboard.PlayerScore != null && minigame.GetHighscore() < p.FriendsLeaderboard.PlayerScore.value)
+				{
+					minigame.SetHighscore((int) p.FriendsLeaderboard.PlayerScore.value);
+				}
+
 				if (OnSuccesfullLoad != null)
 				{
 					OnSuccesfullLoad(p);

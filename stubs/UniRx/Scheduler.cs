@@ -86,6 +86,9 @@ namespace UniRx
                     {
                         next = _queue[0];
                         _queue.RemoveAt(0);
+                        // Work taken within the tolerance moves the clock up to its due time, so
+                        // operators that check the clock see their time as reached.
+                        if (next.DueTicks > _clockTicks) _clockTicks = next.DueTicks;
                     }
                 }
                 if (next == null) break;

@@ -1,10 +1,12 @@
-// Stand-in for UnityEngine.UI.Slider (Unity engine): a value kept within minValue..maxValue; a change fires onValueChanged.
+// Stand-in for UnityEngine.UI.Slider (Unity engine): a value kept within minValue..maxValue; a change fires onValueChanged;
+// a press or drag sets the value from where the pointer is along the slider (left to right).
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Slider : Selectable
+    public class Slider : Selectable, IDragHandler
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float>
@@ -76,6 +78,27 @@ namespace UnityEngine.UI
             if (wholeNumbers)
                 newValue = Mathf.Round(newValue);
             return newValue;
+        }
+
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            base.OnPointerDown(eventData);
+            UpdateDrag(eventData);
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            UpdateDrag(eventData);
+        }
+
+        private void UpdateDrag(PointerEventData eventData)
+        {
+            var rect = transform as RectTransform;
+            Vector2 local;
+            if (!IsInteractable() || rect == null || rect.rect.width <= 0f ||
+                !RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, eventData.position, null, out local))
+                return;
+            value = Mathf.Lerp(minValue, maxValue, Mathf.Clamp01((local.x - rect.rect.x) / rect.rect.width));
         }
 
         protected virtual void Set(float input, bool sendCallback)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's object lifecycle (stand-in only, internal): the live objects, Awake/OnEnable/Start/OnDisable/OnDestroy
 // ordering, activation down the hierarchy, deferred Destroy, and the per-frame message passes used by EngineLoop.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -140,21 +141,26 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Sends Update, LateUpdate or OnGUI to every active, enabled, started component.</summary>
+		/// <summary>
+		/// Sends Update, LateUpdate or OnGUI to every component that is active, enabled and started
+		/// when the pass begins and still is when its turn comes; one enabled during the pass waits
+		/// for the next frame.
+		/// </summary>
 		internal static void SendToStarted(string message)
 		{
+			var targets = new List<Component>();
 			foreach (GameObject go in SnapshotGameObjects())
 			{
-				if (go.m_Destroyed)
+				if (!go.m_Destroyed)
 				{
-					continue;
+					targets.AddRange(go.m_Components.Where(c => c.m_Live && c.m_Started && !c.m_Destroyed));
 				}
-				foreach (Component c in go.m_Components.ToArray())
+			}
+			foreach (Component c in targets)
+			{
+				if (c.m_Live && !c.m_Destroyed)
 				{
-					if (c.m_Live && c.m_Started && !c.m_Destroyed)
-					{
-						EngineMessages.Send(c, message);
-					}
+					EngineMessages.Send(c, message);
 				}
 			}
 		}
