@@ -38,7 +38,7 @@ public class ResolutionChanger: MonoBehaviour
 			float btn_height = Screen.height * 0.1f;
 
 			Rect labelRect = new Rect (0, btn_height, Screen.width * 0.2f, btn_height);
-			GUI.Label (labelRect, string.Format ("Resolution:{0} {1} {2}\n {3}", Screen.currentResolution.height, Screen.currentResolution.width, Screen.currentResolution.refreshRate, debugString));
+			GUI.Label (labelRect, string.Format ("Resolution:{0} {1} {2}\n {3}", Screen.currentResolution.width, Screen.currentResolution.height, Screen.currentResolution.refreshRate, debugString));
 			labelRect.y += btn_height;
 			if (GUI.Button (labelRect, "inc res"))
 			{

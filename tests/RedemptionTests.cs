@@ -47,6 +47,7 @@ namespace Tests
 			BackendServer.IssueCode(Code);
 			Redeem(Code);
 			WelcomePage.ShowOnFirstTime = false;
+			DebugHelpers.DebugMode.DebugModeState = false;
 			Singleton<Profile.ProfileLevel>.Instance.AddExperience(750);
 			Fixture.Run("key Escape", "wait 1", "click Missions", "wait 1", "click ProfileButton", "wait 1", "click ClaimButton", "wait 1");
 
@@ -68,9 +69,11 @@ namespace Tests
 		[Fact]
 		public void DetailsFormChecksItsFieldsAndCancelIsRecorded()
 		{
-			BackendServer.IssueCode(Code);
+			BackendServer.IssueCode(Code, 1);
 			Redeem(Code);
-			Fixture.Run("click ClaimButton", "wait 1", "type NameInputField Ann", "type EmailInputField ann@example", "click TermsAndConditionsToggle");
+			Fixture.Run("click ClaimButton", "wait 1");
+			Assert.Equal("ProductBackground2", ((CodeRedemptionUserDetailsPage)Top()).Background.sprite.name);
+			Fixture.Run("type NameInputField Ann", "type EmailInputField ann@example", "click TermsAndConditionsToggle");
 			Assert.Contains("SubmitButton [button, off]", Fixture.Run("show"));
 			Fixture.Run("type EmailInputField ann@example.com", "click TermsAndConditionsToggle");
 			Assert.Contains("SubmitButton [button, off]", Fixture.Run("show"));
@@ -97,7 +100,8 @@ namespace Tests
 			Fixture.Run("click CloseButton", "wait 1", "click SubmitButton", "wait 1", "click EditButton", "wait 1");
 			Assert.Equal("ann@example.com", ((CodeRedemptionUserDetailsPage)Top()).EmailInputField.text);
 
-			Fixture.Run("click SubmitButton", "wait 1");
+			// The form comes back with the name and email; the terms are ticked again.
+			Fixture.Run("click TermsAndConditionsToggle", "click SubmitButton", "wait 1");
 			Assert.Contains("NameText: Ann", Fixture.Run("show"));
 			Fixture.Run("click ConfirmButton", "wait 1");
 			Assert.Contains("Message: REWARD CLAIMED", Fixture.Run("show"));
@@ -190,6 +194,18 @@ namespace Tests
 			Assert.False(button.productTransitionImage.enabled);
 			Fixture.Run("wait 5");
 			Assert.Same(first, button.productImage.sprite);
+		}
+
+		[Fact]
+		public void TooltipCutShortComesBackToItsPlace()
+		{
+			var button = Object.FindObjectOfType<RedeemCodeButton>();
+			Vector2 tooltipAt = button.tooltipRectTransform.anchoredPosition;
+			Fixture.Run("click RedeemCode", "wait 1", "key Escape", "wait 5.02", "click RedeemCode", "wait 1");
+			Assert.NotEqual(tooltipAt, button.tooltipRectTransform.anchoredPosition);
+
+			Fixture.Run("key Escape", "wait 6");
+			Assert.Equal(tooltipAt, button.tooltipRectTransform.anchoredPosition);
 		}
 
 		/// <summary>From the home page: the Redeem code button, the code typed, Redeem, the answer.</summary>

@@ -153,12 +153,15 @@ namespace Tests
 		[Fact]
 		public void RunningOutOfTimeLosesWithNoScoreAndPostsNothing()
 		{
+			Fixture.Run("click TransmissionDebug", "wait 1", "click GameLengthVCU/Decrease", "click GameLengthVCU/Decrease", "click GameLengthVCU/Decrease", "click BackButton", "wait 1");
 			TransmissionMinigame game = Play();
-			Fixture.Run("wait 30");
+			Fixture.Run("wait 5", "click PauseButton");
+			float left = game.TimeLeft.Value;
+			Fixture.Run("wait 5");
+			Assert.Equal(left, game.TimeLeft.Value);
+			Fixture.Run("click ResumeButton", "wait 5");
 			Assert.Equal(MinigameState.Playing, game.State.Value);
-			Fixture.Run("click PauseButton", "wait 60");
-			Assert.Equal(MinigameState.Paused, game.State.Value);
-			Fixture.Run("click ResumeButton", "wait 31");
+			Fixture.Run("wait 5");
 			Assert.IsType<MinigameResultPage>(Fixture.TopPage());
 			Assert.False(game.GetResult().Success);
 			Fixture.Run("key S", "wait 5");
@@ -243,7 +246,7 @@ namespace Tests
 		/// <summary>Drags a marker to the x, in moves short enough to follow the finger.</summary>
 		private static void MoveTo(RegulatorBar bar, float x)
 		{
-			while (Mathf.Abs(X(bar) - x) > 0.01f && Game() != null)
+			while (Game() != null && Mathf.Abs(X(bar) - x) > 0.01f)
 			{
 				Drag(bar, Mathf.Clamp(x - X(bar), -100f, 100f));
 			}

@@ -19,15 +19,12 @@ namespace Example
 	/// The round plays on the whole page: the card queue in the middle, the symbols sorted to the
 	/// left or right under their previews, and planes (bomb cards) swiped up into the top band.
 	/// Drag the front card with <c>drag InputDetector dx dy</c>: from the middle, -120 0 drops it
-	/// left, 120 0 right, 0 200 up into the plane area.
+	/// left, 120 0 right, 0 250 up into the plane area.
 	/// </summary>
 	public static class IntelSortArea
 	{
 		/// <summary>The sprite names of the card symbols, in the order of the card types' data.</summary>
 		public static readonly string[] Symbols = { "STAR", "CIRCLE", "TRIANGLE", "SQUARE" };
-
-		private static readonly MinigameDifficulty[] Difficulties =
-			{ MinigameDifficulty.Beginner, MinigameDifficulty.Intermediate, MinigameDifficulty.Hard, MinigameDifficulty.Veteran };
 
 		public static void Register()
 		{
@@ -52,7 +49,7 @@ namespace Example
 			}
 			root.GetComponent<TimeAudio>().CountdownBeepDelay = 1f;
 			root.GetComponent<ScoreAudio>().PointDropDelay = 0.1f;
-			game.DifficultyLevels = Difficulties.Select(d =>
+			game.DifficultyLevels = new[] { MinigameDifficulty.Beginner, MinigameDifficulty.Intermediate, MinigameDifficulty.Hard, MinigameDifficulty.Veteran }.Select(d =>
 			{
 				var level = Prefabs.Object(d.ToString(), root.transform).AddComponent<DifficultyLevel>();
 				JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>("Data/IntelSortDifficulty" + d).text, level);
@@ -60,10 +57,11 @@ namespace Example
 			}).ToArray();
 
 			var queueAudio = game.CardsQueue.gameObject.AddComponent<CardsQueueAudio>();
-			queueAudio.ShuffleAudio = new[] { Sound("Shuffle") };
+			queueAudio.ShuffleAudio = new[] { new AudioFileDetails { clip = AudioClip.Create("Shuffle", 1f) } };
 			Provider(root);
 			InputAreas(root, game.CardsQueue);
-			Effects(root.GetComponent<IntelSortEffects>());
+			root.GetComponent<IntelSortEffects>().cockpit.turbulenceDecayCurve = AnimationCurve.EaseInOut(0f, 1f, 1f, 0f);
+			Backgrounds(root.transform);
 			Hud(root);
 			return game;
 		}
@@ -89,6 +87,7 @@ namespace Example
 		{
 			((RectTransform)container.transform).anchoredPosition = new Vector2(x, -200f);
 			GameObject preview = container.RegularCardPreviewPrefab.gameObject;
+			preview.name = "Preview";
 			Label(preview, preview.GetComponent<Image>(), false);
 		}
 
@@ -110,6 +109,7 @@ namespace Example
 			Label(go, visual.Pieces[0].Symbol, false);
 			var animator = (RegularCardAnimator)Prefabs.Add(go, typeof(RegularCardAnimator), 0);
 			Animation(animator);
+			animator.SuccessAnimationSpeed = 8f;
 			animator.FailureAnimationSpeed = 6f;
 			animator.ExplodeLength = 80f;
 			Prefabs.Add(go, typeof(CardOrderController), 0);
@@ -131,6 +131,7 @@ namespace Example
 			Prefabs.Object("Plane", go.transform).AddComponent<Text>().text = "PLANE";
 			var animator = (BombCardAnimator)Prefabs.Add(go, typeof(BombCardAnimator), 0);
 			Animation(animator);
+			animator.SuccessAnimationSpeed = 8f;
 			Label(animator.TimerImage.gameObject, animator.TimerImage, true);
 			Prefabs.Add(go, typeof(CardOrderController), 0);
 			Prefabs.Add(go, typeof(CardSortingGroupOrderController), 0);
@@ -148,23 +149,11 @@ namespace Example
 			animator.QueueMaximumPosition = 3;
 			animator.QueuePositionCurve = AnimationCurve.Linear(0f, 0f, 1f, 36f);
 			animator.QueueScaleCurve = AnimationCurve.Linear(0f, 1f, 1f, 0.85f);
-			animator.QueueRotationCurve = AnimationCurve.Linear(0f, 0f, 1f, 0f);
-			animator.QueuePositionHeightModifierCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
-			var regular = animator as RegularCardAnimator;
-			if (regular != null)
-			{
-				regular.SuccessAnimationSpeed = 8f;
-			}
-			var bomb = animator as BombCardAnimator;
-			if (bomb != null)
-			{
-				bomb.SuccessAnimationSpeed = 8f;
-			}
 		}
 
 		/// <summary>
 		/// The touch layer over the page: pick up in the middle, sort into the left or right third,
-		/// swipe planes into the top quarter at least 150 points away.
+		/// swipe planes into the top quarter at least 200 points away.
 		/// </summary>
 		private static void InputAreas(GameObject root, CardsQueue queue)
 		{
@@ -172,7 +161,7 @@ namespace Example
 			Stretch(go.transform, Vector2.zero, Vector2.one);
 			var detector = go.AddComponent<CardActionDragInputDetector>();
 			detector.CardsQueue = queue;
-			detector.BombAcceptRange = 150f;
+			detector.BombAcceptRange = 200f;
 			Prefabs.Add(go, typeof(CardActionDragInputDetector), 0);
 			Stretch(detector.PickupArea, new Vector2(0.3f, 0.3f), new Vector2(0.7f, 0.7f));
 			Stretch(detector.LeftAcceptArea, new Vector2(0f, 0f), new Vector2(0.3f, 1f));
@@ -180,10 +169,9 @@ namespace Example
 			Stretch(detector.BombAcceptArea, new Vector2(0f, 0.75f), new Vector2(1f, 1f));
 		}
 
-		/// <summary>The backgrounds behind the round, and the effects the game switches.</summary>
-		private static void Effects(IntelSortEffects effects)
+		/// <summary>The moving backgrounds behind the round, which no code switches.</summary>
+		private static void Backgrounds(Transform root)
 		{
-			Transform root = effects.transform;
 			Prefabs.Object("Sky", root).AddComponent<RawImageScroll>();
 			Prefabs.Object("Clouds", root).AddComponent<BackgroundClouds>();
 			Prefabs.Object("Planes", root).AddComponent<BackgroundPlanes>();
@@ -221,13 +209,15 @@ namespace Example
 			PresetButton(page, "PreviousPreset", -1);
 			PresetButton(page, "NextPreset", 1);
 			Wire(page.UseDebugToggle, page, "UseDebugSettings");
+			Label(page.UseDebugToggle, "Use Debug");
 			Wire(page.UseBombsToggle, page, "ChangeBombsEnabledBool");
+			Label(page.UseBombsToggle, "Use Bombs");
 			SliderControl(page, page.BombChanceSlider, "ChangeBombSpawnChance", 0f, 1f, false);
 			SliderControl(page, page.BombScorePenaltySlider, "ChangeBombScore", 0f, 50f, true);
 			SliderControl(page, page.BombDetonateDelaySlider, "ChangeBombDetonateDelay", 0.5f, 10f, false);
 			SliderControl(page, page.RegularCardTypesSlider, "ChangeRegularCardTypesValue", 2f, Symbols.Length, true);
 			SliderControl(page, page.RegularCardAmountSlider, "ChangeRegularCardAmount", 1f, 100f, true);
-			SliderControl(page, page.NextSymbolAfterSlider, "ChangeNextSymbolAfterValue", 1f, 20f, true);
+			SliderControl(page, page.NextSymbolAfterSlider, "ChangeNextSymbolAfterValue", 0f, 20f, true);
 			SliderControl(page, page.StreakStartCapSlider, "ChangeStreakCapValue", 1f, 10f, true);
 			SliderControl(page, page.StreakTimerSlider, "ChangeStreakTimerValue", 0.5f, 5f, false);
 			SliderControl(page, page.PerfectScoreSlider, "ChangePerfectScoreBonus", 0f, 200f, true);
@@ -257,11 +247,6 @@ namespace Example
 			Prefabs.Button(page, name, "ChangePreset").GetComponent<InspectorCall>().Argument = change.ToString();
 		}
 
-		private static AudioFileDetails Sound(string name)
-		{
-			return new AudioFileDetails { clip = AudioClip.Create(name, 1f) };
-		}
-
 		private static void Stretch(Transform transform, Vector2 anchorMin, Vector2 anchorMax)
 		{
 			var rect = (RectTransform)transform;
@@ -274,25 +259,43 @@ namespace Example
 		/// <summary>A text on the object saying what an image shows: its symbol's name, or how full it is.</summary>
 		private static void Label(GameObject owner, Image image, bool fill)
 		{
-			var label = owner.AddComponent<ImageLabel>();
-			label.Image = image;
-			label.Fill = fill;
-			label.Text = Prefabs.Object("Label", owner.transform).AddComponent<Text>();
+			var view = owner.AddComponent<View>();
+			view.Image = image;
+			view.Fill = fill;
+			view.Text = Prefabs.Object("Label", owner.transform).AddComponent<Text>();
+		}
+
+		/// <summary>A toggle's caption with its check mark.</summary>
+		private static void Label(Toggle toggle, string caption)
+		{
+			var view = toggle.gameObject.AddComponent<View>();
+			view.Toggle = toggle;
+			view.Caption = caption;
+			view.Text = Prefabs.Object("Label", toggle.transform).AddComponent<Text>();
 		}
 
 		/// <summary>
 		/// Stands for what the screen draws and a Text cannot say: the symbol an image shows (a
-		/// card's, a preview's), or how far an image is filled (a plane's timer).
+		/// card's, a preview's), how far an image is filled (a plane's timer), or a toggle's check mark.
 		/// </summary>
-		public class ImageLabel : MonoBehaviour
+		public class View : MonoBehaviour
 		{
 			public Image Image;
-			public Text Text;
 			public bool Fill;
+			public Toggle Toggle;
+			public string Caption;
+			public Text Text;
 
 			private void LateUpdate()
 			{
-				Text.text = Fill ? string.Format("{0:0}% left", Image.fillAmount * 100) : Image.sprite != null ? Image.sprite.name : string.Empty;
+				if (Toggle != null)
+				{
+					Text.text = Caption + (Toggle.isOn ? " [x]" : " [ ]");
+				}
+				else
+				{
+					Text.text = Fill ? string.Format("{0:0}% left", Image.fillAmount * 100) : Image.sprite != null ? Image.sprite.name : string.Empty;
+				}
 			}
 		}
 	}

@@ -61,7 +61,10 @@ namespace Example
 			}).ToArray();
 		}
 
-		/// <summary>The popup on its own top canvas; the card's container slides inside the popup's.</summary>
+		/// <summary>
+		/// The popup on its own top canvas, its container resting above the screen's top edge; the
+		/// card's container slides inside it.
+		/// </summary>
 		private static GameObject Popup()
 		{
 			var popup = Prefabs.Create<ChallengePopup>("ChallengePopup");
@@ -70,6 +73,8 @@ namespace Example
 			canvas.sortingOrder = 998;
 			popup.popupContainerTransform.sizeDelta = new Vector2(Screen.width, PopupHeight);
 			popup.challengeContainerTransform.SetParent(popup.popupContainerTransform, false);
+			popup.audioSource.clip = AudioClip.Create("ChallengeCompleted", 1f);
+			popup.gameObject.AddComponent<ScreenEdge>().Container = popup.popupContainerTransform;
 			return popup.gameObject;
 		}
 
@@ -160,6 +165,20 @@ namespace Example
 			private void Awake()
 			{
 				GetComponent<Button>().AddListenerToPageButton<LeaderboardForMinigamePage>(new ChooseDifficultySubPageNavigationParameters(Minigame));
+			}
+		}
+
+		/// <summary>
+		/// Stands for the screen's top edge: the popup's container, resting above it, shows only while
+		/// it is slid down into view.
+		/// </summary>
+		public class ScreenEdge : MonoBehaviour
+		{
+			public RectTransform Container;
+
+			private void LateUpdate()
+			{
+				Container.gameObject.SetActive(Container.anchoredPosition.y < 0f);
 			}
 		}
 

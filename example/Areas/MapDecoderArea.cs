@@ -25,6 +25,9 @@ namespace Example
 		/// <summary>The side of the square the map is drawn in.</summary>
 		public const float MapSize = 600f;
 
+		/// <summary>How long the explosion clip plays (the screen effect, a bomb's explosion).</summary>
+		public const float ExplosionSeconds = 1f;
+
 		public static void Register()
 		{
 			MapDecoderMinigame game = Minigame();
@@ -63,11 +66,12 @@ namespace Example
 			Transform hud = Prefabs.Object("Hud", go.transform).transform;
 			for (int i = 1; i <= game.LifesAmount; i++)
 			{
-				Part<LifePoint>(hud, "Life" + i, point =>
+				var point = Part<LifePoint>(hud, "Life" + i, life =>
 				{
-					point.PointNumber = i;
-					point.LifesManager = lifes;
+					life.PointNumber = i;
+					life.LifesManager = lifes;
 				});
+				Clip(point, "HasLife", false, 0f, "PlayDrawCrossSound");
 			}
 			Part<RoundsText>(hud, "RoundsText", text => text.RoundsManager = game.RoundsManager);
 			Part<TimeLeftText>(hud, "TimeLeftText", text => text.TimeManager = time);
@@ -112,6 +116,7 @@ namespace Example
 			round.FinishPlayerPathLine = Line(round, "FinishPlayerPathLine", Color.green);
 			round.MapExplosionEffectController = Part<MapExplosionEffectController>(go.transform, "MapExplosionEffectController",
 				explosion => explosion.gameObject.AddComponent<Animator>());
+			Clip(round.MapExplosionEffectController, "Explosion", true, ExplosionSeconds, "OnExplodeEnd");
 			Prefabs.Add(go, typeof(Round), 0);
 			Prefabs.Add(go, typeof(RoundAnimator), 0);
 			Prefabs.Add(go, typeof(RoundAudio), 0);
@@ -140,7 +145,9 @@ namespace Example
 			Part<MapNodeVisualPlayerPath>(tile.transform, "PlayerPath", null);
 			Part<MapNodeVisualStart>(tile.transform, "Start", start => start.gameObject.AddComponent<Animator>());
 			Part<MapNodeVisualEnd>(tile.transform, "End", end => end.gameObject.AddComponent<Animator>());
-			Part<MapNodeVisualBomb>(tile.transform, "Bomb", bomb => bomb.gameObject.AddComponent<Animator>());
+			var bomb = Part<MapNodeVisualBomb>(tile.transform, "Bomb", part => part.gameObject.AddComponent<Animator>());
+			Clip(bomb, "Explode", true, 0f, "PlayExplodeSound");
+			Clip(bomb, "Explode", true, ExplosionSeconds, "PlayDrawCrossSound");
 			return tile;
 		}
 
@@ -200,6 +207,18 @@ namespace Example
 			((RectTransform)slider.transform).sizeDelta = new Vector2(max - min, 20f);
 		}
 
+		/// <summary>The animation-clip event: the target's method when its animator's parameter turns to the value.</summary>
+		private static void Clip(Component target, string parameter, bool value, float delay, string method)
+		{
+			var clip = target.gameObject.AddComponent<ClipEvent>();
+			clip.Animator = target.GetComponent<Animator>();
+			clip.Parameter = parameter;
+			clip.Value = value;
+			clip.Delay = delay;
+			clip.Target = target;
+			clip.Method = method;
+		}
+
 		/// <summary>A child with the component, set up before its other references are filled.</summary>
 		private static T Part<T>(Transform parent, string name, Action<T> setUp) where T : Component
 		{
@@ -211,6 +230,40 @@ namespace Example
 			}
 			Prefabs.Add(go, typeof(T), 0);
 			return part;
+		}
+
+		/// <summary>
+		/// Stands for an event placed on an animation clip: when the animator's parameter turns to the
+		/// value (the clip starts), the target's named method runs after the delay, in game time.
+		/// </summary>
+		public class ClipEvent : MonoBehaviour
+		{
+			public Animator Animator;
+			public string Parameter;
+			public bool Value;
+			public float Delay;
+			public Component Target;
+			public string Method;
+
+			private bool _wasOther;
+			private float _left = -1f;
+
+			private void Update()
+			{
+				if (Animator.GetBool(Parameter) != Value)
+				{
+					_wasOther = true;
+				}
+				else if (_wasOther)
+				{
+					_wasOther = false;
+					_left = Delay;
+				}
+				if (_left >= 0f && (_left -= Time.deltaTime) < 0f)
+				{
+					Target.GetType().GetMethod(Method).Invoke(Target, null);
+				}
+			}
 		}
 
 		/// <summary>Stands for a preset button's call wired in the inspector: ChangePreset by its step.</summary>

@@ -83,6 +83,7 @@ namespace Example
 			ScoreCounter counter = Private<ScoreCounter>(Scenes.Page<MinigameResultPage>(), "ScoreCounter");
 			counter.scoreText.transform.SetParent(counter.scoreCanvasGroup.transform, false);
 			GameObject row = counter.breakdownModifierTextPrefab;
+			row.name = "BreakdownRow";
 			row.AddComponent<Text>();
 			row.AddComponent<CanvasGroup>();
 			Prefabs.Object("Points", row.transform).AddComponent<Text>();
@@ -90,7 +91,8 @@ namespace Example
 
 		/// <summary>
 		/// The Codebreaker prefab: keypad keys named after their signs, password rows stacked upwards
-		/// under one parent, the tip button's fill image, and background photos. Its challenges come from the challenge data (LeaderboardsArea).
+		/// under one parent (a slot's correct-state background reads "right"), the tip button's fill
+		/// image and background photos. Its challenges come from the challenge data (LeaderboardsArea).
 		/// </summary>
 		private static CodebreakerMinigame Codebreaker()
 		{
@@ -107,6 +109,7 @@ namespace Example
 
 			GameObject slot = Prefabs.Object("Slot", Prefabs.Holder);
 			Prefabs.Add(slot, typeof(PasswordKey), 1);
+			Prefabs.Object("Right", Private<Image>(slot.GetComponent<PasswordKey>(), "Background").transform).AddComponent<Text>().text = "right";
 			GameObject passwords = Prefabs.Object("Passwords", game.transform);
 			game.PreviousPasswords = Enumerable.Range(0, Rows).Select(i =>
 			{

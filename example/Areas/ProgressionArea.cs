@@ -37,6 +37,12 @@ namespace Example
 			call.Method = "AddDebugXP";
 			call.Argument = DebugExperience;
 
+			// The rank shield is one object that fades and scales, holding its level number.
+			ChooseDifficultyLevelMeter meter = page.LevelMeter;
+			UnityEngine.Object.DestroyImmediate(meter.rankShieldCanvasGroup.gameObject);
+			meter.rankShieldCanvasGroup = meter.rankShieldTransform.gameObject.AddComponent<CanvasGroup>();
+			meter.rankShieldText.transform.SetParent(meter.rankShieldTransform, false);
+
 			var mission = (MissionDisplay)Prefabs.Add(Prefabs.Object("MissionDisplay", page.transform), typeof(MissionDisplay), 0);
 			mission.gameObject.AddComponent<MissionDisplayTest>();
 			Prefabs.Add(mission.missionDetailsDisplay.missionNumberLabel.gameObject, typeof(Typewriter), 0);
@@ -54,6 +60,9 @@ namespace Example
 			UnityEngine.Object.DestroyImmediate(reveal.rewardCard.gameObject);
 			reveal.rewardCard = page.RewardCard;
 
+			// What the double-XP card says; the other rewards write their own texts.
+			page.rewardTitle.text = "DOUBLE XP";
+			page.mutliplayerSubtitleTitle.text = "X2";
 			page.rewardAssets.difficultyCodebreaker = DifficultySprites("Codebreaker");
 			page.rewardAssets.difficultyIntelSort = DifficultySprites("IntelSort");
 			page.rewardAssets.difficultyMapDecoder = DifficultySprites("MapDecoder");

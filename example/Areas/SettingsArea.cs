@@ -24,8 +24,8 @@ namespace Example
 			WelcomePage();
 			SettingsPage();
 			PartnersPage();
-			StaticPage(Scenes.Page<PrivacyPolicyPage>().transform, "PRIVACY POLICY");
-			StaticPage(Scenes.Page<BlurTestPage>().contentGroup.transform, "BLUR TEST");
+			PrivacyPage();
+			Heading(Scenes.Page<BlurTestPage>().contentGroup.transform, "BLUR TEST");
 			HomePage();
 			Scenes.SceneBuilt.Add(() => Prefabs.Scene<FpsCounter>("DebugTools", tools => tools.gameObject.AddComponent<ResolutionChanger>()));
 		}
@@ -89,11 +89,17 @@ namespace Example
 			Prefabs.Button(page, "CSC", "OpenCSC");
 		}
 
-		/// <summary>A page without a title bar: its heading and a close button that goes back.</summary>
-		private static void StaticPage(Transform content, string heading)
+		/// <summary>The privacy page has no title bar, so it has a close button of its own that goes back.</summary>
+		private static void PrivacyPage()
 		{
-			Prefabs.Object("Heading", content).AddComponent<Text>().text = heading;
-			Prefabs.Object("Close", content).AddComponent<Button>().gameObject.AddComponent<GoBackButton>();
+			Transform page = Scenes.Page<PrivacyPolicyPage>().transform;
+			Heading(page, "PRIVACY POLICY");
+			Prefabs.Object("Close", page).AddComponent<Button>().gameObject.AddComponent<GoBackButton>();
+		}
+
+		private static void Heading(Transform content, string text)
+		{
+			Prefabs.Object("Heading", content).AddComponent<Text>().text = text;
 		}
 
 		/// <summary>The settings button, the parallax background behind the page, and the debug panel.</summary>

@@ -31,6 +31,13 @@ namespace Pages
 
         private int m_CurrentProductIndex = 0;
 
+        private Vector2 m_TooltipPosition;
+
+        private void Awake()
+        {
+            m_TooltipPosition = tooltipRectTransform.anchoredPosition;
+        }
+
         private void OnEnable()
         {
             tooltipGroup.alpha = 0;
@@ -72,9 +79,10 @@ namespace Pages
         {
             yield return new WaitForSeconds(tooltipRevealDelay);
             
-            // The anchored position at the moment of reveal is the final position, and the tooltip
-            // slides in from tooltipSlideDistance to its right.
-            Vector2 targetPosition = tooltipRectTransform.anchoredPosition;
+            // The position the tooltip had when the button woke is the final position, so a reveal
+            // cut short by OnDisable does not shift the next one; the tooltip slides in from
+            // tooltipSlideDistance to its right.
+            Vector2 targetPosition = m_TooltipPosition;
             Vector2 anchoredPosition = new Vector2(targetPosition.x, targetPosition.y);
 
             float t = 0f;
