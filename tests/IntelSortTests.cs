@@ -44,6 +44,9 @@ namespace Tests
 			Assert.Equal(60f, game.GetComponent<TimeManager>().StartTimeLimit);
 			Assert.Equal(4, game.GetComponent<StreakManager>().StreakStartCap);
 			Assert.Equal(1.5f, game.GetComponent<StreakManager>().StreakTimer);
+			ScoreBreakdown.ScoreEntry[] entries = game.GetResult().ScoreBreakdown.entries;
+			Assert.Equal(60, entries.Single(e => e.key == "Perfect Bonus").points);
+			Assert.Equal(3, entries.Single(e => e.key == "Difficulty Multiplier").points);
 			Assert.Contains("TimeLeft: 00:5", Fixture.Run("show"));
 		}
 
@@ -168,9 +171,9 @@ namespace Tests
 			var time = game.GetComponent<TimeManager>();
 			float left = time.TimeLeft.Value;
 			Fixture.Run("click PauseButton", "wait 2");
-			Assert.Equal(left, time.TimeLeft.Value, 1);
+			Assert.Equal(left, time.TimeLeft.Value);
 			Fixture.Run("click ResumeButton", "wait 1");
-			Assert.Equal(left - 1f, time.TimeLeft.Value, 1);
+			Assert.InRange(time.TimeLeft.Value, left - 1.1f, left - 0.95f);
 		}
 
 		[Fact]
@@ -208,7 +211,7 @@ namespace Tests
 		{
 			OpenChooseDifficulty();
 			Tune("TimeLeftSlider 5");
-			IntelSortMinigame game = Play();
+			Play();
 			Sort(true);
 			Fixture.Run("wait 5", "key S", "wait 0.5");
 			Assert.IsType<MinigameResultPage>(Fixture.TopPage());
@@ -222,7 +225,8 @@ namespace Tests
 		[Fact]
 		public void PerfectRoundsInARowCompleteThePerfectionistAndAWrongSortStartsAgain()
 		{
-			string data = Fixture.StartHost();
+			// A player whose last four rounds were perfect wins.
+			Fixture.StartHost();
 			ObscuredPrefs.SetInt("SortCombo", 4);
 			Fixture.Run("wait 6", "click Missions", "wait 1", "click ForwardButton", "wait 1", "click IntelSortButton/Button", "wait 1");
 			Tune("RegularCardAmountSlider 2");

@@ -6,7 +6,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Pages;
 using Pages.Minigames;
 using Pages.Minigames.MapDecoder;
-using Pages.Minigames.MapDecoder.UI;
 using PagesSystem;
 using UniRx;
 using UnityEngine;
@@ -151,9 +150,9 @@ namespace Tests
 			game = Open(MinigameDifficulty.Beginner);
 			result = null;
 			game.State.Where(s => s == MinigameState.Finished).Subscribe(_ => result = game.GetResult());
-			Fixture.Run("wait 89");
+			EngineLoop.Run(89f, 0.25f);
 			Assert.Null(result);
-			Fixture.Run("wait 1.5");
+			EngineLoop.Run(1.5f, 0.25f);
 			Assert.False(result.Value.Success);
 			Assert.Equal(0, game.RoundsManager.CurrentRound.Value.Number);
 		}
@@ -176,8 +175,9 @@ namespace Tests
 			Until(() => round.State.Value == RoundState.Failure);
 			Assert.False(ImageEffect_MapExplosion.Instance.enabled);
 			Assert.Equal(2, game.GetComponent<LifesManager>().Lifes.Value);
-			Assert.Equal(new[] { true, true, false }, game.GetComponentsInChildren<LifePoint>().Select(p => p.GetComponent<Animator>().GetBool("HasLife")));
-			Assert.Contains("Hud/RoundsText: 2/3", Fixture.Run("wait 1", "show"));
+			string hud = Fixture.Run("wait 1", "show");
+			Assert.Contains("Hud/Lives: oox", hud);
+			Assert.Contains("Hud/RoundsText: 2/3", hud);
 		}
 
 		[Fact]

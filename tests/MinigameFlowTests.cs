@@ -246,7 +246,12 @@ namespace Tests
 			CodebreakerMinigame game = Play(4f);
 			Fixture.Run("wait 28");
 			Assert.Equal(MinigameState.Playing, game.State.Value);
-			string result = Fixture.Run("wait 2.5", "key S", "wait 1", "show");
+			// A touch while the score still counts down shows the total at once.
+			Fixture.Run("wait 1.4");
+			Assert.NotEqual("0", Private<ScoreCounter>(Fixture.TopPage(), "ScoreCounter").scoreText.text);
+			Input.SetTouchCount(1);
+			string result = Fixture.Run("wait 0.1", "show");
+			Input.SetTouchCount(0);
 			Assert.IsType<MinigameResultPage>(Fixture.TopPage());
 			Assert.Contains("BreakdownRow(Clone): OBJECTIVE FAILED", result);
 			Assert.Contains("scoreText: 0", result);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Pages;
 using PagesSystem;
 using PopUp;
@@ -178,8 +179,17 @@ namespace Tests
 		[Fact]
 		public void HomeOffersWelcomeOnFirstRunRedeemAndExit()
 		{
-			Fixture.StartAtHome();
-			Assert.False(PageObject<InitialPage>().GetComponent<InitialPage>().Overlay.gameObject.activeSelf);
+			// A new app session: the overlay fades once, then the dust plays.
+			typeof(InitialPage).GetField("FadeDoneOnce", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			Fixture.StartHost();
+			Fixture.Run("wait 5.8");
+			var home = PageObject<InitialPage>().GetComponent<InitialPage>();
+			Assert.True(home.Overlay.gameObject.activeSelf);
+			Assert.False(home.dustParticles.particleSystems[0].isPlaying);
+			Fixture.Run("wait 1");
+			Assert.False(home.Overlay.gameObject.activeSelf);
+			Assert.True(home.dustParticles.particleSystems[0].isPlaying);
+
 			Fixture.Run("click Missions", "wait 1");
 			Assert.IsType<WelcomePage>(Fixture.TopPage());
 			PageStack.Instance.GoBack(NavigationParameters.None);

@@ -22,9 +22,12 @@ namespace Tests
 			Fixture.Run("wait 1");
 		}
 
-		/// <summary>The tuning panel's settings are statics: each test starts from the defaults.</summary>
+		/// <summary>
+		/// The tuning panel's settings are statics: each test leaves the defaults (and no seed) behind.
+		/// </summary>
 		public void Dispose()
 		{
+			UnityEngine.Random.InitState(Environment.TickCount);
 			TransmissionGameModifier.NumberOfTuners = 5;
 			TransmissionGameModifier.MaxNumberOfAffectedTuners = 2;
 			TransmissionGameModifier.GameLength = 60f;

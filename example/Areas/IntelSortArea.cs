@@ -106,7 +106,7 @@ namespace Example
 				piece.ExplodeDirection = new Vector2(x, 0.3f);
 				return piece;
 			}).ToArray();
-			Label(go, visual.Pieces[0].Symbol, false);
+			Label(go, visual.Pieces[0].Symbol, false).Card = card;
 			var animator = (RegularCardAnimator)Prefabs.Add(go, typeof(RegularCardAnimator), 0);
 			Animation(animator);
 			animator.SuccessAnimationSpeed = 8f;
@@ -132,7 +132,7 @@ namespace Example
 			var animator = (BombCardAnimator)Prefabs.Add(go, typeof(BombCardAnimator), 0);
 			Animation(animator);
 			animator.SuccessAnimationSpeed = 8f;
-			Label(animator.TimerImage.gameObject, animator.TimerImage, true);
+			Label(animator.TimerImage.gameObject, animator.TimerImage, true).Card = card;
 			Prefabs.Add(go, typeof(CardOrderController), 0);
 			Prefabs.Add(go, typeof(CardSortingGroupOrderController), 0);
 			Prefabs.Add(go, typeof(CardAudio), 0);
@@ -257,12 +257,13 @@ namespace Example
 		}
 
 		/// <summary>A text on the object saying what an image shows: its symbol's name, or how full it is.</summary>
-		private static void Label(GameObject owner, Image image, bool fill)
+		private static View Label(GameObject owner, Image image, bool fill)
 		{
 			var view = owner.AddComponent<View>();
 			view.Image = image;
 			view.Fill = fill;
 			view.Text = Prefabs.Object("Label", owner.transform).AddComponent<Text>();
+			return view;
 		}
 
 		/// <summary>A toggle's caption with its check mark.</summary>
@@ -276,12 +277,14 @@ namespace Example
 
 		/// <summary>
 		/// Stands for what the screen draws and a Text cannot say: the symbol an image shows (a
-		/// card's, a preview's), how far an image is filled (a plane's timer), or a toggle's check mark.
+		/// card's, a preview's), how far an image is filled (a plane's timer), a card on its way out
+		/// (flying to its preview, broken, flown off or exploding), or a toggle's check mark.
 		/// </summary>
 		public class View : MonoBehaviour
 		{
 			public Image Image;
 			public bool Fill;
+			public Card Card;
 			public Toggle Toggle;
 			public string Caption;
 			public Text Text;
@@ -291,6 +294,11 @@ namespace Example
 				if (Toggle != null)
 				{
 					Text.text = Caption + (Toggle.isOn ? " [x]" : " [ ]");
+				}
+				else if (Card != null && Card.Result.Value != CardResult.None)
+				{
+					bool success = Card.Result.Value == CardResult.Success;
+					Text.text = Card is BombCard ? (success ? "defused" : "exploded") : Image.sprite.name + (success ? ", sorted" : ", broken");
 				}
 				else
 				{

@@ -18,15 +18,14 @@ namespace Example
 	public static class LeaderboardsArea
 	{
 		/// <summary>The height of the challenge popup, the distance its card slides down.</summary>
-		public const float PopupHeight = 200f;
+		private const float PopupHeight = 200f;
 
 		public static void Register()
 		{
 			Resources.Register("Challenges/ChallengeSystem", Prefabs.Create<ChallengeSystem>("ChallengeSystem").gameObject);
 			Resources.Register("Challenges/ChallengePopup", Popup());
 			MissionsPage missions = Scenes.Page<MissionsPage>();
-			Minigame[] minigames = { missions.IntelSortMinigame, missions.CodebreakerMinigame, missions.SaperMinigame, missions.RadioMinigame };
-			foreach (Minigame minigame in minigames.Where(m => m != null && m.ChallengeManager.Challenges.Length == 0))
+			foreach (Minigame minigame in new[] { missions.IntelSortMinigame, missions.CodebreakerMinigame, missions.SaperMinigame, missions.RadioMinigame })
 			{
 				minigame.ChallengeManager.Challenges = Challenges(minigame.GetType().FullName);
 			}
@@ -120,11 +119,6 @@ namespace Example
 
 		private static void Open(Button button, Minigame minigame)
 		{
-			if (minigame == null)
-			{
-				button.gameObject.SetActive(false);
-				return;
-			}
 			button.gameObject.AddComponent<LeaderboardButton>().Minigame = minigame;
 		}
 

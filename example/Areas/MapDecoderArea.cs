@@ -20,13 +20,13 @@ namespace Example
 	public static class MapDecoderArea
 	{
 		/// <summary>The difficulty levels, as the data files are named.</summary>
-		public static readonly string[] Levels = { "Beginner", "Intermediate", "Hard", "Veteran" };
+		private static readonly string[] Levels = { "Beginner", "Intermediate", "Hard", "Veteran" };
 
 		/// <summary>The side of the square the map is drawn in.</summary>
-		public const float MapSize = 600f;
+		private const float MapSize = 600f;
 
 		/// <summary>How long the explosion clip plays (the screen effect, a bomb's explosion).</summary>
-		public const float ExplosionSeconds = 1f;
+		private const float ExplosionSeconds = 1f;
 
 		public static void Register()
 		{
@@ -42,7 +42,7 @@ namespace Example
 
 		/// <summary>
 		/// The minigame: lives and clock beside it, the levels, the rounds manager holding the round
-		/// prefab, and the HUD (a life point per life, rounds "k/N", time left).
+		/// prefab, and the HUD (a life point per life with their view, rounds "k/N", time left).
 		/// </summary>
 		private static MapDecoderMinigame Minigame()
 		{
@@ -64,6 +64,7 @@ namespace Example
 			game.BackgroundPhotos.photos = Enumerable.Range(1, 3).Select(i => new Texture2D(4, 4) { name = "Army" + i }).ToArray();
 
 			Transform hud = Prefabs.Object("Hud", go.transform).transform;
+			hud.gameObject.AddComponent<LivesView>().Text = Prefabs.Object("Lives", hud).AddComponent<Text>();
 			for (int i = 1; i <= game.LifesAmount; i++)
 			{
 				var point = Part<LifePoint>(hud, "Life" + i, life =>
@@ -136,16 +137,21 @@ namespace Example
 			});
 		}
 
-		/// <summary>The tile prefab: the bomb, border, start and end markers and the path highlight.</summary>
+		/// <summary>
+		/// The tile prefab: the bomb, border, start and end markers and the path highlight, and the
+		/// look that the round's map view reads.
+		/// </summary>
 		private static MapNodeVisual Tile()
 		{
 			var tile = Prefabs.Create<MapNodeVisual>("MapNodeVisual");
 			tile.Spacing = 4f;
-			Part<MapNodeVisualBorder>(tile.transform, "Border", border => border.gameObject.AddComponent<Image>());
-			Part<MapNodeVisualPlayerPath>(tile.transform, "PlayerPath", null);
-			Part<MapNodeVisualStart>(tile.transform, "Start", start => start.gameObject.AddComponent<Animator>());
-			Part<MapNodeVisualEnd>(tile.transform, "End", end => end.gameObject.AddComponent<Animator>());
+			var look = tile.gameObject.AddComponent<TileLook>();
+			look.Border = Part<MapNodeVisualBorder>(tile.transform, "Border", border => border.gameObject.AddComponent<Image>()).GetComponent<Image>();
+			look.Path = Part<MapNodeVisualPlayerPath>(tile.transform, "PlayerPath", null).Hover;
+			look.StartMarker = Part<MapNodeVisualStart>(tile.transform, "Start", start => start.gameObject.AddComponent<Animator>()).GetComponent<Animator>();
+			look.EndMarker = Part<MapNodeVisualEnd>(tile.transform, "End", end => end.gameObject.AddComponent<Animator>()).GetComponent<Animator>();
 			var bomb = Part<MapNodeVisualBomb>(tile.transform, "Bomb", part => part.gameObject.AddComponent<Animator>());
+			look.Bomb = bomb.GetComponent<Animator>();
 			Clip(bomb, "Explode", true, 0f, "PlayExplodeSound");
 			Clip(bomb, "Explode", true, ExplosionSeconds, "PlayDrawCrossSound");
 			return tile;
@@ -153,7 +159,8 @@ namespace Example
 
 		/// <summary>
 		/// The debug page: the preset buttons, a slider per value with its text, the use-debug
-		/// toggle, and the bomb-display-time slider over the minigame prefab's round.
+		/// toggle with its label, and the bomb-display-time slider over the minigame prefab's round. A slider is as
+		/// many pixels wide as its range, so <c>drag</c> by dx sets it to dx from its middle value.
 		/// </summary>
 		private static GameObject DebugPage(MapDecoderMinigame game)
 		{
@@ -170,15 +177,15 @@ namespace Example
 			page.LifeAmountSlider = Slider(page, "LifeAmountSlider", "ChangeLifeAmount", 1, 5);
 			page.TimeLimitSlider = Slider(page, "TimeLimitSlider", "ChangeTimeLimit", 10, 300);
 			Prefabs.Add(go, typeof(MapDecoderMinigameDebug), 0);
+			Prefabs.Object("Label", page.UseDebugToggle.transform).AddComponent<Text>().text = "Use debug values";
 			PresetButton(page, "PreviousPreset", -1);
 			PresetButton(page, "NextPreset", 1);
 
-			var bombDisplayTime = Part<BombDisplayTimeSlider>(go.transform, "BombDisplayTimeSlider", slider =>
+			Part<BombDisplayTimeSlider>(go.transform, "BombDisplayTimeSlider", slider =>
 			{
 				slider.MapDecoderMinigame = game;
 				Range(slider.GetComponent<Slider>(), 0, 10000);
 			});
-			bombDisplayTime.Text.transform.SetParent(go.transform, false);
 			return go;
 		}
 
@@ -278,11 +285,20 @@ namespace Example
 			}
 		}
 
+		/// <summary>Stands for the life icons the screen draws: 'o' a life kept, 'x' one crossed out.</summary>
+		public class LivesView : MonoBehaviour
+		{
+			public Text Text;
+
+			private void LateUpdate()
+			{
+				Text.text = new string(GetComponentsInChildren<LifePoint>().Select(p => p.GetComponent<Animator>().GetBool("HasLife") ? 'o' : 'x').ToArray());
+			}
+		}
+
 		/// <summary>
 		/// Stands for what the screen draws of a round's map, one text row per map row, top row
-		/// first: 'o' a tile, '.' none (a wall), 'S' the start, 'E' the exit, 'B' a bomb shown, 'X' a
-		/// bomb exploded, '+' a tile lit on the player's path. It names each tile "Tile{x}_{y}" (x from
-		/// the left, y from the bottom), so <c>hover</c> finds it.
+		/// first (see <see cref="TileLook"/>).
 		/// </summary>
 		public class MapView : MonoBehaviour
 		{
@@ -292,42 +308,37 @@ namespace Example
 			private void LateUpdate()
 			{
 				Map map = MapVisual.Map.Value;
-				if (map == null)
+				if (map != null)
 				{
-					return;
+					Text.text = string.Join("\n", Enumerable.Range(0, map.Height).Reverse().Select(y =>
+						new string(Enumerable.Range(0, map.Width).Select(x => MapVisual[map[x, y]].GetComponent<TileLook>().Look()).ToArray())));
 				}
-				foreach (MapNodeVisual tile in MapVisual.MapNodeVisuals)
-				{
-					tile.name = "Tile" + tile.MapNode.Position.X + "_" + tile.MapNode.Position.Y;
-				}
-				Text.text = string.Join("\n", Enumerable.Range(0, map.Height).Reverse().Select(y =>
-					new string(Enumerable.Range(0, map.Width).Select(x => Look(MapVisual[map[x, y]])).ToArray())));
+			}
+		}
+
+		/// <summary>
+		/// What a tile shows: 'o' a tile, '.' none (a wall), 'S' the start, 'E' the exit, 'B' a bomb
+		/// shown, 'X' a bomb exploded, '+' lit on the player's path. The tile is named "Tile{x}_{y}"
+		/// (x from the left, y from the bottom), so <c>hover</c> finds it.
+		/// </summary>
+		public class TileLook : MonoBehaviour
+		{
+			public Animator Bomb;
+			public Animator StartMarker;
+			public Animator EndMarker;
+			public Image Path;
+			public Image Border;
+
+			private void Start()
+			{
+				MapPosition position = GetComponent<MapNodeVisual>().MapNode.Position;
+				name = "Tile" + position.X + "_" + position.Y;
 			}
 
-			private static char Look(MapNodeVisual tile)
+			public char Look()
 			{
-				var bomb = tile.GetComponentInChildren<MapNodeVisualBomb>().GetComponent<Animator>();
-				if (bomb.GetBool("Explode"))
-				{
-					return 'X';
-				}
-				if (bomb.GetBool("IsShowing"))
-				{
-					return 'B';
-				}
-				if (tile.GetComponentInChildren<MapNodeVisualStart>().GetComponent<Animator>().GetBool("IsShowing"))
-				{
-					return 'S';
-				}
-				if (tile.GetComponentInChildren<MapNodeVisualEnd>().GetComponent<Animator>().GetBool("IsShowing"))
-				{
-					return 'E';
-				}
-				if (tile.GetComponentInChildren<MapNodeVisualPlayerPath>().Hover.enabled)
-				{
-					return '+';
-				}
-				return tile.GetComponentInChildren<MapNodeVisualBorder>().GetComponent<Image>().enabled ? 'o' : '.';
+				return Bomb.GetBool("Explode") ? 'X' : Bomb.GetBool("IsShowing") ? 'B' : StartMarker.GetBool("IsShowing") ? 'S' :
+					EndMarker.GetBool("IsShowing") ? 'E' : Path.enabled ? '+' : Border.enabled ? 'o' : '.';
 			}
 		}
 	}

@@ -7,8 +7,8 @@ namespace Example
 {
 	/// <summary>
 	/// The prize drop: the missions page's timer inside its prize-drop button, the hub's button
-	/// label (its colour following the button), entered mark, the entry form's
-	/// fields, error messages and Enter label, and the entered page's labels.
+	/// label (its colour following the button) and entered mark, the entry form's fields, error
+	/// messages and Enter label, and the entered page's labels.
 	/// </summary>
 	public static class PrizeDropArea
 	{

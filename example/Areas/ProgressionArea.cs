@@ -20,6 +20,7 @@ namespace Example
 		/// <summary>The experience one press of the debug button gives.</summary>
 		private const string DebugExperience = "500";
 
+		/// <summary>Adjusts the page prefabs; called once at start, before any scene loads.</summary>
 		public static void Register()
 		{
 			ChooseDifficultyPage();
@@ -44,7 +45,6 @@ namespace Example
 			meter.rankShieldText.transform.SetParent(meter.rankShieldTransform, false);
 
 			var mission = (MissionDisplay)Prefabs.Add(Prefabs.Object("MissionDisplay", page.transform), typeof(MissionDisplay), 0);
-			mission.gameObject.AddComponent<MissionDisplayTest>();
 			Prefabs.Add(mission.missionDetailsDisplay.missionNumberLabel.gameObject, typeof(Typewriter), 0);
 			Prefabs.Add(mission.missionDetailsDisplay.missionTitleLabel.gameObject, typeof(Typewriter), 0);
 			MissionProgressDisplay progress = mission.missionProgressDisplay;

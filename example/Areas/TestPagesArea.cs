@@ -15,9 +15,6 @@ namespace Example
 	/// </summary>
 	public static class TestPagesArea
 	{
-		/// <summary>The x of every tuner's target, as placed in the bar prefab.</summary>
-		public const float TargetX = 0f;
-
 		public static void Register()
 		{
 			Scenes.Page<MissionsPage>().RadioMinigame = Transmission();
@@ -50,9 +47,9 @@ namespace Example
 		{
 			var game = Prefabs.Create<TransmissionMinigame>("Transmission");
 			var bar = (RegulatorBar)Prefabs.Add(game.RegulatorBarPrefab, typeof(RegulatorBar), 0);
-			bar.TargetMarkerPosition.transform.localPosition = new Vector3(TargetX, 0f, 0f);
+			// Every tuner's target sits at the middle of its bar.
+			bar.TargetMarkerPosition.transform.localPosition = Vector3.zero;
 			bar.Marker.gameObject.AddComponent<RadioMarker>().Bar = bar;
-			((RectTransform)bar.transform).sizeDelta = new Vector2(2 * RegulatorBar.MAX_OFFSET, 20f);
 			Readout(bar.gameObject).Bar = bar;
 			Readout(game.QualityMeter.gameObject).Fill = game.QualityMeter.SignalMarker;
 			Readout(game.TimerBackground.gameObject).Fill = game.TimerBackground;
