@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Audio;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Pages;
 using Pages.Minigames;
@@ -107,9 +106,12 @@ namespace Tests
 		{
 			MapDecoderMinigame game = Play();
 			MinigameResult? result = null;
-			game.State.Where(s => s == MinigameState.Finished).Subscribe(_ => result = game.GetResult());
 			float timeLeft = 0f;
-			game.State.Where(s => s == MinigameState.Finished).Subscribe(_ => timeLeft = game.GetComponent<TimeManager>().TimeLeft.Value);
+			game.State.Where(s => s == MinigameState.Finished).Subscribe(_ =>
+			{
+				result = game.GetResult();
+				timeLeft = game.GetComponent<TimeManager>().TimeLeft.Value;
+			});
 			for (int i = 0; i < 3; i++)
 			{
 				Round round = PlayingRound(game, i);

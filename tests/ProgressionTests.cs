@@ -88,6 +88,7 @@ namespace Tests
 		public void TheRewardIsIntelPointsACodeOrADifficultyByTheLevelReached()
 		{
 			Fixture.StartAtHome();
+			AnalyticsService.Clear();
 			string reward = LevelUpTo(3);
 			Assert.Contains("rewardTitle: INTEL POINTS", reward);
 			Assert.Contains("highlightedSubtitleTitle: +200", reward);
@@ -114,6 +115,7 @@ namespace Tests
 		public void TheVeteranUnlockCompletesItsChallengeOnceTheCardIsRevealed()
 		{
 			Fixture.StartAtHome();
+			AnalyticsService.Clear();
 			Assert.Contains("rewardTitle: VETERAN", LevelUpTo(12, 0.1f));
 			Assert.False(ObscuredPrefs.GetBool("Challenges/CodebreakerVeteran", false));
 			Fixture.Run("wait 3");

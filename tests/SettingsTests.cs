@@ -156,13 +156,17 @@ namespace Tests
 			WelcomePage.ShowOnFirstTime = false;
 			Fixture.Run("click Missions", "wait 1", "click CodebreakerButton/Button", "wait 1");
 			var tutorials = new List<string>();
-			for (int visit = 0; visit < 4; visit++)
+			for (int visit = 0; visit < 5; visit++)
 			{
 				tutorials.Add(Fixture.Run("click StartMinigame", "wait 1", "show"));
 				Fixture.Run("click BackButton", "wait 1");
 			}
-			Assert.Equal(new[] { false, false, true, false }, tutorials.Select(t => t.Contains("titleText: DID YOU KNOW?")));
-			Assert.Contains("The Enigma machine", tutorials[2]);
+			// Due on the third visit; a visit whose tutorial tip is the instructional first one (the
+			// tips' cursor is shared by the whole run) puts it off to the next.
+			int[] tips = Enumerable.Range(0, 5).Where(i => tutorials[i].Contains("titleText: DID YOU KNOW?")).ToArray();
+			Assert.InRange(tips.First(), 2, 3);
+			Assert.Contains("The Enigma machine", tutorials[tips.First()]);
+			Assert.Single(tips);
 		}
 
 		[Fact]

@@ -26,6 +26,7 @@ namespace Example
 		/// <summary>The sprite names of the card symbols, in the order of the card types' data.</summary>
 		public static readonly string[] Symbols = { "STAR", "CIRCLE", "TRIANGLE", "SQUARE" };
 
+		/// <summary>Builds the minigame into the missions page and registers its debug page.</summary>
 		public static void Register()
 		{
 			IntelSortMinigame game = Game();
@@ -49,7 +50,8 @@ namespace Example
 			}
 			root.GetComponent<TimeAudio>().CountdownBeepDelay = 1f;
 			root.GetComponent<ScoreAudio>().PointDropDelay = 0.1f;
-			game.DifficultyLevels = new[] { MinigameDifficulty.Beginner, MinigameDifficulty.Intermediate, MinigameDifficulty.Hard, MinigameDifficulty.Veteran }.Select(d =>
+			var difficulties = new[] { MinigameDifficulty.Beginner, MinigameDifficulty.Intermediate, MinigameDifficulty.Hard, MinigameDifficulty.Veteran };
+			game.DifficultyLevels = difficulties.Select(d =>
 			{
 				var level = Prefabs.Object(d.ToString(), root.transform).AddComponent<DifficultyLevel>();
 				JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>("Data/IntelSortDifficulty" + d).text, level);

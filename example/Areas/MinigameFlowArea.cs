@@ -123,7 +123,7 @@ namespace Example
 			return game;
 		}
 
-		/// <summary>The debug page, holding the tuning panel with its controls on the panel's menu.</summary>
+		/// <summary>The debug page, holding the tuning panel with its controls, captioned, on the panel's menu.</summary>
 		private static GameObject DebugPage()
 		{
 			var page = Prefabs.Create<CodebreakerDebugPage>("CodebreakerDebug");
@@ -136,7 +136,16 @@ namespace Example
 			{
 				control.transform.SetParent(menu, false);
 			}
+			Caption(panel.UseNumberToggle, "Numbers");
+			Caption(panel.UseAlfabetToggle, "Alphabet");
+			Caption(panel.UseSignsToggle, "Signs");
+			Caption(panel.UseDebugValuesToggle, "Use these values");
 			return page.gameObject;
+		}
+
+		private static void Caption(Toggle toggle, string caption)
+		{
+			Prefabs.Object("Label", toggle.transform).AddComponent<Text>().text = caption;
 		}
 
 		/// <summary>A serialized field that the game keeps private, as the inspector shows it.</summary>

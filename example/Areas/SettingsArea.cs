@@ -41,6 +41,7 @@ namespace Example
 
 			WelcomePageSequence sequence = page.welcomePageSequence;
 			Object.DestroyImmediate(sequence.folder.rectTransform.gameObject);
+			sequence.folder.image.name = "Folder";
 			sequence.folder = Slide(sequence.folder.image, 0f, "CLASSIFIED");
 			sequence.images = new[] { 8f, -6f, 4f }.Select((angle, i) =>
 				Slide(Prefabs.Object("Slide" + (i + 1), sequence.transform).AddComponent<Image>(), angle, "SLIDE " + (i + 1))).ToArray();

@@ -118,7 +118,7 @@ namespace Pages.Minigames.IntelSort
 
             // New symbols unlock gradually: with NextSymbolAfter 5, cards 1 to 4 use two types, 5
             // to 9 use three, capped at the difficulty's type count. NextSymbolAfter of zero gives
-            // infinity, which the clamp then limits to the maximum.
+            // the maximum at once.
             _currentRegularCardTypesUsedAmount = NextSymbolAfter > 0 ? 2 + Mathf.FloorToInt((float) _providedCards.Value / NextSymbolAfter) : RegularCardTypesUsedAmount;
             _currentRegularCardTypesUsedAmount = Mathf.Clamp(_currentRegularCardTypesUsedAmount, 2, RegularCardTypesUsedAmount);
             
