@@ -20,6 +20,14 @@ namespace Example
 		{
 			string dataPath = Environment.GetEnvironmentVariable("GAME_DATA") ??
 				Path.Combine(Path.GetTempPath(), "game-host-data");
+			// The product codes the game's server knows, as printed on the packs: "A,B" or "A:1,B"
+			// (a code with its product index).
+			string codes = Environment.GetEnvironmentVariable("GAME_CODES") ?? string.Empty;
+			foreach (string code in codes.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] parts = code.Split(':');
+				Services.BackendServer.IssueCode(parts[0], parts.Length > 1 ? int.Parse(parts[1]) : 0);
+			}
 			Start(dataPath, args.Length > 0 ? args[0] : Scenes.First);
 			string line;
 			while (!Application.QuitRequested && (line = Console.ReadLine()) != null)

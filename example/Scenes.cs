@@ -43,6 +43,15 @@ namespace Example
 			SceneManager.RegisterScene("Scene", () => BuildScene("InitialPage"));
 		}
 
+		/// <summary>A page prefab: the page's component on a screen-sized root that slides or fades.</summary>
+		public static GameObject PagePrefab(string name, Type type)
+		{
+			GameObject page = Prefabs.Create(name, type).gameObject;
+			((RectTransform)page.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+			page.AddComponent<PageAnimator>().Duration = PageTransitionSeconds;
+			return page;
+		}
+
 		/// <summary>The prefab of a page, to change in place.</summary>
 		public static T Page<T>() where T : PageContent
 		{
@@ -59,10 +68,7 @@ namespace Example
 				Type type = pageTypes.FirstOrDefault(t => t.Name == name);
 				if (type != null)
 				{
-					GameObject page = Prefabs.Create(name, type).gameObject;
-					((RectTransform)page.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
-					page.AddComponent<PageAnimator>().Duration = PageTransitionSeconds;
-					Resources.Register(record.path, page);
+					Resources.Register(record.path, PagePrefab(name, type));
 				}
 			}
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace Tests
@@ -17,13 +18,21 @@ namespace Tests
 
 		/// <summary>
 		/// Starts the host on a data folder as a new launch of the game would: the engine starts
-		/// afresh and the statistics the game keeps in memory are read from the saved data again.
+		/// afresh, and what the game keeps in memory for a session (statistics, the tips' cursor,
+		/// the home page's one-time fade) starts anew.
 		/// </summary>
 		public static void Relaunch(string dataPath, string scene = Example.Scenes.First)
 		{
 			EngineLoop.Reset();
-			typeof(StatGathering.StatGatherScript).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+			SetStatic(typeof(StatGathering.StatGatherScript), "_instance", null);
+			SetStatic(typeof(Pages.Minigames.TutorialMessages.MinigamePreGameTexts), "_instance", null);
+			SetStatic(typeof(Pages.InitialPage), "FadeDoneOnce", false);
 			Example.Program.Start(dataPath, scene);
+		}
+
+		private static void SetStatic(Type type, string field, object value)
+		{
+			type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 		}
 
 		/// <summary>Starts the host and plays the splash until the home page shows.</summary>

@@ -174,8 +174,9 @@ namespace Tests
 			Fixture.Run("release " + Tile(route[0]));
 			Draw(route);
 			Until(() => ImageEffect_MapExplosion.Instance.enabled);
-			Until(() => round.State.Value == RoundState.Failure);
+			Fixture.Run("wait 1.2");
 			Assert.False(ImageEffect_MapExplosion.Instance.enabled);
+			Until(() => round.State.Value == RoundState.Failure);
 			Assert.Equal(2, game.GetComponent<LifesManager>().Lifes.Value);
 			string hud = Fixture.Run("wait 1", "show");
 			Assert.Contains("Hud/Lives: oox", hud);

@@ -61,8 +61,6 @@ namespace Tests
 		[Fact]
 		public void TutorialShowsTipsInTurnThenADidYouKnowAndStartFadesIntoTheGame()
 		{
-			// A new session: the tips start again from the first.
-			typeof(MinigamePreGameTexts).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			OpenChooseDifficulty();
 			string tutorial = Fixture.Run("click StartMinigame", "wait 1", "show");
 			Assert.Contains("titleText: BREAK THE CODE", tutorial);

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Pages;
 using PagesSystem;
 using PopUp;
@@ -180,7 +179,6 @@ namespace Tests
 		public void HomeOffersWelcomeOnFirstRunRedeemAndExit()
 		{
 			// A new app session: the overlay fades once, then the dust plays.
-			typeof(InitialPage).GetField("FadeDoneOnce", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			Fixture.StartHost();
 			Fixture.Run("wait 5.8");
 			var home = PageObject<InitialPage>().GetComponent<InitialPage>();

@@ -161,12 +161,10 @@ namespace Tests
 				tutorials.Add(Fixture.Run("click StartMinigame", "wait 1", "show"));
 				Fixture.Run("click BackButton", "wait 1");
 			}
-			// Due on the third visit; a visit whose tutorial tip is the instructional first one (the
-			// tips' cursor is shared by the whole run) puts it off to the next.
+			// Due on the third visit, unless that visit's tip is an instructional one.
 			int[] tips = Enumerable.Range(0, 5).Where(i => tutorials[i].Contains("titleText: DID YOU KNOW?")).ToArray();
-			Assert.InRange(tips.First(), 2, 3);
-			Assert.Contains("The Enigma machine", tutorials[tips.First()]);
-			Assert.Single(tips);
+			Assert.Equal(new[] { 2 }, tips);
+			Assert.Contains("The Enigma machine", tutorials[2]);
 		}
 
 		[Fact]

@@ -204,9 +204,7 @@ namespace Example
 		/// </summary>
 		private static GameObject DebugPage(DifficultyLevel[] presets)
 		{
-			var page = Prefabs.Create<IntelSortMinigameDebug>("IntelSortDebug");
-			((RectTransform)page.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
-			page.gameObject.AddComponent<PageAnimator>().Duration = Scenes.PageTransitionSeconds;
+			var page = Scenes.PagePrefab("IntelSortDebug", typeof(IntelSortMinigameDebug)).GetComponent<IntelSortMinigameDebug>();
 			page.DifficultyLevelPresets = presets;
 			PresetButton(page, "PreviousPreset", -1);
 			PresetButton(page, "NextPreset", 1);

@@ -126,9 +126,7 @@ namespace Example
 		/// <summary>The debug page, holding the tuning panel with its controls, captioned, on the panel's menu.</summary>
 		private static GameObject DebugPage()
 		{
-			var page = Prefabs.Create<CodebreakerDebugPage>("CodebreakerDebug");
-			((RectTransform)page.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
-			page.gameObject.AddComponent<PageAnimator>().Duration = Scenes.PageTransitionSeconds;
+			var page = Scenes.PagePrefab("CodebreakerDebug", typeof(CodebreakerDebugPage)).GetComponent<CodebreakerDebugPage>();
 			var panel = (CodebreakerGameModifier)Prefabs.Add(Prefabs.Object("CodebreakerGameModifier", page.transform), typeof(CodebreakerGameModifier), 0);
 			Transform menu = panel.GameModificationMenu.transform;
 			panel.HideModificationWindowButton.transform.SetParent(menu, false);

@@ -68,7 +68,7 @@ namespace Example
 			page.rewardAssets.difficultyMapDecoder = DifficultySprites("MapDecoder");
 
 			var challenges = (ChallengeManager)Prefabs.Add(page.gameObject, typeof(ChallengeManager), 0);
-			challenges.Challenges = LoadChallenges("Pages.RewardPage");
+			challenges.Challenges = LeaderboardsArea.Challenges("Pages.RewardPage");
 
 			page.CloseButton.gameObject.AddComponent<GoBackButton>();
 			page.MyRewardsButton.gameObject.AddComponent<GoToPageButton>().PageName = "ProfilePage";
@@ -104,42 +104,5 @@ namespace Example
 			return new[] { "Intermediate", "Hard", "Veteran" }.Select(d => Prefabs.Sprite(minigame + d)).ToArray();
 		}
 
-		/// <summary>The challenges of one set of Resources/Data/Challenges, one asset each.</summary>
-		private static Challenge[] LoadChallenges(string set)
-		{
-			var data = JsonUtility.FromJson<ChallengeData>(Resources.Load<TextAsset>("Data/Challenges").text);
-			return data.ChallengeSets.First(s => s.Minigame == set).Challenges.Select(entry =>
-			{
-				var challenge = ScriptableObject.CreateInstance<Challenge>();
-				challenge.name = entry.name;
-				challenge.Title = entry.Title;
-				challenge.CoolTitle = entry.CoolTitle;
-				challenge.Description = entry.Description;
-				return challenge;
-			}).ToArray();
-		}
-
-		/// <summary>The shape of Resources/Data/Challenges.</summary>
-		[Serializable]
-		private class ChallengeData
-		{
-			public ChallengeSet[] ChallengeSets;
-		}
-
-		[Serializable]
-		private class ChallengeSet
-		{
-			public string Minigame;
-			public ChallengeEntry[] Challenges;
-		}
-
-		[Serializable]
-		private class ChallengeEntry
-		{
-			public string name;
-			public string Title;
-			public string CoolTitle;
-			public string Description;
-		}
 	}
 }

@@ -59,9 +59,7 @@ namespace Example
 		/// <summary>The debug page, holding the tuning panel.</summary>
 		private static GameObject DebugPage()
 		{
-			var page = Prefabs.Create<TranssmisionDebugPage>("TransmissionDebug");
-			((RectTransform)page.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
-			page.gameObject.AddComponent<PageAnimator>().Duration = Scenes.PageTransitionSeconds;
+			var page = Scenes.PagePrefab("TransmissionDebug", typeof(TranssmisionDebugPage)).GetComponent<TranssmisionDebugPage>();
 			var panel = (TransmissionGameModifier)Prefabs.Add(Prefabs.Object("TransmissionGameModifier", page.transform), typeof(TransmissionGameModifier), 0);
 			Transform menu = panel.GameModificationMenu.transform;
 			panel.HideModificationWindowButton.transform.SetParent(menu, false);
