@@ -52,6 +52,23 @@ namespace Example
 			return page;
 		}
 
+		/// <summary>
+		/// A minigame's debug page prefab holding its tuning panel, whose rows, toggles and hide
+		/// button sit on the panel's menu.
+		/// </summary>
+		public static T GameModifierPage<T>(string name, Type pageType) where T : Pages.Minigames.GameModifier
+		{
+			GameObject page = PagePrefab(name, pageType);
+			var panel = (T)Prefabs.Add(Prefabs.Object(typeof(T).Name, page.transform), typeof(T), 0);
+			Transform menu = panel.GameModificationMenu.transform;
+			panel.HideModificationWindowButton.transform.SetParent(menu, false);
+			foreach (Component control in panel.GetComponentsInChildren<Pages.ValueChangeUI>(true).Cast<Component>().Concat(panel.GetComponentsInChildren<Toggle>(true)))
+			{
+				control.transform.SetParent(menu, false);
+			}
+			return panel;
+		}
+
 		/// <summary>The prefab of a page, to change in place.</summary>
 		public static T Page<T>() where T : PageContent
 		{

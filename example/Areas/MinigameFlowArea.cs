@@ -123,22 +123,15 @@ namespace Example
 			return game;
 		}
 
-		/// <summary>The debug page, holding the tuning panel with its controls, captioned, on the panel's menu.</summary>
+		/// <summary>The debug page, holding the tuning panel with its toggles captioned.</summary>
 		private static GameObject DebugPage()
 		{
-			var page = Scenes.PagePrefab("CodebreakerDebug", typeof(CodebreakerDebugPage)).GetComponent<CodebreakerDebugPage>();
-			var panel = (CodebreakerGameModifier)Prefabs.Add(Prefabs.Object("CodebreakerGameModifier", page.transform), typeof(CodebreakerGameModifier), 0);
-			Transform menu = panel.GameModificationMenu.transform;
-			panel.HideModificationWindowButton.transform.SetParent(menu, false);
-			foreach (Component control in panel.GetComponentsInChildren<ValueChangeUI>(true).Cast<Component>().Concat(panel.GetComponentsInChildren<Toggle>(true)))
-			{
-				control.transform.SetParent(menu, false);
-			}
+			var panel = Scenes.GameModifierPage<CodebreakerGameModifier>("CodebreakerDebug", typeof(CodebreakerDebugPage));
 			Caption(panel.UseNumberToggle, "Numbers");
 			Caption(panel.UseAlfabetToggle, "Alphabet");
 			Caption(panel.UseSignsToggle, "Signs");
 			Caption(panel.UseDebugValuesToggle, "Use these values");
-			return page.gameObject;
+			return panel.transform.parent.gameObject;
 		}
 
 		private static void Caption(Toggle toggle, string caption)

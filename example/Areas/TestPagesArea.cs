@@ -59,15 +59,7 @@ namespace Example
 		/// <summary>The debug page, holding the tuning panel.</summary>
 		private static GameObject DebugPage()
 		{
-			var page = Scenes.PagePrefab("TransmissionDebug", typeof(TranssmisionDebugPage)).GetComponent<TranssmisionDebugPage>();
-			var panel = (TransmissionGameModifier)Prefabs.Add(Prefabs.Object("TransmissionGameModifier", page.transform), typeof(TransmissionGameModifier), 0);
-			Transform menu = panel.GameModificationMenu.transform;
-			panel.HideModificationWindowButton.transform.SetParent(menu, false);
-			foreach (ValueChangeUI control in panel.GetComponentsInChildren<ValueChangeUI>(true))
-			{
-				control.transform.SetParent(menu, false);
-			}
-			return page.gameObject;
+			return Scenes.GameModifierPage<TransmissionGameModifier>("TransmissionDebug", typeof(TranssmisionDebugPage)).transform.parent.gameObject;
 		}
 
 		private static View Readout(GameObject owner)
