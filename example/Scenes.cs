@@ -95,7 +95,8 @@ namespace Example
 			Resources.Register("PopUp/PleaseWait", Overlay<PopUp.PleaseWait>("PleaseWait"));
 			Resources.Register("PopUp/PopUp", Overlay<PopUp.PopUp>("PopUp"));
 			GameObject loading = Overlay<PopUp.SendingRequest>("LoadingIndicator");
-			Prefabs.Add(loading, typeof(LoadingIndicator), 0);
+			var indicator = (LoadingIndicator)Prefabs.Add(loading, typeof(LoadingIndicator), 0);
+			indicator.morseCodeAudioSource.clip = AudioClip.Create("Morse", 4f);
 			Resources.Register("PopUp/LoadingIndicator", loading);
 		}
 

@@ -9,8 +9,12 @@ namespace Tests
 	/// <summary>Starts the host afresh for a test, with its own empty data folder.</summary>
 	public static class Fixture
 	{
+		/// <summary>Starts the host for a new player, with services that heard nothing yet.</summary>
 		public static string StartHost(string scene = Example.Scenes.First)
 		{
+			Services.AnalyticsService.Clear();
+			Services.BackendServer.Reset();
+			Services.PushNotifications.Clear();
 			string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Relaunch(dataPath, scene);
 			return dataPath;

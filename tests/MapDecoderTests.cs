@@ -16,6 +16,12 @@ namespace Tests
 	/// <summary>MapDecoder ("ARMY") reached from the missions page and played by drawing paths.</summary>
 	public class MapDecoderTests
 	{
+		/// <summary>The same maps on every run.</summary>
+		public MapDecoderTests()
+		{
+			UnityEngine.Random.InitState(11);
+		}
+
 		[Fact]
 		public void PrepareTakesTheChosenDifficultysLevelAndSpawnsTheFirstRound()
 		{

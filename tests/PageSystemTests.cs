@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Linq;
+using System.Reflection;
 using Pages;
 using PagesSystem;
 using PopUp;
@@ -16,6 +18,18 @@ namespace Tests
 			return PageStack.Instance.GetComponentsInChildren<T>(true).Single().gameObject;
 		}
 
+		/// <summary>How many page prefabs the page list has loaded so far.</summary>
+		private static int LoadedPages()
+		{
+			var loaded = (IDictionary)typeof(PagesList).GetField("m_Prefabs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Example.Scenes.PageList);
+			return loaded.Count;
+		}
+
+		private static int PagesToLoad()
+		{
+			return Example.Scenes.PageList.pagesRecords.records.Count(r => r.load);
+		}
+
 		[Fact]
 		public void StartPlaysTheSplashWhileThePagesLoadThenShowsHome()
 		{
@@ -24,22 +38,29 @@ namespace Tests
 			var splash = Object.FindObjectOfType<Splash.SplashScreen>();
 			Assert.NotNull(splash);
 			Assert.Equal(1f, splash.m_Pages[0].m_PageCanvasGroup.alpha);
+			Assert.Equal(0f, splash.m_Pages[1].m_PageCanvasGroup.alpha);
+			Assert.Equal(PagesToLoad(), LoadedPages());
 			Assert.Null(Object.FindObjectOfType<PageStack>());
 
 			string home = Fixture.Run("wait 5", "show");
 			Assert.StartsWith("[InitialPage]", home);
 			Assert.Contains("InitialPage/Missions [button]", home);
 			Assert.Null(Object.FindObjectOfType<Splash.SplashScreen>());
-			Assert.NotNull(Example.Scenes.PageList.GetPage("MissionsPage"));
 		}
 
 		[Fact]
-		public void BatchLoadingLoadsAPartOfThePagesPerSplashPage()
+		public void BatchLoadingLoadsAPartOfThePagesAfterEachSplashPage()
 		{
 			Fixture.StartHost();
 			Example.Scenes.PageList.batchLoad = true;
+			while (LoadedPages() == 0)
+			{
+				EngineLoop.Step();
+			}
+			Assert.Equal(PagesToLoad() / 2, LoadedPages());
+			Assert.NotNull(Object.FindObjectOfType<Splash.SplashScreen>());
 			Assert.StartsWith("[InitialPage]", Fixture.Run("wait 6", "show"));
-			Assert.NotNull(Example.Scenes.PageList.GetPage(typeof(SettingsPage)));
+			Assert.Equal(PagesToLoad(), LoadedPages());
 		}
 
 		[Fact]
@@ -51,7 +72,9 @@ namespace Tests
 			Assert.IsType<MissionsPage>(Fixture.TopPage());
 			Assert.False(PageObject<InitialPage>().activeSelf);
 
-			Fixture.Run("click ProfileButton", "wait 1");
+			PageStack.Instance.Navigate<CodeRedemptionCodeIsInvalid>(new APIErrorNavigationParameters(new BackendError("CODEUSED", "This code was used")));
+			Assert.Contains("ErrorMessage: This code was used", Fixture.Run("wait 1", "show"));
+			Fixture.Run("click CloseButton", "wait 1", "click ProfileButton", "wait 1");
 			Assert.IsType<ProfilePage>(Fixture.TopPage());
 			PageStack.Instance.Navigate("SettingsPage");
 			Fixture.Run("wait 1");
@@ -120,21 +143,34 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TransitionsSlideThePageInCallingItsDelegateThenComplete()
+		public void TransitionsMoveThePageCallItsDelegateAndSetItsSortingLayer()
 		{
 			Fixture.StartAtHome();
 			PageStack.Instance.Navigate<BlurTestPage>(NavigationParameters.None, true, false, false);
-			var page = (RectTransform)PageObject<BlurTestPage>().transform;
+			var blur = PageObject<BlurTestPage>().GetComponent<BlurTestPage>();
+			var page = (RectTransform)blur.transform;
 			Fixture.Run("wait 0.1");
 			Assert.InRange(page.anchoredPosition.x, 1f, Screen.width - 1f);
+			Assert.InRange(blur.contentGroup.alpha, 0.01f, 0.99f);
 			Fixture.Run("wait 0.5");
 			Assert.Equal(Vector2.zero, page.anchoredPosition);
-			Assert.Equal(SortingLayer.NameToID("TopPage"), page.GetComponent<PageSortingLayerController>().SortingLayer.Value);
+			Assert.Equal(1f, blur.contentGroup.alpha);
+			int top = SortingLayer.NameToID("TopPage");
+			Assert.Equal(top, page.GetComponent<PageSortingLayerController>().SortingLayer.Value);
+			Assert.Equal(top, page.GetComponent<Canvas>().sortingLayerID);
+			Assert.Equal(top, page.Find("Frame").GetComponent<SpriteRenderer>().sortingLayerID);
+			Assert.Equal(top, page.Find("Stamp").GetComponent<UnityEngine.Rendering.SortingGroup>().sortingLayerID);
+			Assert.Equal(new Vector4(187.5f, 333.5f, 0f, 0f), Shader.GetGlobalVector("_UIPageOffset"));
 
 			PageStack.Instance.GoBack(NavigationParameters.None, true, true);
 			Fixture.Run("wait 0.1");
 			Assert.IsType<InitialPage>(Fixture.TopPage());
 			Assert.Equal(Vector2.zero, ((RectTransform)PageObject<InitialPage>().transform).anchoredPosition);
+			Assert.Equal(top, PageObject<InitialPage>().GetComponentInChildren<ParticleSystemRenderer>().sortingLayerID);
+
+			Fixture.Run("key Escape", "wait 0.1");
+			Assert.InRange(((RectTransform)PageObject<ExitGamePage>().transform).anchoredPosition.y, -Screen.height + 1f, -1f);
+			Assert.Equal(0f, ((RectTransform)PageObject<ExitGamePage>().transform).anchoredPosition.x);
 		}
 
 		[Fact]
@@ -156,7 +192,10 @@ namespace Tests
 
 			SendingRequest.Show();
 			Assert.True(SendingRequest.IsActive);
-			Assert.NotNull(Object.FindObjectOfType<LoadingIndicator>());
+			var loading = Object.FindObjectOfType<LoadingIndicator>();
+			Fixture.Run("wait 2");
+			Assert.InRange(loading.morseCodeTransform.anchoredPosition.x, loading.morseCodeEndX + 1f, loading.morseCodeStartX - 1f);
+			Assert.True(loading.morseCodeAudioSource.isPlaying);
 			SendingRequest.Hide();
 			Assert.False(SendingRequest.IsActive);
 

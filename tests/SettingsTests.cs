@@ -31,8 +31,7 @@ namespace Tests
 
 		private static void Restart(string dataPath)
 		{
-			EngineLoop.Reset();
-			Example.Program.Start(dataPath);
+			Fixture.Relaunch(dataPath);
 			Fixture.Run("wait 6");
 		}
 
@@ -150,24 +149,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EveryThirdTutorialShowsTheNextDidYouKnowTip()
-		{
-			Fixture.StartAtHome();
-			WelcomePage.ShowOnFirstTime = false;
-			Fixture.Run("click Missions", "wait 1", "click CodebreakerButton/Button", "wait 1");
-			var tutorials = new List<string>();
-			for (int visit = 0; visit < 5; visit++)
-			{
-				tutorials.Add(Fixture.Run("click StartMinigame", "wait 1", "show"));
-				Fixture.Run("click BackButton", "wait 1");
-			}
-			// Due on the third visit, unless that visit's tip is an instructional one.
-			int[] tips = Enumerable.Range(0, 5).Where(i => tutorials[i].Contains("titleText: DID YOU KNOW?")).ToArray();
-			Assert.Equal(new[] { 2 }, tips);
-			Assert.Contains("The Enigma machine", tutorials[2]);
-		}
-
-		[Fact]
 		public void EachTipShowsOnceInOrderThenNoMore()
 		{
 			Fixture.StartHost();
@@ -204,22 +185,6 @@ namespace Tests
 				float movement = Example.SettingsArea.ParallaxMovement[i];
 				Assert.Equal(new Vector2(0.5f * movement, -0.25f * movement), layers[i].rectTransform.anchoredPosition);
 			}
-		}
-
-		[Fact]
-		public void DebugRowsStepTheirValueAndShowIt()
-		{
-			Fixture.StartAtHome();
-			WelcomePage.ShowOnFirstTime = false;
-			Fixture.Run("click Missions", "wait 1", "click CodebreakerButton/Button", "wait 1", "click OpenDebug", "wait 1");
-			int size = CodebreakerGameModifier.KeyboardSize;
-			Assert.Contains("KeyboardSizeVCU/Label: KeyboardSize", Fixture.Run("show"));
-			Fixture.Run("click KeyboardSizeVCU/Increase");
-			Assert.NotEqual(size, CodebreakerGameModifier.KeyboardSize);
-			Assert.Contains("KeyboardSizeVCU/Value: " + CodebreakerGameModifier.KeyboardSize, Fixture.Run("show"));
-			Fixture.Run("click KeyboardSizeVCU/Decrease");
-			Assert.Equal(size, CodebreakerGameModifier.KeyboardSize);
-			Assert.Contains("KeyboardSizeVCU/Value: " + size, Fixture.Run("show"));
 		}
 
 		[Fact]

@@ -2,7 +2,7 @@ namespace PagesSystem
 {
 	/// <summary>
 	/// Which way a page transition runs. In (also called Forwards) is a page animating onto the
-	/// screen; Out (Backwards) is a page animating off it. The short names are aliases of the
+	/// screen; TransitionOut is a page animating off it. The short names are aliases of the
 	/// Transition values, so either spelling compares equal.
 	/// </summary>
 	public enum PageAnimationTransitionDirection
@@ -10,8 +10,6 @@ namespace PagesSystem
 		TransitionIn = 0,
 		TransitionOut = 1,
 		In = TransitionIn,
-		Out = TransitionOut,
-		Forwards = TransitionIn,
-		Backwards = TransitionOut
+		Forwards = TransitionIn
 	}
 }

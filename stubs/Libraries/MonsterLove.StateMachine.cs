@@ -16,7 +16,6 @@ namespace MonsterLove.StateMachine
         private readonly Dictionary<T, MethodInfo> _enter = new Dictionary<T, MethodInfo>();
         private readonly Dictionary<T, MethodInfo> _exit = new Dictionary<T, MethodInfo>();
         private T _state;
-        private T _lastState;
         private bool _hasState;
         private int _transition;
 
@@ -37,11 +36,6 @@ namespace MonsterLove.StateMachine
             return new StateMachine<T>(component);
         }
 
-        /// <summary>The current state (the enum's default before the first ChangeState).</summary>
-        public T State { get { return _state; } }
-
-        public T LastState { get { return _lastState; } }
-
         public void ChangeState(T newState)
         {
             if (_hasState && EqualityComparer<T>.Default.Equals(_state, newState)) return;
@@ -59,7 +53,6 @@ namespace MonsterLove.StateMachine
 
         private void Enter(int transition, T newState)
         {
-            _lastState = _state;
             _state = newState;
             _hasState = true;
             IEnumerator enterRoutine = Invoke(_enter, newState);

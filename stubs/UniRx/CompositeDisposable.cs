@@ -11,8 +11,6 @@ namespace UniRx
         private readonly List<IDisposable> _items = new List<IDisposable>();
         private bool _isDisposed;
 
-        public bool IsDisposed { get { lock (_items) return _isDisposed; } }
-
         public int Count { get { lock (_items) return _items.Count; } }
 
         public bool IsReadOnly { get { return false; } }

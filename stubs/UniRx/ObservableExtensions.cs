@@ -10,20 +10,5 @@ namespace UniRx
         {
             return global::System.ObservableExtensions.Subscribe(source, onNext);
         }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
-        {
-            return global::System.ObservableExtensions.Subscribe(source, onNext, onError);
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
-        {
-            return global::System.ObservableExtensions.Subscribe(source, onNext, onCompleted);
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-        {
-            return global::System.ObservableExtensions.Subscribe(source, onNext, onError, onCompleted);
-        }
     }
 }

@@ -25,7 +25,6 @@ namespace UniRx
 
     public struct CollectionMoveEvent<T>
     {
-        public CollectionMoveEvent(int oldIndex, int newIndex, T value) : this() { OldIndex = oldIndex; NewIndex = newIndex; Value = value; }
         public int OldIndex { get; private set; }
         public int NewIndex { get; private set; }
         public T Value { get; private set; }
@@ -68,11 +67,6 @@ namespace UniRx
         {
         }
 
-        public ReactiveCollection(IEnumerable<T> collection)
-        {
-            foreach (var item in collection) Add(item);
-        }
-
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
@@ -101,15 +95,6 @@ namespace UniRx
             base.ClearItems();
             if (_reset != null) _reset.OnNext(Unit.Default);
             if (countBefore > 0 && _countChanged != null) _countChanged.OnNext(Count);
-        }
-
-        /// <summary>Moves an item to another index; reported as a move, the count stays.</summary>
-        public void Move(int oldIndex, int newIndex)
-        {
-            T item = this[oldIndex];
-            base.RemoveItem(oldIndex);
-            base.InsertItem(newIndex, item);
-            if (_move != null) _move.OnNext(new CollectionMoveEvent<T>(oldIndex, newIndex, item));
         }
 
         private IObservable<TEvent> Observe<TEvent>(ref Subject<TEvent> subject)

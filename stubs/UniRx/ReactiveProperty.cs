@@ -11,13 +11,8 @@ namespace UniRx
         bool HasValue { get; }
     }
 
-    public interface IReactiveProperty<T> : IReadOnlyReactiveProperty<T>
-    {
-        new T Value { get; set; }
-    }
-
     [Serializable]
-    public class ReactiveProperty<T> : IReactiveProperty<T>, IDisposable
+    public class ReactiveProperty<T> : IReadOnlyReactiveProperty<T>, IDisposable
     {
         private static readonly IEqualityComparer<T> Comparer = EqualityComparer<T>.Default;
 
@@ -104,21 +99,18 @@ namespace UniRx
     public class IntReactiveProperty : ReactiveProperty<int>
     {
         public IntReactiveProperty() { }
-        public IntReactiveProperty(int initialValue) : base(initialValue) { }
     }
 
     [Serializable]
     public class FloatReactiveProperty : ReactiveProperty<float>
     {
         public FloatReactiveProperty() { }
-        public FloatReactiveProperty(float initialValue) : base(initialValue) { }
     }
 
     [Serializable]
     public class BoolReactiveProperty : ReactiveProperty<bool>
     {
         public BoolReactiveProperty() { }
-        public BoolReactiveProperty(bool initialValue) : base(initialValue) { }
     }
 
     internal sealed class EmptyDisposable : IDisposable

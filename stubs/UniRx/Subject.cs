@@ -8,8 +8,6 @@ namespace UniRx
     {
         private readonly System.Reactive.Subjects.Subject<T> _inner = new System.Reactive.Subjects.Subject<T>();
 
-        public bool HasObservers { get { return _inner.HasObservers; } }
-
         public void OnNext(T value) { _inner.OnNext(value); }
         public void OnError(Exception error) { _inner.OnError(error); }
         public void OnCompleted() { _inner.OnCompleted(); }

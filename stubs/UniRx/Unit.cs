@@ -12,7 +12,5 @@ namespace UniRx
         public override bool Equals(object obj) { return obj is Unit; }
         public override int GetHashCode() { return 0; }
         public override string ToString() { return "()"; }
-        public static bool operator ==(Unit left, Unit right) { return true; }
-        public static bool operator !=(Unit left, Unit right) { return false; }
     }
 }

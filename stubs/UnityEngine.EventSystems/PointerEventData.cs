@@ -5,9 +5,7 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
+            Left = 0
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
@@ -41,12 +39,6 @@ namespace UnityEngine.EventSystems
         public Camera pressEventCamera
         {
             get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; }
-        }
-
-        /// <summary>The camera of the raycaster that the pointer is over (null for an overlay canvas).</summary>
-        public Camera enterEventCamera
-        {
-            get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; }
         }
     }
 }

@@ -52,7 +52,6 @@ namespace UnityEngine.EventSystems
             data.pointerCurrentRaycast = Raycast(go, screenPos);
             data.pointerPressRaycast = data.pointerCurrentRaycast;
             s_Presses[go] = data;
-            Input.SetMousePosition(screenPos);
             Input.SetMouseButton(0, true);
 
             GameObject press = ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
@@ -155,30 +154,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        /// <summary>
-        /// The pointer leaves the object: it and any hovered object under it get PointerExit, deepest first.
-        /// </summary>
-        public static void Exit(GameObject go)
-        {
-            ForgetDestroyed();
-            if (go == null)
-                return;
-            PointerEventData data = NewEventData(go, ScreenPositionOf(go));
-            if (!s_Hovered.Contains(go))
-            {
-                Execute<IPointerExitHandler>(go, data, (h, d) => h.OnPointerExit(d));
-                return;
-            }
-            foreach (GameObject hovered in s_Hovered.ToArray())
-            {
-                if (IsSelfOrChildOf(hovered, go))
-                {
-                    s_Hovered.Remove(hovered);
-                    Execute<IPointerExitHandler>(hovered, data, (h, d) => h.OnPointerExit(d));
-                }
-            }
-        }
-
         private static void Release(GameObject go, PointerEventData data, bool sendClick)
         {
             s_Presses.Remove(go);
@@ -218,7 +193,6 @@ namespace UnityEngine.EventSystems
         private static RaycastResult Raycast(GameObject go, Vector2 screenPos)
         {
             var result = new RaycastResult();
-            result.gameObject = go;
             result.screenPosition = screenPos;
             for (Transform t = go.transform; t != null && result.module == null; t = t.parent)
             {
@@ -266,14 +240,6 @@ namespace UnityEngine.EventSystems
                     break;
             }
             return true;
-        }
-
-        private static bool IsSelfOrChildOf(GameObject go, GameObject parent)
-        {
-            for (Transform t = go.transform; t != null; t = t.parent)
-                if (t.gameObject == parent)
-                    return true;
-            return false;
         }
 
         private static void ForgetDestroyed()

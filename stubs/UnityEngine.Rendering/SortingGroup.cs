@@ -5,12 +5,6 @@ namespace UnityEngine.Rendering
 	{
 		public int sortingLayerID { get; set; }
 
-		public string sortingLayerName
-		{
-			get { return SortingLayer.IDToName(sortingLayerID); }
-			set { sortingLayerID = SortingLayer.NameToID(value); }
-		}
-
 		public int sortingOrder { get; set; }
 	}
 }

@@ -46,18 +46,16 @@ namespace UnityEngine.SocialPlatforms.Impl
 
     public class Score : IScore
     {
-        public Score(string leaderboardID, long value, string userID, DateTime date, int rank)
+        public Score(string leaderboardID, long value, string userID, int rank)
         {
             this.leaderboardID = leaderboardID;
             this.value = value;
             this.userID = userID;
-            this.date = date;
             this.rank = rank;
         }
 
         public string leaderboardID { get; set; }
         public long value { get; set; }
-        public DateTime date { get; private set; }
         public string formattedValue { get { return value.ToString(CultureInfo.InvariantCulture); } }
         public string userID { get; private set; }
         public int rank { get; private set; }
@@ -70,8 +68,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 
     public class Leaderboard : ILeaderboard
     {
-        private volatile bool _loading;
-
         public Leaderboard()
         {
             id = string.Empty;
@@ -80,12 +76,6 @@ namespace UnityEngine.SocialPlatforms.Impl
             range = new Range(1, 10);
             scores = new IScore[0];
             title = string.Empty;
-        }
-
-        public bool loading
-        {
-            get { return _loading; }
-            internal set { _loading = value; }
         }
 
         public string id { get; set; }

@@ -25,16 +25,6 @@ namespace UnityEngine.SocialPlatforms
         /// <summary>Stand-in-only: how many times a leaderboard UI was asked for.</summary>
         public static int LeaderboardUIRequests { get; private set; }
 
-        /// <summary>Stand-in-only: the local player's id and name (defaults "local-player", "Player").</summary>
-        public static void SetLocalUser(string id, string userName)
-        {
-            lock (Gate)
-            {
-                TheLocalUser.id = id;
-                TheLocalUser.userName = userName;
-            }
-        }
-
         /// <summary>Stand-in-only: records another player's score (the player's id is the name).</summary>
         public static void AddScore(string leaderboardId, string userName, long score, bool isFriend = false)
         {
@@ -45,16 +35,6 @@ namespace UnityEngine.SocialPlatforms
                 if (user == null) book.Users.Add(user = new UserRecord { Id = userName, Name = userName });
                 user.IsFriend = isFriend;
                 book.Scores.Add(new ScoreRecord { Board = leaderboardId, UserId = userName, Value = score, Date = DateTime.UtcNow });
-                SaveBook();
-            }
-        }
-
-        /// <summary>Stand-in-only: forgets every score and other player.</summary>
-        public static void ClearScores()
-        {
-            lock (Gate)
-            {
-                _book = new ScoreBook();
                 SaveBook();
             }
         }
@@ -142,7 +122,6 @@ namespace UnityEngine.SocialPlatforms
                 return;
             }
             bool success = false;
-            leaderboard.loading = true;
             try
             {
                 lock (Gate)
@@ -161,16 +140,7 @@ namespace UnityEngine.SocialPlatforms
             {
                 Debug.LogError(e.ToString());
             }
-            finally
-            {
-                leaderboard.loading = false;
-            }
             Call(callback, success);
-        }
-
-        public bool GetLoading(ILeaderboard board)
-        {
-            return board != null && board.loading;
         }
 
         private static void Call(Action<bool> callback, bool result)
@@ -203,7 +173,7 @@ namespace UnityEngine.SocialPlatforms
             var ranked = new List<Score>(ordered.Count);
             for (int i = 0; i < ordered.Count; i++)
             {
-                ranked.Add(new Score(board, ordered[i].Value, ordered[i].UserId, ordered[i].Date, i + 1));
+                ranked.Add(new Score(board, ordered[i].Value, ordered[i].UserId, i + 1));
             }
             return ranked;
         }

@@ -45,9 +45,7 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string leaderboardID { get; set; }
         long value { get; set; }
-        DateTime date { get; }
         string formattedValue { get; }
         string userID { get; }
         int rank { get; }
@@ -55,7 +53,6 @@ namespace UnityEngine.SocialPlatforms
 
     public interface ILeaderboard
     {
-        bool loading { get; }
         string id { get; set; }
         UserScope userScope { get; set; }
         Range range { get; set; }
@@ -77,6 +74,5 @@ namespace UnityEngine.SocialPlatforms
         void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback);
         void Authenticate(ILocalUser user, Action<bool> callback);
         void LoadScores(ILeaderboard board, Action<bool> callback);
-        bool GetLoading(ILeaderboard board);
     }
 }

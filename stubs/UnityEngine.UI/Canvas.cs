@@ -5,8 +5,7 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
+        ScreenSpaceCamera = 1
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -25,34 +24,6 @@ namespace UnityEngine
         {
             get { return SortingLayer.IDToName(sortingLayerID); }
             set { sortingLayerID = SortingLayer.NameToID(value); }
-        }
-
-        /// <summary>True when no parent object has a Canvas.</summary>
-        public bool isRootCanvas
-        {
-            get
-            {
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                    if (t.GetComponent<Canvas>() != null)
-                        return false;
-                return true;
-            }
-        }
-
-        /// <summary>The Canvas closest to the root, or this one.</summary>
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                {
-                    Canvas c = t.GetComponent<Canvas>();
-                    if (c != null)
-                        root = c;
-                }
-                return root;
-            }
         }
 
         public static Material GetDefaultCanvasMaterial()

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         [System.NonSerialized] private CanvasRenderer m_CanvasRenderer;
 
@@ -35,12 +34,6 @@ namespace UnityEngine.UI
                 m_Color = value;
                 SetVerticesDirty();
             }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
         }
 
         /// <summary>The material set on this graphic, else the default UI material.</summary>
@@ -82,15 +75,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public RectTransform rectTransform
-        {
-            get
-            {
-                var rt = transform as RectTransform;
-                return rt != null ? rt : GetComponent<RectTransform>();
-            }
-        }
-
         public virtual void SetAllDirty()
         {
             SetVerticesDirty();
@@ -123,12 +107,5 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get { return m_Maskable; }
-            set { m_Maskable = value; }
-        }
     }
 }

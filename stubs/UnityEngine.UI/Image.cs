@@ -6,7 +6,6 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple = 0,
-            Sliced = 1,
             Tiled = 2,
             Filled = 3
         }
@@ -15,7 +14,6 @@ namespace UnityEngine.UI
         [System.NonSerialized] private Sprite m_OverrideSprite;
         [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] [Range(0, 1)] private float m_FillAmount = 1f;
-        [SerializeField] private bool m_PreserveAspect;
 
         public Sprite sprite
         {
@@ -66,12 +64,6 @@ namespace UnityEngine.UI
                 m_FillAmount = clamped;
                 SetVerticesDirty();
             }
-        }
-
-        public bool preserveAspect
-        {
-            get { return m_PreserveAspect; }
-            set { m_PreserveAspect = value; }
         }
     }
 }

@@ -67,11 +67,6 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
         private float ClampValue(float input)
         {
             float newValue = Mathf.Clamp(input, minValue, maxValue);

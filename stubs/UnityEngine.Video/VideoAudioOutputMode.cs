@@ -5,7 +5,6 @@ namespace UnityEngine.Video
 	{
 		None = 0,
 		AudioSource = 1,
-		Direct = 2,
-		APIOnly = 3
+		Direct = 2
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Video.VideoPlayer (Unity engine): prepare/play/pause/stop state, playback time in scaled frame time, and the prepared and end-of-clip events; no picture.
+// Stand-in for UnityEngine.Video.VideoPlayer (Unity engine): prepare/play/stop state, playback time in scaled frame time, and the prepared and end-of-clip events; no picture.
 namespace UnityEngine.Video
 {
 	/// <summary>
@@ -33,7 +33,6 @@ namespace UnityEngine.Video
 
 		public bool isPrepared { get; private set; }
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
 
 		public void Prepare()
 		{
@@ -54,24 +53,12 @@ namespace UnityEngine.Video
 				return;
 			}
 			isPlaying = true;
-			isPaused = false;
-		}
-
-		public void Pause()
-		{
-			if (isPlaying)
-			{
-				isPlaying = false;
-				isPaused = true;
-			}
-			m_PlayWhenPrepared = false;
 		}
 
 		/// <summary>Stops and releases the prepared clip: time back to 0, isPrepared false.</summary>
 		public void Stop()
 		{
 			isPlaying = false;
-			isPaused = false;
 			isPrepared = false;
 			m_Preparing = false;
 			m_PlayWhenPrepared = false;
@@ -89,7 +76,6 @@ namespace UnityEngine.Video
 				{
 					m_PlayWhenPrepared = false;
 					isPlaying = true;
-					isPaused = false;
 				}
 				return;
 			}

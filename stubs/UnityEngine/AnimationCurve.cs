@@ -31,8 +31,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int length { get { return Keys.Length; } }
-
 		private Keyframe[] Keys { get { return m_Curve ?? new Keyframe[0]; } }
 
 		/// <summary>

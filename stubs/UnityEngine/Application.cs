@@ -38,12 +38,6 @@ namespace UnityEngine
 			PlayerPrefs.DataPathChanged();
 		}
 
-		/// <summary>Stand-in only: makes the game see another platform (e.g. IPhonePlayer or Android).</summary>
-		public static void SetPlatform(RuntimePlatform value)
-		{
-			s_Platform = value;
-		}
-
 		public static void OpenURL(string url)
 		{
 			lock (OpenedUrls)

@@ -16,7 +16,6 @@ namespace UnityEngine
 	{
 		public Type m_Type0;
 		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent)
 		{
@@ -28,22 +27,10 @@ namespace UnityEngine
 			m_Type0 = requiredComponent;
 			m_Type1 = requiredComponent2;
 		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-			m_Type2 = requiredComponent3;
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
 	public sealed class DisallowMultipleComponent : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute
 	{
 	}
 
@@ -63,7 +50,6 @@ namespace UnityEngine
 	{
 		public string menuName { get; set; }
 		public string fileName { get; set; }
-		public int order { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
@@ -75,11 +61,6 @@ namespace UnityEngine
 		}
 
 		public readonly string menuItem;
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute
-	{
 	}
 
 	/// <summary>Base of the inspector drawing attributes.</summary>
@@ -132,11 +113,6 @@ namespace UnityEngine
 		{
 			height = 8f;
 		}
-
-		public SpaceAttribute(float height)
-		{
-			this.height = height;
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
@@ -150,12 +126,6 @@ namespace UnityEngine
 			minLines = 3;
 			maxLines = 3;
 		}
-
-		public TextAreaAttribute(int minLines, int maxLines)
-		{
-			this.minLines = minLines;
-			this.maxLines = maxLines;
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
@@ -166,11 +136,6 @@ namespace UnityEngine
 		public MultilineAttribute()
 		{
 			lines = 3;
-		}
-
-		public MultilineAttribute(int lines)
-		{
-			this.lines = lines;
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.AudioSource (Unity engine): playback state of a clip (isPlaying, time, volume...) advanced in real frame time; no sound.
 using System.Collections.Generic;
-using UnityEngine.Audio;
 
 namespace UnityEngine
 {
@@ -19,7 +18,6 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public float pitch { get; set; } = 1f;
-		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
 		/// <summary>0..1, clamped as in Unity.</summary>
 		public float volume
@@ -35,7 +33,7 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			if (clip == null || !isActiveAndEnabled)
+			if (clip == null || !enabled || !gameObject.activeInHierarchy)
 			{
 				return;
 			}
@@ -57,7 +55,7 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
-			if (clip == null || !isActiveAndEnabled)
+			if (clip == null || !enabled || !gameObject.activeInHierarchy)
 			{
 				return;
 			}

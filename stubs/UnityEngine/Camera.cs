@@ -61,12 +61,6 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		}
-
 		/// <summary>Screen pixel point (z = distance in front of the camera) to world.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{

@@ -37,8 +37,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)

@@ -20,7 +20,6 @@ namespace UnityEngine
 		private static int s_EndOfFramePasses;
 
 		internal readonly MonoBehaviour m_Owner;
-		internal readonly IEnumerator m_Routine;
 		private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		private List<Coroutine> m_Waiters;
 		private bool m_Done;
@@ -34,7 +33,6 @@ namespace UnityEngine
 		private Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			m_Owner = owner;
-			m_Routine = routine;
 			m_Stack.Push(routine);
 		}
 

@@ -60,11 +60,6 @@ namespace UnityEngine
 			return method;
 		}
 
-		internal static bool Has(object target, string message)
-		{
-			return Find(target.GetType(), message) != null;
-		}
-
 		/// <summary>Calls the message if the target has it; exceptions are logged, as Unity does.</summary>
 		internal static void Send(object target, string message, params object[] args)
 		{

@@ -14,10 +14,6 @@ namespace UnityEngine
 		// Set while Destroy runs OnDisable/OnDestroy: the object already counts as inactive.
 		internal bool m_Dying;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, new Type[0])
 		{
 		}
@@ -111,7 +107,7 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+				foreach (Type required in new[] { require.m_Type0, require.m_Type1 })
 				{
 					if (required != null && !required.IsAbstract && GetComponent(required) == null)
 					{

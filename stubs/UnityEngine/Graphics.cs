@@ -17,10 +17,5 @@ namespace UnityEngine
 			}
 			LastDrawMaterial = mat;
 		}
-
-		public static void DrawTexture(Rect screenRect, Texture texture)
-		{
-			DrawTexture(screenRect, texture, null);
-		}
 	}
 }

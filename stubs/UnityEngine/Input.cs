@@ -7,15 +7,11 @@ namespace UnityEngine
 	{
 		private static readonly object s_Lock = new object();
 
-		// Keys pressed with PressKey: down (and held) for the coming frame, up in the frame after.
+		// Keys pressed with PressKey: down for the coming frame.
 		private static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-		private static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
 
 		private static readonly HashSet<int> s_ButtonsHeld = new HashSet<int>();
-		private static readonly HashSet<int> s_ButtonsDown = new HashSet<int>();
-		private static readonly HashSet<int> s_ButtonsUp = new HashSet<int>();
 
-		private static Vector3 s_MousePosition;
 		private static Vector3 s_Acceleration;
 		private static int s_TouchCount;
 
@@ -28,57 +24,11 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>True while the key is held; a PressKey tap is held for one frame.</summary>
-		public static bool GetKey(KeyCode key)
-		{
-			lock (s_Lock)
-			{
-				return s_KeysDown.Contains(key);
-			}
-		}
-
-		/// <summary>True during the frame in which the key was released.</summary>
-		public static bool GetKeyUp(KeyCode key)
-		{
-			lock (s_Lock)
-			{
-				return s_KeysUp.Contains(key);
-			}
-		}
-
 		public static bool GetMouseButton(int button)
 		{
 			lock (s_Lock)
 			{
 				return s_ButtonsHeld.Contains(button);
-			}
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			lock (s_Lock)
-			{
-				return s_ButtonsDown.Contains(button);
-			}
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			lock (s_Lock)
-			{
-				return s_ButtonsUp.Contains(button);
-			}
-		}
-
-		/// <summary>Pointer position in screen pixels (origin bottom left).</summary>
-		public static Vector3 mousePosition
-		{
-			get
-			{
-				lock (s_Lock)
-				{
-					return s_MousePosition;
-				}
 			}
 		}
 
@@ -106,7 +56,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Stand-in only: taps a key; GetKeyDown and GetKey are true during the next frame only, GetKeyUp the frame after.</summary>
+		/// <summary>Stand-in only: taps a key; GetKeyDown is true during the next frame only.</summary>
 		public static void PressKey(KeyCode key)
 		{
 			lock (s_Lock)
@@ -115,28 +65,19 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Stand-in only: presses or releases a mouse button; Down/Up read true for the next frame.</summary>
+		/// <summary>Stand-in only: presses or releases a mouse button.</summary>
 		public static void SetMouseButton(int button, bool down)
 		{
 			lock (s_Lock)
 			{
-				if (down && s_ButtonsHeld.Add(button))
+				if (down)
 				{
-					s_ButtonsDown.Add(button);
+					s_ButtonsHeld.Add(button);
 				}
-				else if (!down && s_ButtonsHeld.Remove(button))
+				else
 				{
-					s_ButtonsUp.Add(button);
+					s_ButtonsHeld.Remove(button);
 				}
-			}
-		}
-
-		/// <summary>Stand-in only: moves the pointer (screen pixels).</summary>
-		public static void SetMousePosition(Vector3 position)
-		{
-			lock (s_Lock)
-			{
-				s_MousePosition = position;
 			}
 		}
 
@@ -158,16 +99,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Called by EngineLoop.Step after each frame: tapped keys go up, one-frame states clear.</summary>
+		/// <summary>Called by EngineLoop.Step after each frame: tapped keys go up.</summary>
 		internal static void EndFrame()
 		{
 			lock (s_Lock)
 			{
-				s_KeysUp.Clear();
-				s_KeysUp.UnionWith(s_KeysDown);
 				s_KeysDown.Clear();
-				s_ButtonsDown.Clear();
-				s_ButtonsUp.Clear();
 			}
 		}
 	}

@@ -32,17 +32,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in m_Coroutines.ToArray())
-			{
-				if (c.m_Routine == routine)
-				{
-					c.Stop();
-				}
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in m_Coroutines.ToArray())

@@ -30,8 +30,6 @@ namespace UnityEngine
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return m_InstanceId; }
-
 		/// <summary>A fresh identity for a copy made without running a constructor.</summary>
 		internal void NewIdentity()
 		{
@@ -78,16 +76,6 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-
-		public static Object Instantiate(Object original)
-		{
-			return ObjectCloner.Instantiate(original, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return ObjectCloner.Instantiate(original, parent);
-		}
 
 		public static T Instantiate<T>(T original) where T : Object
 		{

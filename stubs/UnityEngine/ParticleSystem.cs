@@ -6,8 +6,6 @@ namespace UnityEngine
 		private bool m_EmissionEnabled = true;
 
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
-		public bool isStopped { get { return !isPlaying && !isPaused; } }
 
 		/// <summary>A handle on this system's emission settings: changing a copy changes the system, as in Unity.</summary>
 		public EmissionModule emission { get { return new EmissionModule(this); } }
@@ -18,7 +16,6 @@ namespace UnityEngine
 			foreach (ParticleSystem system in Systems(withChildren))
 			{
 				system.isPlaying = true;
-				system.isPaused = false;
 			}
 		}
 
@@ -27,25 +24,7 @@ namespace UnityEngine
 			foreach (ParticleSystem system in Systems(withChildren))
 			{
 				system.isPlaying = false;
-				system.isPaused = false;
 			}
-		}
-
-		public void Pause(bool withChildren = true)
-		{
-			foreach (ParticleSystem system in Systems(withChildren))
-			{
-				if (system.isPlaying)
-				{
-					system.isPlaying = false;
-					system.isPaused = true;
-				}
-			}
-		}
-
-		/// <summary>Removes the live particles; none are kept here, so the play state is unchanged.</summary>
-		public void Clear(bool withChildren = true)
-		{
 		}
 
 		private ParticleSystem[] Systems(bool withChildren)

@@ -18,7 +18,6 @@ namespace UnityEngine
 		private static Dictionary<string, object> s_Values;
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
 		public static int GetInt(string key, int defaultValue)
@@ -29,37 +28,10 @@ namespace UnityEngine
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object value = Get(key);
-			return value is float ? (float)value : defaultValue;
-		}
-
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
 		public static string GetString(string key, string defaultValue)
 		{
 			object value = Get(key);
 			return value is string ? (string)value : defaultValue;
-		}
-
-		public static string GetString(string key) { return GetString(key, string.Empty); }
-
-		public static bool HasKey(string key)
-		{
-			lock (s_Lock)
-			{
-				return Values.ContainsKey(key);
-			}
-		}
-
-		public static void DeleteKey(string key)
-		{
-			lock (s_Lock)
-			{
-				Values.Remove(key);
-				Write();
-			}
 		}
 
 		public static void DeleteAll()

@@ -90,8 +90,6 @@ namespace UnityEngine
 			return angle + 0f;
 		}
 
-		public Quaternion normalized { get { return Normalize(this); } }
-
 		public static Quaternion Normalize(Quaternion q)
 		{
 			float mag = (float)Math.Sqrt(Dot(q, q));

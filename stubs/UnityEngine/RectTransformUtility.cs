@@ -21,10 +21,5 @@ namespace UnityEngine
 			Vector2 local;
 			return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
 		}
-
-		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-		{
-			return RectangleContainsScreenPoint(rect, screenPoint, null);
-		}
 	}
 }

@@ -31,11 +31,6 @@ namespace UnityEngine
 			assets.Add(asset);
 		}
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		public static T Load<T>(string path) where T : Object
 		{
 			return (T)Load(path, typeof(T));

@@ -34,10 +34,5 @@ namespace UnityEngine
 			}
 			fullScreen = fullscreen;
 		}
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			SetResolution(width, height, fullscreen, 0);
-		}
 	}
 }

@@ -46,19 +46,9 @@ namespace UnityEngine
 		}
 
 		public static void SetGlobalVector(int nameID, Vector4 value) { SetGlobal(nameID, value); }
-		public static void SetGlobalVector(string name, Vector4 value) { SetGlobal(PropertyToID(name), value); }
-		public static Vector4 GetGlobalVector(int nameID) { return GetGlobal(nameID, Vector4.zero); }
 		public static Vector4 GetGlobalVector(string name) { return GetGlobal(PropertyToID(name), Vector4.zero); }
 
-		public static void SetGlobalFloat(int nameID, float value) { SetGlobal(nameID, value); }
-		public static void SetGlobalFloat(string name, float value) { SetGlobal(PropertyToID(name), value); }
-		public static float GetGlobalFloat(int nameID) { return GetGlobal(nameID, 0f); }
-		public static float GetGlobalFloat(string name) { return GetGlobal(PropertyToID(name), 0f); }
-
 		public static void SetGlobalTexture(int nameID, Texture value) { SetGlobal(nameID, value); }
-		public static void SetGlobalTexture(string name, Texture value) { SetGlobal(PropertyToID(name), value); }
-		public static Texture GetGlobalTexture(int nameID) { return GetGlobal<Texture>(nameID, null); }
-		public static Texture GetGlobalTexture(string name) { return GetGlobal<Texture>(PropertyToID(name), null); }
 
 		private static void SetGlobal(int nameID, object value)
 		{

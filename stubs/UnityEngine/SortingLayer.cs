@@ -40,14 +40,5 @@ namespace UnityEngine
 				return id >= 0 && id < s_Names.Count ? s_Names[id] : string.Empty;
 			}
 		}
-
-		/// <summary>The layer's place in the draw order (0 for Default, or for an unknown id).</summary>
-		public static int GetLayerValueFromID(int id)
-		{
-			lock (s_Lock)
-			{
-				return id >= 0 && id < s_Names.Count ? id : 0;
-			}
-		}
 	}
 }

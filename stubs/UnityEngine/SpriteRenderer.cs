@@ -1,10 +1,7 @@
-// Stand-in for UnityEngine.SpriteRenderer (Unity engine): a renderer's sprite and tint colour.
+// Stand-in for UnityEngine.SpriteRenderer (Unity engine): a renderer that draws nothing; it keeps its sorting layer.
 namespace UnityEngine
 {
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
-
-		public Color color { get; set; } = Color.white;
 	}
 }

@@ -31,8 +31,6 @@ namespace UnityEngine
 			}
 		}
 
-		public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
-
 		public override string ToString() { return text; }
 	}
 }

@@ -24,18 +24,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The pixel at (x, y), coordinates clamped to the edges; clear for an empty texture.</summary>
-		internal Color ReadPixel(int x, int y)
-		{
-			if (width <= 0 || height <= 0)
-			{
-				return Color.clear;
-			}
-			x = Mathf.Clamp(x, 0, width - 1);
-			y = Mathf.Clamp(y, 0, height - 1);
-			return Pixels[y * width + x];
-		}
-
 		/// <summary>Writes the pixel at (x, y); outside the texture nothing happens.</summary>
 		internal void WritePixel(int x, int y, Color color)
 		{

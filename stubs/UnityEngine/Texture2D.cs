@@ -5,8 +5,6 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		RGB24 = 3,
 		RGBA32 = 4,
 		ARGB32 = 5
 	}
@@ -29,10 +27,6 @@ namespace UnityEngine
 		}
 
 		public TextureFormat format { get; private set; }
-
-		public Color GetPixel(int x, int y) { return ReadPixel(x, y); }
-
-		public void SetPixel(int x, int y, Color color) { WritePixel(x, y, color); }
 
 		/// <summary>Uploads the pixels to the GPU in Unity; here the pixels already are the texture.</summary>
 		public void Apply()

@@ -68,12 +68,6 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent != null ? Quaternion.Inverse(m_Parent.rotation) * value : value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		/// <summary>The product of the local scales up the chain (rotation skew ignored).</summary>
 		public Vector3 lossyScale
 		{

@@ -26,10 +26,6 @@ namespace UnityEngine
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 down { get { return new Vector2(0f, -1f); } }
-		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
@@ -69,32 +65,6 @@ namespace UnityEngine
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
-		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
-		{
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-		{
-			Vector2 d = target - current;
-			float dist = d.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f)
-			{
-				return target;
-			}
-			return current + d / dist * maxDistanceDelta;
-		}
-
-		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
-		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		}
-
 		/// <summary>Critically damped spring, as Unity's (Game Programming Gems 4, 1.10).</summary>
 		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
@@ -129,9 +99,6 @@ namespace UnityEngine
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-		public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.x / b.x, a.y / b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }

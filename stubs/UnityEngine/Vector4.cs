@@ -22,20 +22,9 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public Vector4(float x, float y, float z)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			w = 0f;
-		}
-
 		public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
 
-		public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0f); }
-		public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
 		public static implicit operator Vector4(Vector2 v) { return new Vector4(v.x, v.y, 0f, 0f); }
-		public static implicit operator Vector2(Vector4 v) { return new Vector2(v.x, v.y); }
 
 		public static bool operator ==(Vector4 lhs, Vector4 rhs)
 		{
