@@ -34,6 +34,12 @@ namespace Tests
 			Example.Program.Start(dataPath, scene);
 		}
 
+		/// <summary>A private field of a game object's component, as the inspector shows it.</summary>
+		public static T Private<T>(object target, string field)
+		{
+			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+		}
+
 		private static void SetStatic(Type type, string field, object value)
 		{
 			type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);

@@ -26,7 +26,7 @@ namespace Tests
 			Assert.Contains("CodebreakerButton/MinigameName: NAVY", missions);
 			Assert.Contains("CodebreakerButton/Level: 1", missions);
 			MissionButton button = Example.Program.Find("CodebreakerButton").GetComponent<MissionButton>();
-			Assert.Equal(0.5f, Private<Image>(button, "MinigameLevelBar").fillAmount, 3);
+			Assert.Equal(0.5f, Fixture.Private<Image>(button, "MinigameLevelBar").fillAmount, 3);
 
 			string page = Fixture.Run("click CodebreakerButton/Button", "wait 1", "show");
 			Assert.IsType<MinigameChooseDifficultyPage>(Fixture.TopPage());
@@ -65,14 +65,14 @@ namespace Tests
 			string tutorial = Fixture.Run("click StartMinigame", "wait 1", "show");
 			Assert.Contains("titleText: BREAK THE CODE", tutorial);
 			Assert.Contains("TutorialText: Type the code one sign at a time.", tutorial);
-			Assert.Equal("CodebreakerBeginner1", Private<Image>(Fixture.TopPage(), "TutorialImage").sprite.name);
+			Assert.Equal("CodebreakerBeginner1", Fixture.Private<Image>(Fixture.TopPage(), "TutorialImage").sprite.name);
 			Assert.Contains("titleText: USE YOUR TIP", Fixture.Run("click BackButton", "wait 1", "click StartMinigame", "wait 1", "show"));
 			tutorial = Fixture.Run("click BackButton", "wait 1", "click StartMinigame", "wait 1", "show");
 			Assert.Contains("titleText: DID YOU KNOW?", tutorial);
 			Assert.Contains("TutorialText: The Enigma machine", tutorial);
 
 			Fixture.Run("click StartMinigame");
-			Assert.Equal(1f, Private<float>(Singleton<ScreenFade>.Instance, "m_FadeAlpha"));
+			Assert.Equal(1f, Fixture.Private<float>(Singleton<ScreenFade>.Instance, "m_FadeAlpha"));
 			Fixture.Run("wait 0.2");
 			Assert.NotNull(PagesSystem.PageStack.Instance.GetComponentInChildren<MinigamePage>(true));
 		}
@@ -196,12 +196,12 @@ namespace Tests
 			Type(code[2], code[3]);
 			Fixture.Run("wait 1");
 			Assert.Equal("09", game.Ui.RemainingAttempts.text);
-			Assert.Equal(new[] { wrong, code[1], code[2], code[3] }.Select(c => c.ToString()), Row(game, 1).Select(k => Private<Text>(k, "Key").text));
+			Assert.Equal(new[] { wrong, code[1], code[2], code[3] }.Select(c => c.ToString()), Row(game, 1).Select(k => Fixture.Private<Text>(k, "Key").text));
 			Assert.DoesNotContain(Row(game, 0), k => k.IsCorrectlyGuessedKey);
 
 			Fixture.Run("click TipButton");
 			Assert.True(Slot(game, 0, 0).IsCorrectlyGuessedKey);
-			Assert.Equal(code[0].ToString(), Private<Text>(Slot(game, 0, 0), "Key").text);
+			Assert.Equal(code[0].ToString(), Fixture.Private<Text>(Slot(game, 0, 0), "Key").text);
 			Assert.False(game.Ui.tipUI.TipButton.interactable);
 			Type(code.Skip(1).ToArray());
 			Assert.DoesNotContain("OBJECTIVE FAILED", Fixture.Run("wait 1.5", "key S", "show"));
@@ -246,7 +246,7 @@ namespace Tests
 			Assert.Equal(MinigameState.Playing, game.State.Value);
 			// A touch while the score still counts down shows the total at once.
 			Fixture.Run("wait 1.4");
-			Assert.NotEqual("0", Private<ScoreCounter>(Fixture.TopPage(), "ScoreCounter").scoreText.text);
+			Assert.NotEqual("0", Fixture.Private<ScoreCounter>(Fixture.TopPage(), "ScoreCounter").scoreText.text);
 			Input.SetTouchCount(1);
 			string result = Fixture.Run("wait 0.1", "show");
 			Input.SetTouchCount(0);
@@ -355,7 +355,7 @@ namespace Tests
 
 		private static char[] Code(CodebreakerMinigame game)
 		{
-			return Private<char[]>(game, "_passcode");
+			return Fixture.Private<char[]>(game, "_passcode");
 		}
 
 		private static void Type(params char[] signs)
@@ -390,11 +390,6 @@ namespace Tests
 			{
 				Fixture.Run("click " + path);
 			}
-		}
-
-		private static T Private<T>(object target, string field)
-		{
-			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 		}
 	}
 }

@@ -30,7 +30,7 @@ namespace Tests
 
 			Fixture.Run("click Done", "wait 1");
 			CodebreakerMinigame game = Play();
-			foreach (char sign in Private<char[]>(game, "_passcode"))
+			foreach (char sign in Fixture.Private<char[]>(game, "_passcode"))
 			{
 				Fixture.Run("click Key" + sign);
 			}
@@ -354,11 +354,6 @@ namespace Tests
 			}
 			Assert.IsType<RewardPage>(Fixture.TopPage());
 			return Fixture.Run("wait " + seconds, "show");
-		}
-
-		private static T Private<T>(object target, string field)
-		{
-			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 		}
 	}
 }

@@ -1,12 +1,12 @@
-// Stand-in for UnityEngine.GUILayout (Unity engine): auto-laid-out debug widgets; nothing is shown and no button is ever clicked.
+// Stand-in for UnityEngine.GUILayout (Unity engine): auto-laid-out debug widgets, drawn and clicked as GUI's are.
 namespace UnityEngine
 {
 	public static class GUILayout
 	{
-		/// <summary>True in the frame a player clicks it; there is no immediate-mode input here, so false.</summary>
+		/// <summary>True in the frame after the host pressed a button with this caption (see GUI.Button).</summary>
 		public static bool Button(string text)
 		{
-			return false;
+			return GUI.Button(new Rect(0f, 0f, 0f, 0f), text);
 		}
 	}
 }
