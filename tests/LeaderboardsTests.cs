@@ -230,10 +230,12 @@ namespace Tests
 		public void ScoresOfZeroOrFromASignedOutPlayerAreNotSent()
 		{
 			Fixture.StartAtHome();
+			LocalSocialPlatform.AddScore(Board, "Alice", 500);
 			OpenCodebreaker();
 			Fixture.Run("click StartMinigame", "wait 1", "click StartMinigame", "wait 60");
 			Assert.IsType<MinigameResultPage>(Fixture.TopPage());
-			Assert.Empty(Scores(Board));
+			Settle(shown => shown.Contains("YOU ARE NOT IN LEADERBOARDS"));
+			Assert.DoesNotContain(Scores(Board), s => s.userID == Social.localUser.id);
 
 			Fixture.Run("wait 5", "click Done", "wait 1");
 			PlayGamesPlatform.Instance.SignOut();
@@ -242,7 +244,7 @@ namespace Tests
 			Assert.True(Codebreaker.GetHighscore() > 0);
 			Assert.Contains("YOU ARE NOT LOGGED IN TO\nGOOGLE PLAY GAMES", Fixture.Run("show"));
 			Social.localUser.Authenticate(success => { });
-			Assert.Empty(Scores(Board));
+			Assert.DoesNotContain(Scores(Board), s => s.userID == Social.localUser.id);
 		}
 
 		[Fact]

@@ -130,7 +130,10 @@ namespace UnityEngine.SocialPlatforms
                     int first = Math.Max(1, leaderboard.range.from);
                     int last = first + Math.Max(0, leaderboard.range.count) - 1;
                     leaderboard.scores = ranked.Where(s => s.rank >= first && s.rank <= last).ToArray<IScore>();
-                    leaderboard.localUserScore = ranked.FirstOrDefault(s => s.userID == TheLocalUser.id);
+                    // A player with no score on the board gets an empty score (no user, rank 0), as
+                    // Unity's own leaderboard object starts with.
+                    leaderboard.localUserScore = ranked.FirstOrDefault(s => s.userID == TheLocalUser.id) ??
+                        new Score(leaderboard.id, 0, string.Empty, 0);
                     leaderboard.maxRange = (uint)ranked.Count;
                     leaderboard.title = leaderboard.id;
                 }
