@@ -17,6 +17,7 @@ namespace Example
 			RedemptionArea.Register();
 			PrizeDropArea.Register();
 			SettingsArea.Register();
+			WidgetsArea.Register();
 		}
 	}
 }

@@ -53,6 +53,8 @@ public class ScoreCounter : MonoBehaviour
 
         scoreTextScale = new Vector3(1f, 1f, 1f);
         scoreTextRectTransform = scoreText.GetComponent<RectTransform>();
+        // The inspector's test values stand until SetScoreBreakdown gives a result's breakdown.
+        breakdown = m_TestValues;
     }
 
     public void SetScoreBreakdown(ScoreBreakdown breakdown)

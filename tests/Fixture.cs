@@ -59,6 +59,15 @@ namespace Tests
 			return PagesSystem.PageStack.Instance.GetComponentsInChildren<PagesSystem.PageContent>(false).LastOrDefault();
 		}
 
+		/// <summary>The drag that moves a shown slider to the value.</summary>
+		public static string SetSlider(string name, float value)
+		{
+			var slider = Example.Program.Find(name).GetComponent<UnityEngine.UI.Slider>();
+			float width = ((RectTransform)slider.transform).rect.width;
+			float dx = ((value - slider.minValue) / (slider.maxValue - slider.minValue) - 0.5f) * width;
+			return "drag " + name + " " + dx.ToString(System.Globalization.CultureInfo.InvariantCulture) + " 0";
+		}
+
 		/// <summary>Runs host commands, one a line, and returns what the last one printed.</summary>
 		public static string Run(params string[] commands)
 		{

@@ -338,18 +338,9 @@ namespace Tests
 			foreach (string change in changes)
 			{
 				string[] words = change.Split(' ');
-				answer = words[0].EndsWith("Slider") ? Fixture.Run(SetSlider(words[0], float.Parse(words[1], CultureInfo.InvariantCulture))) : Fixture.Run(change);
+				answer = words[0].EndsWith("Slider") ? Fixture.Run(Fixture.SetSlider(words[0], float.Parse(words[1], CultureInfo.InvariantCulture))) : Fixture.Run(change);
 			}
 			return answer;
-		}
-
-		/// <summary>The drag that moves a slider of the shown page to the value.</summary>
-		private static string SetSlider(string name, float value)
-		{
-			var slider = Example.Program.Find(name).GetComponent<Slider>();
-			float width = ((RectTransform)slider.transform).rect.width;
-			float dx = ((value - slider.minValue) / (slider.maxValue - slider.minValue) - 0.5f) * width;
-			return "drag " + name + " " + dx.ToString(CultureInfo.InvariantCulture) + " 0";
 		}
 
 		/// <summary>From choose difficulty: start, the tutorial, the countdown; the round is playing.</summary>

@@ -77,10 +77,14 @@ namespace Example
 			Private<ChallengeElement>(page, "ChallengeElement").transform.SetParent(bottom, false);
 		}
 
-		/// <summary>The score shows in its fading group; a breakdown row is a key text with its points text as first child.</summary>
 		private static void ResultPage()
 		{
-			ScoreCounter counter = Private<ScoreCounter>(Scenes.Page<MinigameResultPage>(), "ScoreCounter");
+			LayOutScoreCounter(Private<ScoreCounter>(Scenes.Page<MinigameResultPage>(), "ScoreCounter"));
+		}
+
+		/// <summary>The score shows in its fading group; a breakdown row is a key text with its points text as first child.</summary>
+		public static void LayOutScoreCounter(ScoreCounter counter)
+		{
 			counter.scoreText.transform.SetParent(counter.scoreCanvasGroup.transform, false);
 			GameObject row = counter.breakdownModifierTextPrefab;
 			row.name = "BreakdownRow";
