@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -120,6 +121,21 @@ namespace Tests
 			Assert.True(mine.value > 0);
 			Assert.Equal(Codebreaker.GetHighscore(), mine.value);
 			Assert.Equal(new[] { "Alice", "Player", "Bob" }, Names(result));
+		}
+
+		[Fact]
+		public void OtherPlayersComeFromTheScoreFileThatTheReadmeShows()
+		{
+			string readme = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../README.md"));
+			int start = readme.IndexOf("```json") + "```json".Length;
+			string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(data);
+			File.WriteAllText(Path.Combine(data, "SocialPlatformScores.json"), readme.Substring(start, readme.IndexOf("```", start) - start));
+			Fixture.Relaunch(data);
+			Fixture.Run("wait 6");
+			OpenCodebreaker();
+			Fixture.Run("click StartMinigame", "wait 1", "click StartMinigame", "wait 65");
+			Assert.Equal(new[] { "Ann", "Player", "Bob" }, Names(Settle(shown => shown.Contains("LeaderboardRecordsPanel/"))));
 		}
 
 		[Fact]

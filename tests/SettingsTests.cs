@@ -84,12 +84,13 @@ namespace Tests
 			Assert.Equal(-80f, MixerVolume(AudioMasterSystem.MusicVolumeParameter));
 			Assert.Equal(-80f, MixerVolume(AudioMasterSystem.SFXVolumeParameter));
 
-			foreach (var link in new[] { Tuple.Create("TermsAndConditions", typeof(CodeRedemptionTermsAndConditionsPage), "CloseButton"),
-				Tuple.Create("PrivacyPolicy", typeof(PrivacyPolicyPage), "Close"), Tuple.Create("partnersButton", typeof(PartnersPage), "BackButton") })
+			// The terms page's close answers the back key, going back one page a press.
+			foreach (var link in new[] { Tuple.Create("TermsAndConditions", typeof(CodeRedemptionTermsAndConditionsPage), "key Escape"),
+				Tuple.Create("PrivacyPolicy", typeof(PrivacyPolicyPage), "click Close"), Tuple.Create("partnersButton", typeof(PartnersPage), "click BackButton") })
 			{
 				Fixture.Run("click " + link.Item1, "wait 1");
 				Assert.IsType(link.Item2, Fixture.TopPage());
-				Fixture.Run("click " + link.Item3, "wait 1");
+				Fixture.Run(link.Item3, "wait 1");
 				Assert.IsType<SettingsPage>(Fixture.TopPage());
 			}
 

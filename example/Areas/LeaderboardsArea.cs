@@ -151,17 +151,6 @@ namespace Example
 			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 		}
 
-		/// <summary>Stands for a leaderboards menu button's inspector wiring: a click opens the minigame's leaderboard page.</summary>
-		public class LeaderboardButton : MonoBehaviour
-		{
-			public Minigame Minigame;
-
-			private void Awake()
-			{
-				GetComponent<Button>().AddListenerToPageButton<LeaderboardForMinigamePage>(new ChooseDifficultySubPageNavigationParameters(Minigame));
-			}
-		}
-
 		/// <summary>
 		/// Stands for the screen's top edge: the popup's container, resting above it, shows only while
 		/// it is slid down into view.

@@ -36,7 +36,7 @@ namespace Example
 
 			CodeRedemptionTermsAndConditionsPage terms = Scenes.Page<CodeRedemptionTermsAndConditionsPage>();
 			Label(terms, "TERMS AND CONDITIONS");
-			Label(terms.CloseButton, "CLOSE");
+			Close(terms.CloseButton);
 
 			CodeRedemptionWhyNeedEmailPage whyEmail = Scenes.Page<CodeRedemptionWhyNeedEmailPage>();
 			Label(whyEmail, "WE SEND YOUR REWARD TO YOUR EMAIL");

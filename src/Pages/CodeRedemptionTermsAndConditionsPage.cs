@@ -5,8 +5,8 @@ using UnityEngine.UI;
 namespace Pages
 {
     /// <summary>
-    /// A static terms and conditions page, opened from both forms and from settings; Close goes
-    /// back to the page that opened it.
+    /// A static terms and conditions page, opened from both forms and from settings; its Close
+    /// button (a GoBackButton, so Escape too) goes back to the page that opened it.
     /// </summary>
     public class CodeRedemptionTermsAndConditionsPage : PageContent
     {
@@ -25,11 +25,6 @@ namespace Pages
         public override PageTransitionType TransitionType
         {
             get { return PageTransitionType.Vertical; }
-        }
-
-        public void Awake()
-        {
-            CloseButton.onClick.AddListener(() => PageStack.Instance.GoBack(true));
         }
 
         public override void OnNavigatedFrom()
