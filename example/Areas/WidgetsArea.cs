@@ -28,21 +28,21 @@ namespace Example
 			SceneManager.RegisterScene("Widgets", () =>
 			{
 				MissionsPage missions = Scenes.Page<MissionsPage>();
-				IntelSort(missions.IntelSortMinigame);
+				IntelSort((IntelSortMinigame)missions.IntelSortMinigame);
 				Prefabs.Object("BlurredImage", missions.SaperMinigame.transform).AddComponent<Image>().gameObject.AddComponent<UIBlur>();
 				ChallengeManager challenges = missions.CodebreakerMinigame.ChallengeManager;
 				var popupTest = Resources.Load<GameObject>("Challenges/ChallengePopup").AddComponent<ChallengePopupTest>();
 				popupTest.challenge = challenges.ChallengeElementPrefab;
 				popupTest.challengeDef = challenges.Challenges[0];
 				Scenes.BuildScene("InitialPage");
-				// The popup stands from the start, so Space replays it before any challenge is won.
+				// Asking for the popup places it from the start, so Space replays it before any challenge is won.
 				ChallengePopup.instance.name = "ChallengePopup";
 				Prefabs.Scene<Canvas>("Widgets", Widgets);
 			});
 		}
 
 		/// <summary>The effect test on the game's effects; a tuning slider with its label for each value, on a panel of the game.</summary>
-		private static void IntelSort(Minigame game)
+		private static void IntelSort(IntelSortMinigame game)
 		{
 			game.gameObject.AddComponent<IntelSortEffectsTest>();
 			var level = game.gameObject.AddComponent<DifficultyLevel>();
@@ -55,7 +55,7 @@ namespace Example
 			Slider<RegularCardTypesUsedAmountSlider>(panel, game, 2f, IntelSortArea.Symbols.Length);
 		}
 
-		private static void Slider<T>(Transform panel, Minigame game, float min, float max) where T : DebugValueSlider
+		private static void Slider<T>(Transform panel, IntelSortMinigame game, float min, float max) where T : DebugValueSlider
 		{
 			GameObject go = Prefabs.Object(typeof(T).Name, panel);
 			((RectTransform)go.transform).sizeDelta = new Vector2(200f, 20f);
@@ -64,7 +64,7 @@ namespace Example
 			slider.maxValue = max;
 			slider.wholeNumbers = true;
 			var tuner = go.AddComponent<T>();
-			tuner.IntelSortMinigame = (IntelSortMinigame)game;
+			tuner.IntelSortMinigame = game;
 			tuner.Text = Prefabs.Object("Label", go.transform).AddComponent<Text>();
 		}
 
