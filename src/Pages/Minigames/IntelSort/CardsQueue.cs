@@ -58,7 +58,7 @@ namespace Pages.Minigames.IntelSort
             // Local values are kept, so the card takes its layout from the queue transform.
             card.transform.SetParent(transform, false);
             // A finished card removes itself, which in turn makes the provider refill.
-            card.IsFinished.Where(isFinished => isFinished == true).Subscribe(_ => _cards.Remove(card)).AddTo(this);
+            card.IsFinished.Where(isFinished => isFinished == true).Subscribe(_ => _cards.Remove(card)).AddTo(card);
         }
     }
 }

@@ -184,19 +184,19 @@ namespace Pages.Minigames.IntelSort
                     {
                         explodedBombs += 1;
                     }
-                }).AddTo(this);
+                }).AddTo(e.Value);
             }).AddTo(this);
 
             CardsQueue.Cards.ObserveAdd().Subscribe(e =>
             {
-                e.Value.Result.Where(r => r == CardResult.Success).Subscribe(_ => { cardsSorted += 1; }).AddTo(this);
+                e.Value.Result.Where(r => r == CardResult.Success).Subscribe(_ => { cardsSorted += 1; }).AddTo(e.Value);
                 // A single failure anywhere in the round clears the perfect flag for good; nothing
                 // sets it back to true.
                 e.Value.Result.Where(r => r == CardResult.Failure).Subscribe(_ =>
                 {
                     _effects.SetState(IntelSortEffects.GameState.Damaged);
                     _perfectSort = false;
-                });
+                }).AddTo(e.Value);
             }).AddTo(this);
 
             State.Subscribe(currentState => { CurrentMinigameState = currentState; }).AddTo(this);

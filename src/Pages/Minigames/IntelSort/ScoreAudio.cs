@@ -42,6 +42,12 @@ namespace Pages.Minigames.IntelSort
                 .AddTo(this);
         }
 
+        private void OnDestroy()
+        {
+            // A drop sound still looping when the game goes would otherwise play on.
+            AudioMasterSystem.EndPlayAudio(_pointsDropSoundEffect);
+        }
+
         IEnumerator PlayPointUpAudio()
         {
             yield return new WaitForSeconds(0.5f);
@@ -65,8 +71,8 @@ namespace Pages.Minigames.IntelSort
 
             if (_pointsToDrop > 0)
             {
-                // Only one looping drop sound plays at a time; it is started once and ended only
-                // when the backlog is empty.
+                // Only one looping drop sound plays at a time; it is started once and ended when
+                // the backlog is empty or the game is destroyed.
                 if (_pointsDropSoundEffect == null)
                 {
                     _pointsDropSoundEffect = AudioMasterSystem.BeginPlayAudio(PointsDropAudio);

@@ -38,7 +38,7 @@ namespace Pages.Minigames.IntelSort {
 						// so listeners can react.
 						ApplyScoreChange(new ScoreChange { Type = ScoreChangeType.CardWrongCollection, Value = 0 });
 					}
-				}).AddTo(this);
+				}).AddTo(e.Value);
 			}).AddTo(this);
 
 			CardsQueue.Cards.ObserveAdd().Where(e => e.Value is BombCard).Subscribe(e => {
@@ -47,7 +47,7 @@ namespace Pages.Minigames.IntelSort {
 						var bombCard = (BombCard)e.Value;
 						ApplyScoreChange(new ScoreChange { Type = ScoreChangeType.BombExplosion, Value = -bombCard.ScorePenalty });
 					}
-				}).AddTo(this);
+				}).AddTo(e.Value);
 			}).AddTo(this);
 		}
 

@@ -42,7 +42,7 @@ namespace Pages.Minigames.IntelSort {
 						// timer without changing the streak.
 						_streakCounter.SetValueAndForceNotify(_streakCounter.Value);
 					}
-				}).AddTo(this);
+				}).AddTo(e.Value);
 			}).AddTo(this);
 		}
 

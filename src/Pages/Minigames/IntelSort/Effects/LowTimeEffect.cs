@@ -23,6 +23,16 @@ namespace Pages.Minigames.IntelSort.Effects
             SetTimeLow(false);
         }
 
+        private void OnDisable()
+        {
+            // Disabling ends the flash, so the next time-low call starts a new one.
+            if (flashRoutine != null)
+            {
+                StopCoroutine(flashRoutine);
+                flashRoutine = null;
+            }
+        }
+
         public void SetTimeLow(bool isTimeLow)
         {
             flashEffect.enabled = isTimeLow;

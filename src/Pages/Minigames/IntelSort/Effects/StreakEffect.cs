@@ -35,6 +35,12 @@ namespace Pages.Minigames.IntelSort.Effects
             effectFadeId = Shader.PropertyToID("_EffectFade");
         }
 
+        private void OnDestroy()
+        {
+            // The copy is made at runtime, so nothing else frees it.
+            Destroy(modifiedMaterial);
+        }
+
         private void Update()
         {
             if (fireActive)

@@ -119,11 +119,10 @@ namespace Pages.Minigames.IntelSort.Input
 
             if (_draggedCard is BombCard)
             {
-                // Unlike drop, this uses the unclamped pointer position, so off-screen drags can
-                // give a different preview than the release.
-                float distance = Vector2.Distance(_bombCardStartDragPosition, ScreenToWorldPoint(eventData.position));
+                // Same clamped position as drop, so the preview matches what a release would do.
+                float distance = Vector2.Distance(_bombCardStartDragPosition, mousePosition);
 
-                if (IsScreenPointWithinArea(BombAcceptArea, eventData.position) && distance >= BombAcceptRange)
+                if (IsScreenPointWithinArea(BombAcceptArea, ClampMousePosition(eventData.position)) && distance >= BombAcceptRange)
                     ((BombCard) _draggedCard).SetWillDiffuseIfReleased(true);
                 else
                     ((BombCard) _draggedCard).SetWillDiffuseIfReleased(false);
