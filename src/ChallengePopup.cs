@@ -169,7 +169,11 @@ public class ChallengePopup : MonoBehaviour
             yield return null;
         }
 
-        m_ChallengeElement.PlayShineAnimation();
+        // RemoveChallenge may have cleared the element while it slid in.
+        if (m_ChallengeElement != null)
+        {
+            m_ChallengeElement.PlayShineAnimation();
+        }
         yield return new WaitForSeconds(displayDuration);
 
         t = 0f;

@@ -132,6 +132,9 @@ public class ScoreCounter : MonoBehaviour
                     yield return null;
                 }
 
+                // A skip can end the count part way; the text then shows the total already.
+                scoreTextScale.x = scoreTextScale.y = scoreTextScale.z = scoreScaleCurve.Evaluate(1f);
+                scoreTextRectTransform.localScale = scoreTextScale;
                 scoreCountAudioSource.Stop();
 
                 currentScore = end;
@@ -162,7 +165,7 @@ public class ScoreCounter : MonoBehaviour
                             yield return null;
                         }
                     }
-                    else
+                    // A skip can end the fade part way, so the row is then set fully shown either way.
                     {
                         canvasGroup.alpha = 1f;
                     }
@@ -190,7 +193,7 @@ public class ScoreCounter : MonoBehaviour
                                 yield return null;
                             }
                         }
-                        else
+                        // A skip can end the count part way, so its end is then set either way.
                         {
                             scoreText.text = end.ToString("0");
                             scoreTextScale.x = scoreTextScale.y = scoreTextScale.z = scoreScaleCurve.Evaluate(1f);
@@ -244,7 +247,7 @@ public class ScoreCounter : MonoBehaviour
                     yield return null;
                 }
             }
-            else
+            // A skip can end the reveal part way, so its end is then set either way.
             {
                 revealScale.x = revealScale.y = revealScale.z = revealScaleCurve.Evaluate(1f);
                 revealRectTransform.localScale = revealScale;

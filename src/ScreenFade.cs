@@ -16,6 +16,7 @@ public class ScreenFade : Singleton<ScreenFade>
 
     float m_FadeAlpha;
     int m_FadeAlphaID;
+    Coroutine m_FadeRoutine;
 
     protected override void Awake()
     {
@@ -26,10 +27,11 @@ public class ScreenFade : Singleton<ScreenFade>
         m_Texture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         Destroy(m_Texture);
         m_Texture = null;
+        Destroy(m_FadeMaterial);
     }
 
     void OnGUI()
@@ -52,7 +54,9 @@ public class ScreenFade : Singleton<ScreenFade>
     }
     public void FadeIn(float duration)
     {
-        StartCoroutine(FadeInRoutine(duration));
+        // A new fade replaces the one running, so only one writes the alpha.
+        if (m_FadeRoutine != null) { StopCoroutine(m_FadeRoutine); }
+        m_FadeRoutine = StartCoroutine(FadeInRoutine(duration));
     }
     public IEnumerator FadeInRoutine(float duration)
     {
@@ -71,7 +75,8 @@ public class ScreenFade : Singleton<ScreenFade>
 
     public void FadeOut(float duration)
     {
-        StartCoroutine(FadeOutRoutine(duration));
+        if (m_FadeRoutine != null) { StopCoroutine(m_FadeRoutine); }
+        m_FadeRoutine = StartCoroutine(FadeOutRoutine(duration));
     }
 
     public IEnumerator FadeOutRoutine(float duration)

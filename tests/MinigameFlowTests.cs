@@ -237,6 +237,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ASkipDuringTheRevealEndsItFullyRevealed()
+		{
+			OpenChooseDifficulty();
+			CodebreakerMinigame game = Play(4f);
+			Type(Code(game));
+			for (int frame = 0; frame < 600 && !(Fixture.TopPage() is MinigameResultPage); frame++)
+			{
+				EngineLoop.Step();
+			}
+			var counter = Fixture.Private<ScoreCounter>(Fixture.TopPage(), "ScoreCounter");
+			var reveal = counter.GetComponent<RectTransform>();
+			for (int frame = 0; frame < 600 && reveal.localScale.x <= 1.05f; frame++)
+			{
+				EngineLoop.Step();
+			}
+			Assert.InRange(reveal.localScale.x, 1.05f, 1.15f);
+			Fixture.Run("key S", "wait 1");
+			Assert.Equal(counter.revealScaleCurve.Evaluate(1f), reveal.localScale.x);
+			Assert.Equal(1f, counter.revealImage.GetComponent<Image>().fillAmount);
+		}
+
+		[Fact]
 		public void TimeRunningOutLosesWithNoScoreAndKeepsTheHighscore()
 		{
 			OpenChooseDifficulty();

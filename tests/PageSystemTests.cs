@@ -215,6 +215,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ScreenFadeDrawsAgainAfterBeingDisabledAndEnabled()
+		{
+			Fixture.StartAtHome();
+			ScreenFade.Instance.enabled = false;
+			Fixture.Run("wait 0.1");
+			ScreenFade.Instance.enabled = true;
+			ScreenFade.Instance.SetFade(0.5f);
+			Graphics.LastDrawMaterial = null;
+			Fixture.Run("wait 0.1");
+			Assert.Equal(0.5f, Graphics.LastDrawMaterial.GetFloat("_Alpha"));
+		}
+
+		[Fact]
 		public void HomeOffersWelcomeOnFirstRunRedeemAndExit()
 		{
 			// A new app session: the overlay fades once, then the dust plays.

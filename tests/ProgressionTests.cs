@@ -112,6 +112,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ACardDeactivatedWhileRevealingRevealsAgainWhenReused()
+		{
+			Fixture.StartAtHome();
+			LevelUpTo(3, 0.1f);
+			Pages.Rewards.RewardCard card = Object.FindObjectOfType<Pages.Rewards.RewardCard>();
+			for (int frame = 0; frame < 100 && Fixture.Private<Coroutine>(card, "revealRoutine") == null; frame++)
+			{
+				EngineLoop.Step();
+			}
+			Fixture.Run("wait 0.2");
+			card.gameObject.SetActive(false);
+			card.gameObject.SetActive(true);
+			card.Reveal();
+			Fixture.Run("wait " + (card.revealImageDuration + 0.5f));
+			Assert.Equal(1f, card.revealImage.GetComponent<UnityEngine.UI.Image>().fillAmount);
+		}
+
+		[Fact]
 		public void TheVeteranUnlockCompletesItsChallengeOnceTheCardIsRevealed()
 		{
 			Fixture.StartAtHome();
@@ -280,6 +298,30 @@ namespace Tests
 			finally
 			{
 				DebugMode.DebugModeState = false;
+			}
+		}
+
+		[Fact]
+		public void TheRankUpShieldFinishesWhileTimeIsStopped()
+		{
+			Fixture.StartAtHome();
+			Level.AddExperience(300);
+			OpenFromHome();
+			ChooseDifficultyLevelMeter meter = Object.FindObjectOfType<ChooseDifficultyLevelMeter>();
+			for (int frame = 0; frame < 300 && !meter.rankShieldTransform.gameObject.activeInHierarchy; frame++)
+			{
+				EngineLoop.Step();
+			}
+			Assert.True(meter.rankShieldTransform.gameObject.activeInHierarchy);
+			Time.timeScale = 0f;
+			try
+			{
+				Fixture.Run("wait " + (meter.rankAnimationDuration + 0.2f));
+				Assert.True(meter.rankUpEffect.isPlaying);
+			}
+			finally
+			{
+				Time.timeScale = 1f;
 			}
 		}
 

@@ -159,7 +159,7 @@ namespace Pages
                     scale.x = scale.y = scale.z = Mathf.Lerp(rankScale, 1f, rankAnimationProgress);
                     rankShieldTransform.localScale = scale;
 
-                    rankAnimationProgress += Time.deltaTime / rankAnimationDuration;
+                    rankAnimationProgress += Time.unscaledDeltaTime / rankAnimationDuration;
                     yield return null;
                 }
 

@@ -65,6 +65,12 @@ namespace Pages.Rewards
                 0f);
         }
 
+        private void OnDisable()
+        {
+            // Deactivating stops the reveal without it reaching its end, so the next Reveal starts it anew.
+            this.revealRoutine = null;
+        }
+
         public void Reveal()
         {
             this.rewardImage.enabled = true;
