@@ -48,16 +48,12 @@ namespace Tests
 			}
 		}
 
-		/// <summary>
-		/// Runs the engine until the shown page meets the condition. The boards load on worker
-		/// threads, which the engine's frames do not wait for, so each step also lets them run.
-		/// </summary>
+		/// <summary>Runs the engine until the shown page meets the condition.</summary>
 		private static string Settle(Func<string, bool> done)
 		{
 			string shown = Fixture.Run("show");
 			for (int i = 0; i < 400 && !done(shown); i++)
 			{
-				Thread.Sleep(5);
 				shown = Fixture.Run("wait 0.5", "show");
 			}
 			Assert.True(done(shown), shown);
@@ -156,6 +152,39 @@ namespace Tests
 			LeaderboardSelector.MarkCodebreakerAsNeedingUpdate();
 			Fixture.Run("click Close", "wait 1");
 			Assert.Equal(new[] { "Alice", "Bob", "Player" }, OpenBoard());
+		}
+
+		/// <summary>The local platform, noting the thread that each board load comes from.</summary>
+		private sealed class ThreadNotingPlatform : LocalSocialPlatform, ISocialPlatform
+		{
+			public readonly System.Collections.Concurrent.ConcurrentQueue<int> LoadThreads = new System.Collections.Concurrent.ConcurrentQueue<int>();
+
+			void ISocialPlatform.LoadScores(ILeaderboard board, Action<bool> callback)
+			{
+				LoadThreads.Enqueue(Thread.CurrentThread.ManagedThreadId);
+				LoadScores(board, callback);
+			}
+		}
+
+		[Fact]
+		public void BoardsLoadOnTheMainThreadAndShowWithinTheEnginesFrames()
+		{
+			Fixture.StartAtHome();
+			LocalSocialPlatform.AddScore(Board, "Alice", 500);
+			var platform = new ThreadNotingPlatform();
+			Social.Active = platform;
+			try
+			{
+				OpenCodebreaker();
+				string shown = Fixture.Run("click OpenLeaderboards", "wait 3", "show");
+				int main = Thread.CurrentThread.ManagedThreadId;
+				Assert.Equal(new[] { main, main }, platform.LoadThreads);
+				Assert.Equal(new[] { "Alice" }, Names(shown));
+			}
+			finally
+			{
+				Social.Active = PlayGamesPlatform.Instance;
+			}
 		}
 
 		[Fact]

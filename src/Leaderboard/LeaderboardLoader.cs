@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Leaderboard.Platforms;
 using Pages;
 using Pages.Minigames;
@@ -353,11 +352,9 @@ namespace Leaderboard
 				p.FriendsLeaderboard.FillFrom(leaderboardFriendly.Leaderboard);
 				p.GlobalLeaderboard.FillFrom(leaderboardGlobal.Leaderboard);
 
+				PleaseWait.Hide();
 				if (OnSuccesfullLoad != null)
 				{
-					// The wait indicator is hidden only when there is a success callback, so a
-					// null callback leaves it showing.
-					PleaseWait.Hide();
 					OnSuccesfullLoad(p);
 				}
 			}
@@ -396,13 +393,10 @@ namespace Leaderboard
 
 			Debug.Log("TKOU loading leaderboards");
 
-			// Each board loads on its own thread; the two callbacks set RecivedResults, and the
-			// polling loop below waits for both.
-			Thread t1 = new Thread(() => { OnLeaderboardLoad(p.GlobalLeaderboard, leaderboardGlobal); });
-			t1.Start();
-
-			Thread t2 = new Thread(() => { OnLeaderboardLoad(p.FriendsLeaderboard, leaderboardFriendly); });
-			t2.Start();
+			// Both boards load here on the main thread, as the social API requires; the two
+			// callbacks set RecivedResults, and the polling loop below waits for both.
+			OnLeaderboardLoad(p.GlobalLeaderboard, leaderboardGlobal);
+			OnLeaderboardLoad(p.FriendsLeaderboard, leaderboardFriendly);
 
 			do
 			{

@@ -29,6 +29,7 @@ namespace Pages
 
         private bool viewingSubPage;
         private bool codeReward;
+        private UnityAction cancelRecord;
 
         /// <summary>
         /// This page stays on the stack only while one of its sub-pages is open, so the form
@@ -160,10 +161,10 @@ namespace Pages
 
                 codeReward = p.CodeReward;
 
-                // A listener is added on every navigation with parameters and none is removed, so
-                // repeat visits send the cancel record more than once.
-                CloseButton.onClick.AddListener(
-                    () =>
+                // The listener of an earlier navigation is removed first, so one close press
+                // sends the cancel record once.
+                CloseButton.onClick.RemoveListener(cancelRecord);
+                cancelRecord = () =>
                     {
                         RewardData rewardData = RewardData.ReadFromPrefs();
 
@@ -174,8 +175,8 @@ namespace Pages
                         rewardData.ReedemedCodes.Count,
                         rewardData.ReedemedTokenCodes.Count
                         );
-                    }
-                );
+                    };
+                CloseButton.onClick.AddListener(cancelRecord);
                 
                 
             }

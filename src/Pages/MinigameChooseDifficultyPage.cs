@@ -127,7 +127,8 @@ namespace Pages
 
 		private void Start()
 		{
-			PageUtilities.AddListenerToPageButton<ChallengesPage>(OpenChallengesPage, new ChooseDifficultySubPageNavigationParameters(_minigame), true);
+			// The parameters are made at each press, so they carry the minigame shown then.
+			OpenChallengesPage.onClick.AddListener( () => Singleton<PageStack>.Instance.Navigate<ChallengesPage>( new ChooseDifficultySubPageNavigationParameters( _minigame ), true ) );
 
 			// The field guard stops a second rank-up check starting when OnEnable has already
 			// begun one.

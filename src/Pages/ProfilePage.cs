@@ -60,12 +60,11 @@ namespace Pages
 
         private void OnDisable()
         {
-            // The destroyed objects remain in objectsCreated, so the list keeps growing with
-            // destroyed entries across enable cycles.
             foreach (var obj in objectsCreated)
             {
                 Destroy(obj);
             }
+            objectsCreated.Clear();
         }
 
         private void InstantiateRanks()
