@@ -280,6 +280,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ARoundPreparedAgainOnTheSameGameTypesOneSignATipPress()
+		{
+			OpenChooseDifficulty();
+			CodebreakerMinigame game = Play(4f);
+			try
+			{
+				CodebreakerGameModifier.UseDebugValues = true;
+				CodebreakerGameModifier.NumberOfTips = 3;
+				game.Prepare(MinigameDifficulty.Beginner);
+				game.StartGame();
+				Fixture.Run("click TipButton");
+				Assert.Equal(2, Fixture.Private<int>(game, "_numberOfTipsLeft"));
+				Assert.Equal(1, Fixture.Private<int>(game, "_currentCodeSignPosition"));
+			}
+			finally
+			{
+				CodebreakerGameModifier.UseDebugValues = false;
+			}
+		}
+
+		[Fact]
 		public void TheRoundIsLostOnlyAfterARowBeyondTheAttempts()
 		{
 			OpenChooseDifficulty();

@@ -254,8 +254,13 @@ namespace Tests
 			Fixture.StartAtHome();
 			OpenFromHome();
 			var mission = Object.FindObjectOfType<MissionDisplay>();
-			// The details' own test reveal, on the space key.
+			string number = mission.missionDetailsDisplay.missionNumberLabel.text;
+			// The details' own test reveal, on the space key, plays in debug mode only.
 			Fixture.Run("key Space", "wait 2");
+			Assert.Equal(number, mission.missionDetailsDisplay.missionNumberLabel.text);
+			DebugMode.DebugModeState = true;
+			Fixture.Run("key Space", "wait 2");
+			DebugMode.DebugModeState = false;
 			Assert.Equal("MISSION ONE", mission.missionDetailsDisplay.missionNumberLabel.text);
 			Assert.Equal("FIRE IN THE SKY", mission.missionDetailsDisplay.missionTitleLabel.text);
 
@@ -341,6 +346,20 @@ namespace Tests
 			Assert.Equal(1f, meter.rankShieldCanvasGroup.alpha);
 			Assert.False(meter.ExpAmount.gameObject.activeSelf);
 			Assert.Equal(15, Level.Level.Value);
+		}
+
+		[Fact]
+		public void ExperiencePastTheWholeLevelTableShowsTheTopLevel()
+		{
+			Fixture.StartAtHome();
+			int[] table = ProfileLevel.Instance.minigameProgressionData.levelRequiredXP;
+			Level.AddExperience(table.Sum());
+			while (Level.TryToLevelUp())
+			{
+			}
+			Level.UpdateLastObservedExperience();
+			OpenFromHome();
+			Assert.Equal(table.Length.ToString(), Object.FindObjectOfType<ChooseDifficultyLevelMeter>().CurrentLevel.text);
 		}
 
 		private static Minigame Prefab

@@ -69,7 +69,7 @@ namespace Pages.Minigames
 
 		/// <summary>
 		/// Returns the first level whose cumulative total has not yet been reached. XP beyond the
-		/// whole table falls back to 1.
+		/// whole table gives the top level.
 		/// </summary>
 		public int GetLevelWithXP(int xp)
 		{
@@ -82,7 +82,7 @@ namespace Pages.Minigames
 					return i + 1;
 				}
 			}
-			return 1;
+			return levelRequiredXP.Length;
 		}
 
 		public bool CanLevelUp(int currentLevel)

@@ -48,8 +48,8 @@ namespace Pages.Minigames
 
         public void Update()
         {
-            // Pressing Space plays a test reveal with sample text.
-            if (Input.GetKeyDown(KeyCode.Space))
+            // In debug mode, pressing Space plays a test reveal with sample text.
+            if (DebugHelpers.DebugMode.DebugModeState && Input.GetKeyDown(KeyCode.Space))
             {
                 SetMission("MISSION ONE", "FIRE IN THE SKY");
                 StartCoroutine(AnimateMissionReveal());

@@ -33,6 +33,7 @@ namespace Pages.Minigames.Codebreaker
         private int _remainingAttempts = 12;
         private int passwordGuessedCombo;
         private ReactiveProperty<float> _gameTimeLeft = new ReactiveProperty<float>();
+        private IDisposable _finishedSubscription;
 
         private char[] _passcode;
         private char[] _currentPlayerPasscode;
@@ -57,6 +58,8 @@ namespace Pages.Minigames.Codebreaker
             // Every round-scoped field is reset here, because the same component and the static
             // settings are reused across rounds.
             _endOfGame = false;
+            _state.Value = MinigameState.ShowingTutorial;
+            passwordGuessedCombo = 0;
             _difficulty = difficulty;
             // The preset must be applied before the settings are read below. Otherwise the
             // previous round's sizes would be used.
@@ -110,8 +113,9 @@ namespace Pages.Minigames.Codebreaker
 
             _gameTimeLeft.Value = CodebreakerGameModifier.Timer;
             _numberOfTipsLeft = CodebreakerGameModifier.NumberOfTips;
-            // AddListener runs on each Prepare, so tip listeners accumulate if the same TipUI is
-            // prepared more than once.
+            // The previous round's listener is removed first, so a TipUI prepared more than once
+            // still runs the handler once a press.
+            Ui.tipUI.TipButton.onClick.RemoveListener(OnTipButtonPressed);
             Ui.tipUI.TipButton.onClick.AddListener(OnTipButtonPressed);
             Ui.tipUI.OnTipButtonDown = () => PlayAudioOnce(Audio.KeyDown);
             Ui.tipUI.UpdateActiveTip(_numberOfTipsLeft, CodebreakerGameModifier.NumberOfTips);
@@ -122,8 +126,13 @@ namespace Pages.Minigames.Codebreaker
             Ui.Timer.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 
             // Saves the score and stops the music once, when the state becomes Finished. The
-            // subscription is tied to this component's lifetime by AddTo.
-            State.Where(state => state == MinigameState.Finished).Subscribe(_ =>
+            // subscription replaces the previous round's and is tied to this component's lifetime
+            // by AddTo.
+            if (_finishedSubscription != null)
+            {
+                _finishedSubscription.Dispose();
+            }
+            _finishedSubscription = State.Where(state => state == MinigameState.Finished).Subscribe(_ =>
             {
                 SendScoreToLeaderboards();
                 StopPlayingBackgroundMusicSource();
