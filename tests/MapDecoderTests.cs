@@ -102,6 +102,9 @@ namespace Tests
 			Draw(route);
 			Assert.Equal(RoundState.Finishing, round.State.Value);
 			Until(() => round.State.Value == RoundState.Success);
+			// The replay shows and fills every drawn tile, the exit (Path[0]) too.
+			Assert.All(round.PlayerPath.Path, t => Assert.Equal(MapNodeVisualState.ShowPlayerPath, t.State.Value));
+			Assert.Equal(1f, round.PlayerPath.Path[0].ProgressFill.Value);
 			Assert.Equal(0, round.UnnecessarySteps.Value);
 			Assert.Equal(3, game.GetComponent<LifesManager>().Lifes.Value);
 			Until(() => game.RoundsManager.CurrentRound.Value.Number == 1);
@@ -127,6 +130,9 @@ namespace Tests
 			Until(() => result != null);
 			Fixture.Run("wait 1");
 
+			// Beginner's three rounds, numbered 0 to 2, and no round after them.
+			Assert.Equal(2, game.RoundsManager.CurrentRound.Value.Number);
+			Assert.Equal(3, game.RoundsManager.GetComponentsInChildren<Round>(true).Length);
 			Assert.IsType<MinigameResultPage>(Fixture.TopPage());
 			Assert.True(result.Value.Success);
 			int total = (100 + 10 * Mathf.FloorToInt(timeLeft) + 3 * 50) * 1;

@@ -89,11 +89,14 @@ namespace Pages.Minigames.MapDecoder
 							ObscuredPrefs.SetInt ("MapDecoderPerfectStreakCounter", 0);
 						}
 					}
-					// Stats are recorded on every finish, successful or not.
+					// Stats are recorded on every finish, successful or not, but the fastest game
+					// only on a successful one.
 					RecordStat ("Best Score", GetResult().ScoreBreakdown.GetTotalScore(), StatGathering.StatType.GetGreater, false);
 					// Elapsed time is rounded to two decimals through text, e.g. 60 - 12.345 gives
 					// 47.66; the parse uses the current culture.
-					RecordStat ("Fastest Game", float.Parse((_timeManager.TimeLimit.Value - _timeManager.TimeLeft.Value).ToString ("F2")), StatGathering.StatType.GetLower, false);
+					if (wasSuccessful) {
+						RecordStat ("Fastest Game", float.Parse((_timeManager.TimeLimit.Value - _timeManager.TimeLeft.Value).ToString ("F2")), StatGathering.StatType.GetLower, false);
+					}
 					RecordStat ("Games Played", 1, StatGathering.StatType.Increase, true);
 				})
 				.AddTo(this);
@@ -206,8 +209,12 @@ namespace Pages.Minigames.MapDecoder
 
 		public override void PauseGame()
 		{
-			_timeManager.PauseTime = true;
-			_state.Value = MinigameState.Paused;
+			// A finished game stays finished.
+			if (_state.Value != MinigameState.Finished)
+			{
+				_timeManager.PauseTime = true;
+				_state.Value = MinigameState.Paused;
+			}
 		}
 
 		public override void ResumeGame()

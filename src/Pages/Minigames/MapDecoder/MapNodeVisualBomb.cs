@@ -15,6 +15,7 @@ namespace Pages.Minigames.MapDecoder
 
         private MapNodeVisual _mapNodeVisual;
         private Animator _animator;
+        private readonly CompositeDisposable _subscriptions = new CompositeDisposable();
 
         public void PlayExplodeSound()
         {
@@ -28,7 +29,7 @@ namespace Pages.Minigames.MapDecoder
 
         private void OnEnable()
         {
-            // Subscriptions are added on every enable and are disposed only with this component.
+            // Subscriptions are added on every enable and are disposed on disable.
             _mapNodeVisual = GetComponentInParent<MapNodeVisual>();
             _animator = GetComponent<Animator>();
 
@@ -49,7 +50,7 @@ namespace Pages.Minigames.MapDecoder
                             _animator.SetTrigger("Explode");
                         }
                     }
-                ).AddTo(this);
+                ).AddTo(_subscriptions);
 
             _mapNodeVisual.State
                 .CombineLatest(
@@ -57,7 +58,7 @@ namespace Pages.Minigames.MapDecoder
                     (state, type) =>
                         state == MapNodeVisualState.PrepareMap && type == MapNodeVisualType.Bomb
                 )
-                .Subscribe(isShowing => { _animator.SetBool("IsShowing", false); }).AddTo(this);
+                .Subscribe(isShowing => { _animator.SetBool("IsShowing", false); }).AddTo(_subscriptions);
 
             _mapNodeVisual.State
                 .CombineLatest(
@@ -65,7 +66,12 @@ namespace Pages.Minigames.MapDecoder
                     (state, type) =>
                         state == MapNodeVisualState.ShowingMap && type == MapNodeVisualType.Bomb
                 )
-                .Subscribe(isShowing => { _animator.SetBool("IsShowing", isShowing); }).AddTo(this);
+                .Subscribe(isShowing => { _animator.SetBool("IsShowing", isShowing); }).AddTo(_subscriptions);
+        }
+
+        private void OnDisable()
+        {
+            _subscriptions.Clear();
         }
     }
 }

@@ -5,6 +5,8 @@ namespace Pages.Minigames.MapDecoder
 {
     public class MapNodeVisualEnd : MonoBehaviour
     {
+        private readonly CompositeDisposable _subscriptions = new CompositeDisposable();
+
         private void OnEnable()
         {
             var mapNodeVisual = GetComponentInParent<MapNodeVisual>();
@@ -20,7 +22,12 @@ namespace Pages.Minigames.MapDecoder
                         state != MapNodeVisualState.PrepareMap &&
                         type == MapNodeVisualType.End
                 )
-                .Subscribe(isShowing => { animator.SetBool("IsShowing", isShowing); }).AddTo(this);
+                .Subscribe(isShowing => { animator.SetBool("IsShowing", isShowing); }).AddTo(_subscriptions);
+        }
+
+        private void OnDisable()
+        {
+            _subscriptions.Clear();
         }
     }
 }

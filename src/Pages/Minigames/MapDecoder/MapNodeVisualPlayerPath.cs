@@ -7,6 +7,7 @@ namespace Pages.Minigames.MapDecoder
     public class MapNodeVisualPlayerPath : MonoBehaviour
     {
         private MapNodeVisual _mapNodeVisual;
+        private readonly CompositeDisposable _subscriptions = new CompositeDisposable();
 
         public Image Hover;
 
@@ -16,9 +17,9 @@ namespace Pages.Minigames.MapDecoder
 
             // The hover fill and rotation follow the tile's progress values continuously.
             _mapNodeVisual.ProgressRotation.Subscribe(r =>
-                Hover.transform.localEulerAngles = new Vector3(0, 0, r)).AddTo(this);
+                Hover.transform.localEulerAngles = new Vector3(0, 0, r)).AddTo(_subscriptions);
 
-            _mapNodeVisual.ProgressFill.Subscribe(f => Hover.fillAmount = f).AddTo(this);
+            _mapNodeVisual.ProgressFill.Subscribe(f => Hover.fillAmount = f).AddTo(_subscriptions);
 
             // A bomb lights up as part of the path only while playing, not while the path is
             // replayed.
@@ -32,7 +33,12 @@ namespace Pages.Minigames.MapDecoder
                         type == MapNodeVisualType.Bomb && state == MapNodeVisualState.PlayingAndOnPlayerPath
                 )
                 .Subscribe(isVisible => { Hover.enabled = isVisible; })
-                .AddTo(this);
+                .AddTo(_subscriptions);
+        }
+
+        private void OnDisable()
+        {
+            _subscriptions.Clear();
         }
     }
 }

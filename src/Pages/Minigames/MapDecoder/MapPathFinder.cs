@@ -32,7 +32,8 @@ namespace Pages.Minigames.MapDecoder
             var endNode = pathNodes[endMapNode];
 
             var path = new List<MapPosition>();
-            var success = Search(startNode, endNode, pathNodes);
+            // When start is end, the route is that one position.
+            var success = startNode == endNode || Search(startNode, endNode, pathNodes);
             if (!success)
             {
                 return path;

@@ -43,8 +43,8 @@ namespace Pages.Minigames.MapDecoder
 
         /// <summary>
         /// Walks from the start (last index) to the head, merging collinear cells into one segment.
-        /// Weight is the length in cells: the first segment starts at the midpoint between the
-        /// first two cells and so counts 0.5.
+        /// Weight is the length in cells: each cell counts the whole step into it, and the first
+        /// segment starts at the midpoint between the first two cells, so it starts at -0.5.
         /// </summary>
         private IEnumerable<SegmentInfo> SimplifyPath(IReadOnlyReactiveCollection<MapNodeVisual> path)
         {
@@ -55,7 +55,7 @@ namespace Pages.Minigames.MapDecoder
             var currentSegment = new SegmentInfo()
             {
                 From = (path[path.Count-1].transform.position + path[path.Count - 2].transform.position)/2.0f,
-                Weight = 0.5f
+                Weight = -0.5f
             };
 
             for (int i = path.Count - 2; i >= 0; i--)

@@ -275,9 +275,9 @@ namespace Pages.Minigames.MapDecoder
                     continue;
                 }
 
-                // The node's reveal threshold in the range (0, 1]. With 4 nodes, index 3 gets 0.25
-                // and index 0 gets 1.
-                float normalAt = (float)(PlayerPath.Path.Count - i) / (float)PlayerPath.Path.Count;
+                // The node's reveal threshold in the range [0, 1). With 4 nodes, index 3 gets 0
+                // and index 0 gets 0.75.
+                float normalAt = (float)(PlayerPath.Path.Count - 1 - i) / (float)PlayerPath.Path.Count;
 
                 if (normalAt < progress)
                 {

@@ -41,9 +41,8 @@ namespace Pages.Minigames.MapDecoder
                     .Delay(TimeSpan.FromSeconds(NextRoundDelay))
                     .Subscribe(_ =>
                     {
-                        // Round numbers start at 0, so this stops one round after RoundsAmount.
-                        // For example, RoundsAmount 3 plays rounds 0 to 3.
-                        if (_currentRound.Value != null && _currentRound.Value.Number >= DifficultyLevel.RoundsAmount)
+                        // Round numbers start at 0, so RoundsAmount 3 plays rounds 0 to 2.
+                        if (_currentRound.Value != null && _currentRound.Value.Number + 1 >= DifficultyLevel.RoundsAmount)
                         {
                             // Finished all the rounds, don't go to another one.
                             return;
@@ -59,7 +58,7 @@ namespace Pages.Minigames.MapDecoder
                     .Delay(TimeSpan.FromSeconds(NextRoundDelay))
                     .Subscribe(_ =>
                     {
-                        if (_currentRound.Value != null && _currentRound.Value.Number >= DifficultyLevel.RoundsAmount)
+                        if (_currentRound.Value != null && _currentRound.Value.Number + 1 >= DifficultyLevel.RoundsAmount)
                         {
                             // Finished all the rounds, don't go to another one.
                             return;
@@ -72,10 +71,12 @@ namespace Pages.Minigames.MapDecoder
 
             }
 
-            // Becomes true once the current round's number has reached RoundsAmount, and is
-            // re-evaluated each time that round's state changes.
+            // Becomes true NextRoundDelay after the last round ends, when another round would
+            // otherwise be spawned.
             IsLastRoundFinished = currentRoundStateObs
-                .Select(currentRoundState => _currentRound.Value.Number >= DifficultyLevel.RoundsAmount)
+                .Where(state => state == RoundState.Success || state == RoundState.Failure)
+                .Select(currentRoundState => _currentRound.Value.Number + 1 >= DifficultyLevel.RoundsAmount)
+                .Delay(TimeSpan.FromSeconds(NextRoundDelay))
                 .ToReadOnlyReactiveProperty(false);
         }
 

@@ -30,5 +30,11 @@ namespace Pages.Minigames.MapDecoder.UI
         {
             _image.material.SetFloat("_BlurAmount", BlurAmount);
         }
+
+        void OnDestroy()
+        {
+            // The material instance made in Awake belongs to this component alone.
+            Destroy(_image.material);
+        }
     }
 }
