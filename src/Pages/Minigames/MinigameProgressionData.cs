@@ -73,11 +73,11 @@ namespace Pages.Minigames
 		/// </summary>
 		public int GetLevelWithXP(int xp)
 		{
-			int level = 0;
+			int totalXP = 0;
 			for (int i = 0; i < levelRequiredXP.Length; i++)
 			{
-				level += levelRequiredXP[i];
-				if (xp < level)
+				totalXP += levelRequiredXP[i];
+				if (xp < totalXP)
 				{
 					return i + 1;
 				}

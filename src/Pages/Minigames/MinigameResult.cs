@@ -5,10 +5,10 @@ namespace Pages.Minigames
         public bool Success;
 		public ScoreBreakdown ScoreBreakdown;
 
-        public MinigameResult(bool success, ScoreBreakdown intelScore)
+        public MinigameResult(bool success, ScoreBreakdown scoreBreakdown)
         {
             this.Success = success;
-            this.ScoreBreakdown = intelScore;
+            this.ScoreBreakdown = scoreBreakdown;
         }
     }
 }

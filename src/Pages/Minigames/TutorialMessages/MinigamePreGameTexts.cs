@@ -13,7 +13,7 @@ namespace Pages.Minigames.TutorialMessages
         static MinigamePreGameTexts _instance;
         public PreMinigameMessages[] MinigameMessages;
 
-        Dictionary<string, PreMinigameMessages> _dic;
+        Dictionary<string, PreMinigameMessages> _messagesByMinigameId;
 
         public static void LoadInstance()
         {
@@ -26,11 +26,11 @@ namespace Pages.Minigames.TutorialMessages
                     Resources.Load<TextAsset>("MinigamesPreGamesMessages").text
                     );
 
-                _instance._dic = new Dictionary<string, PreMinigameMessages>(3);
+                _instance._messagesByMinigameId = new Dictionary<string, PreMinigameMessages>(3);
                 for(int i = 0; i < _instance.MinigameMessages.Length; i++)
                 {
                     // A duplicate MinigameID in the JSON makes Add throw.
-                    _instance._dic.Add(_instance.MinigameMessages[i].MinigameID, _instance.MinigameMessages[i]);
+                    _instance._messagesByMinigameId.Add(_instance.MinigameMessages[i].MinigameID, _instance.MinigameMessages[i]);
                 }
             }
         }
@@ -41,7 +41,7 @@ namespace Pages.Minigames.TutorialMessages
         public static TutorialMessage GetTutMessageForMinigame(string minigameId, MinigameDifficulty difficulty, int level)
         {
             LoadInstance();
-            if (!_instance._dic.ContainsKey(minigameId))
+            if (!_instance._messagesByMinigameId.ContainsKey(minigameId))
             {
                 Debug.LogErrorFormat("minigameId: '{0}' was not found, check if MinigamesPreGamesMessages.json have correct minigame id ", minigameId);
                 return null;
@@ -49,18 +49,18 @@ namespace Pages.Minigames.TutorialMessages
 
             // This call advances the message cursor, so IsCurrentMessageInstructional should be
             // checked after it for the same tip.
-            return _instance._dic[minigameId].GetMessage(difficulty);
+            return _instance._messagesByMinigameId[minigameId].GetMessage(difficulty);
         }
 
         public static bool IsCurrentMessageInstructional(string minigameId, MinigameDifficulty difficulty, int level)
         {
             LoadInstance();
-            if (!_instance._dic.ContainsKey(minigameId))
+            if (!_instance._messagesByMinigameId.ContainsKey(minigameId))
             {
                 return false;
             }
 
-            return _instance._dic[minigameId].IsCurrentMessageInstructional(difficulty);
+            return _instance._messagesByMinigameId[minigameId].IsCurrentMessageInstructional(difficulty);
 
 
         }
@@ -82,7 +82,7 @@ namespace Pages.Minigames.TutorialMessages.TutHelperClasses
         /// The cursor starts at -1, and GetMessage increments it or resets it to 0, so tips cycle
         /// within one difficulty.
         /// </summary>
-        private int _messageID = -1;
+        private int _messageIndex = -1;
         private MinigameDifficulty _lastDifficulty;
 
         public bool IsCurrentMessageInstructional(MinigameDifficulty difficulty)
@@ -91,10 +91,10 @@ namespace Pages.Minigames.TutorialMessages.TutHelperClasses
             // still sees a change and returns the first tip.
             if(_lastDifficulty != difficulty)
             {
-                _messageID = 0;
+                _messageIndex = 0;
             }
             // The first tip for a difficulty counts as the instructional one.
-            return _messageID == 0;
+            return _messageIndex == 0;
         }
 
         public TutorialMessage GetMessage(MinigameDifficulty difficulty)
@@ -102,11 +102,11 @@ namespace Pages.Minigames.TutorialMessages.TutHelperClasses
             if(_lastDifficulty != difficulty)
             {
                 // A change of difficulty starts again from that difficulty's first tip.
-                _messageID = 0;
+                _messageIndex = 0;
             }
             else
             {
-                _messageID++;
+                _messageIndex++;
             }
 
             _lastDifficulty = difficulty;
@@ -116,30 +116,30 @@ namespace Pages.Minigames.TutorialMessages.TutHelperClasses
                 case MinigameDifficulty.Beginner:
                     // The cursor wraps to the start once it passes the end of the list. An empty
                     // array still throws.
-                    if (_messageID >= this.MessagesBeginner.Length)
+                    if (_messageIndex >= this.MessagesBeginner.Length)
                     {
-                        _messageID = 0;
+                        _messageIndex = 0;
                     }
-                    return this.MessagesBeginner[_messageID];
+                    return this.MessagesBeginner[_messageIndex];
                 case MinigameDifficulty.Intermediate:
-                    if (_messageID >= this.MessagesIntermediate.Length)
+                    if (_messageIndex >= this.MessagesIntermediate.Length)
                     {
-                        _messageID = 0;
+                        _messageIndex = 0;
                     }
-                    return this.MessagesIntermediate[_messageID];
+                    return this.MessagesIntermediate[_messageIndex];
                 // Hard maps to the MessagesAdvanced list.
                 case MinigameDifficulty.Hard:
-                    if (_messageID >= this.MessagesAdvanced.Length)
+                    if (_messageIndex >= this.MessagesAdvanced.Length)
                     {
-                        _messageID = 0;
+                        _messageIndex = 0;
                     }
-                    return this.MessagesAdvanced[_messageID];
+                    return this.MessagesAdvanced[_messageIndex];
                 case MinigameDifficulty.Veteran:
-                    if (_messageID >= this.MessagesVeteran.Length)
+                    if (_messageIndex >= this.MessagesVeteran.Length)
                     {
-                        _messageID = 0;
+                        _messageIndex = 0;
                     }
-                    return this.MessagesVeteran[_messageID];
+                    return this.MessagesVeteran[_messageIndex];
                 default:
                     throw new System.ArgumentOutOfRangeException("difficulty");
             }
