@@ -67,9 +67,9 @@ namespace Pages.Minigames.Transmission
             // Subscriptions are tied to this object's lifetime, not to one round, so calling
             // Prepare again stacks further handlers.
             _gameTimeLeft
-                .Subscribe(_gameTimeLeft =>
+                .Subscribe(timeLeft =>
                 {
-                    if (_gameTimeLeft <= 0)
+                    if (timeLeft <= 0)
                     {
                         EndOfGame(false);
                     }
@@ -81,7 +81,7 @@ namespace Pages.Minigames.Transmission
 
             // Links must be made after all bars exist, and the random start positions come after,
             // since the start moves spread through the links.
-            CreateConnectionRegulatorBarConnections(numberOfConnections, 2f);
+            CreateRegulatorBarConnections(numberOfConnections, 2f);
             for (int i = 0; i < _regulatorBarsSpawned.Length; i++)
             {
                 _regulatorBarsSpawned[i].SetToRandomStartingPosition();
@@ -172,7 +172,7 @@ namespace Pages.Minigames.Transmission
            return regulators;
        }
 
-       void CreateConnectionRegulatorBarConnections(int maxNumberOfAffectedTuners, float maxImpactValue)
+       void CreateRegulatorBarConnections(int maxNumberOfAffectedTuners, float maxImpactValue)
        {
            // With 2 tuners, each bar can link to at most 1 other.
            maxNumberOfAffectedTuners = Mathf.Min(maxNumberOfAffectedTuners, _regulatorBarsSpawned.Length - 1); // Can be affected by all other tuners except itself maximum!
@@ -207,21 +207,21 @@ namespace Pages.Minigames.Transmission
 
        bool CheckIfPlayerTunedInRange(float range, bool setQuality)
        {
-           float playerRange = 0;
+           float totalDistance = 0;
            for (int i = 0; i < _regulatorBarsSpawned.Length; i++)
            {
-               playerRange += _regulatorBarsSpawned[i].DistanceToTargetMarkerPosition;
+               totalDistance += _regulatorBarsSpawned[i].DistanceToTargetMarkerPosition;
            }
 
            if (setQuality == true)
            {
                 // Distance summed over all bars, scaled by the largest in-range total; 0 distance
                 // gives quality 1.
-                QualityMeter.SetSingalQuality(1 - ((playerRange) / ( _regulatorBarsSpawned.Length *  RegulatorBar.MAX_OFFSET)));
+                QualityMeter.SetSingalQuality(1 - ((totalDistance) / ( _regulatorBarsSpawned.Length *  RegulatorBar.MAX_OFFSET)));
            }
            
            // The check is inclusive: in range when the summed distance is at most the threshold.
-           return range >= playerRange;
+           return range >= totalDistance;
        }
 
        void Update()
