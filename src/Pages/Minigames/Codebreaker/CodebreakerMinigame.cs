@@ -397,11 +397,11 @@ namespace Pages.Minigames.Codebreaker
             KeypadSpawner.MakeAllKeypadsActive();
         }
 
-        private IEnumerator Move(Transform t, float value, float length)
+        private IEnumerator Move(Transform t, float distance, float length)
         {
             float time = 0;
             float start = t.transform.position.y;
-            float end = t.transform.position.y + value;
+            float end = t.transform.position.y + distance;
             Vector3 pos = t.transform.position;
 
             do

@@ -27,10 +27,10 @@ namespace Pages.Minigames.Codebreaker
             if (fillValue >= gradientStart && fillValue <= gradientStop)
             {
                 var delta = gradientStop - gradientStart;
-                var p = fillValue - gradientStart;
+                var offset = fillValue - gradientStart;
                 // For example, a fillValue of 0.27 gives (0.27-0.127)/0.286 ≈ 0.5, so both
                 // gradients are half filled.
-                var percentatge = p / delta; 
+                var percentatge = offset / delta; 
                 GradientPink.fillAmount = percentatge;
                 GradientWhite.fillAmount = 1 - percentatge;
             }
