@@ -34,9 +34,7 @@ namespace Pages.Minigames.Codebreaker
 
             // Take a word of a given size, make it lower and convert to char
 
-            var word = wDictionary.GetPasswordOfSize(passwordSize).ToLower().ToCharArray();
-
-            return word;
+            return wDictionary.GetPasswordOfSize(passwordSize).ToLower().ToCharArray();
         }
 
         /// <summary>

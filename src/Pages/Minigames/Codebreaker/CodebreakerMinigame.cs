@@ -151,16 +151,13 @@ namespace Pages.Minigames.Codebreaker
         /// </summary>
         private void SendScoreToLeaderboards()
         {
-            var result = GetResult();
-            int currentScore = result.ScoreBreakdown.GetTotalScore();
+            int currentScore = GetResult().ScoreBreakdown.GetTotalScore();
             if (currentScore > GetHighscore())
             {
                 SetHighscore(currentScore);
             }
 
-            int highscore = GetHighscore();
-
-            LeaderboardSelector.RecordScoreCodebreaker(highscore);
+            LeaderboardSelector.RecordScoreCodebreaker(GetHighscore());
         }
 
         /// <summary>
@@ -365,7 +362,7 @@ namespace Pages.Minigames.Codebreaker
             float distance = (PreviousPasswords[1].transform.position - CurrentPassword.transform.position).y;
             var moveRoutine = StartCoroutine(Move(passwordsParent, distance, time));
             Ui.BackgroundScroll.MoveBy(distance, time);
-            var canvasGameObject = LeanTween.alphaCanvas(PreviousPasswords[PreviousPasswords.Length - 1].canvasGroup, 0, time).setEaseInOutSine(); // we should wait for it, but don't bother
+            LeanTween.alphaCanvas(PreviousPasswords[PreviousPasswords.Length - 1].canvasGroup, 0, time).setEaseInOutSine(); // we should wait for it, but don't bother
             PlayAudioOnce(Audio.TypeWriterReturn);
             Ui.UpdateTypeWriterHeadPosition(CurrentPassword.SpawnedKeys[0].transform.position.x);
             // Keys are disabled during the scroll, so no input lands while the rows are being
