@@ -78,7 +78,7 @@ namespace Pages.Minigames.Codebreaker
 
             // A dictionary word is used only when word mode is on and the size is within 4..9.
             // Otherwise the keyboard is built first and the code is drawn from its signs.
-            if (CodebreakerGameModifier.UseWords == true && PasswordSize >= 4 && PasswordSize <= 9)
+            if (CodebreakerGameModifier.UseWords == true && PasswordSize >= WordsDictionary.MIN_WORD_SIZE && PasswordSize <= WordsDictionary.MAX_WORD_SIZE)
             {
                 Debug.Log("Password form Dic");
                 _passcode = CharTable.SelectPassword(PasswordSize);
