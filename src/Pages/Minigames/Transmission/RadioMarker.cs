@@ -17,7 +17,7 @@ namespace Pages.Minigames.Transmission
             {
                 // Passes the difference between the pointer and the marker, not an absolute
                 // position, so that linked bars get moved by the same delta.
-                Bar.MoveMarker(localPoint.x - Bar.Marker.transform.localPosition.x, true);;
+                Bar.MoveMarker(localPoint.x - Bar.Marker.transform.localPosition.x, true);
             }
         } 
 
