@@ -226,7 +226,7 @@ namespace Pages.Minigames.Codebreaker
                 new ScoreBreakdown.ScoreEntry("Time Remaining Bonus", Mathf.RoundToInt(_gameTimeLeft.Value * CodebreakerGameModifier.POINTS_PER_SECOND), ScoreBreakdown.ScoreAffector.Add),
                 new ScoreBreakdown.ScoreEntry("Attempts Remaining Bonus", Mathf.RoundToInt(_remainingAttempts * CodebreakerGameModifier.POINTS_PER_REMAINING_ATTEMPTS), ScoreBreakdown.ScoreAffector.Add),
                 new ScoreBreakdown.ScoreEntry("Tip Remaining Bonus", Mathf.RoundToInt(_numberOfTipsLeft * CodebreakerGameModifier.POINTS_PER_REMAINING_TIPS), ScoreBreakdown.ScoreAffector.Add),
-            new ScoreBreakdown.ScoreEntry("Difficulty Multiplier", Mathf.RoundToInt((int)_difficulty + 1), ScoreBreakdown.ScoreAffector.Multiply));
+            new ScoreBreakdown.ScoreEntry("Difficulty Multiplier", (int)_difficulty + 1, ScoreBreakdown.ScoreAffector.Multiply));
             return new MinigameResult(isSuccess, scoreBreakdown);
         }
 

@@ -17,7 +17,7 @@ namespace Pages.Minigames.Transmission
         {
             SignalMarker.fillAmount = 0;
             BonusPointsQuality.fillAmount = bonusPointsQuality;
-            Arrow.rotation = Quaternion.Euler(0, 0, 000);
+            Arrow.rotation = Quaternion.Euler(0, 0, 0);
         }
 
         public void SetSingalQuality(float value)
