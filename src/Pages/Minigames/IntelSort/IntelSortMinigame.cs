@@ -124,7 +124,7 @@ namespace Pages.Minigames.IntelSort
                     // Elapsed time is the start limit minus the time left, e.g. a 60 limit with 12
                     // left records 48; GetLower keeps the smallest.
                     RecordStat("Fastest Game", _timeManager.StartTimeLimit - _timeManager.TimeLeft.Value, StatGathering.StatType.GetLower, false);
-                    RecordStat("Best Score", (int)GetResult().ScoreBreakdown.GetTotalScore(), StatGathering.StatType.GetGreater, false);
+                    RecordStat("Best Score", GetResult().ScoreBreakdown.GetTotalScore(), StatGathering.StatType.GetGreater, false);
                     RecordStat("Planes Avoided", diffusedBombs, StatGathering.StatType.Increase, false);
                     RecordStat("Planes Crashed", explodedBombs, StatGathering.StatType.Increase, false);
                     RecordStat("Cards Sorted", cardsSorted, StatGathering.StatType.Increase, false);
@@ -209,7 +209,7 @@ namespace Pages.Minigames.IntelSort
         private void SendScoreToLeaderboards()
         {
             var result = GetResult();
-            var score = (int) result.ScoreBreakdown.GetTotalScore();
+            var score = result.ScoreBreakdown.GetTotalScore();
             
             if (score > GetHighscore())
             {
@@ -323,7 +323,7 @@ namespace Pages.Minigames.IntelSort
             _timeManager.PauseTime = true;
             _state.Value = MinigameState.Paused;
             
-            if ((bool)Singleton<ImageEffect_MapExplosion>.Instance &&
+            if (Singleton<ImageEffect_MapExplosion>.Instance &&
                 Singleton<ImageEffect_MapExplosion>.Instance.enabled)
             {
                 this.m_ImageEffectActiveBeforePause = true;
@@ -334,7 +334,7 @@ namespace Pages.Minigames.IntelSort
         {
             _timeManager.PauseTime = false;
             _state.Value = MinigameState.Playing;
-            if ((bool)Singleton<ImageEffect_MapExplosion>.Instance &&
+            if (Singleton<ImageEffect_MapExplosion>.Instance &&
                 this.m_ImageEffectActiveBeforePause)
             {
                 Singleton<ImageEffect_MapExplosion>.Instance.enabled = true;

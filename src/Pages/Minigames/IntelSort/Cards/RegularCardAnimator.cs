@@ -60,7 +60,7 @@ namespace Pages.Minigames.IntelSort.Cards
             // Target offset is the normalized direction times ExplodeLength, so the configured
             // direction only sets the angle, not the distance.
             piece.transform.localPosition = Vector3.Lerp(piece.transform.localPosition,
-                (Vector3) (piece.ExplodeDirection.normalized * ExplodeLength), lerpProgress);
+                piece.ExplodeDirection.normalized * ExplodeLength, lerpProgress);
         }
     }
 }
