@@ -216,9 +216,7 @@ namespace Pages.Minigames.IntelSort
                 SetHighscore(score);
             }
 
-            var highscore = GetHighscore();
-
-            LeaderboardSelector.RecordScoreIntelSort(highscore);
+            LeaderboardSelector.RecordScoreIntelSort(GetHighscore());
             
             TryToCompleteChallenges(result);
         }
@@ -359,13 +357,11 @@ namespace Pages.Minigames.IntelSort
                 new ScoreBreakdown.ScoreEntry("Difficulty Multiplier", _difficultyLevel.ScoreMultipler, ScoreBreakdown.ScoreAffector.Multiply)
             );
 
-            var minigameResults = new MinigameResult
+            return new MinigameResult
             {
                 Success = success,
                 ScoreBreakdown = scoreBreakdown
             };
-
-            return minigameResults;
         }
 
         public override int GetHighscore()
