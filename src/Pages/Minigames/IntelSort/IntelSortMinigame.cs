@@ -92,7 +92,7 @@ namespace Pages.Minigames.IntelSort
 
             // The round ends on whichever comes first, the timer running out or every card being
             // dealt and sorted; the queue is deactivated as soon as either holds.
-            Observable.CombineLatest(_timeManager.HasEnded, gameOver, (a, b) => a || b)
+            Observable.CombineLatest(_timeManager.HasEnded, gameOver, (timeHasEnded, isGameOver) => timeHasEnded || isGameOver)
                 .Subscribe(hasEnded =>
                 {
                     if (hasEnded)

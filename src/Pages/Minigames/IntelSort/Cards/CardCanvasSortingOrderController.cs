@@ -19,7 +19,7 @@ namespace Pages.Minigames.IntelSort.Cards
             // Canvas order is the card's order plus this per-element offset, so parts of one card
             // can stack above each other while all following the card's place in the queue.
             cardOrderController.Order
-                .CombineLatest(Offest, (a, b) => a + b)
+                .CombineLatest(Offest, (cardOrder, offset) => cardOrder + offset)
                 .Subscribe(order => canvas.sortingOrder = order)
                 .AddTo(this);
         }

@@ -19,7 +19,7 @@ namespace Pages.Minigames.IntelSort.Cards
             // Same scheme as the canvas controller: card order plus offset, so sprites inside this
             // group layer with the card's UI.
             cardOrderController.Order
-                .CombineLatest(Offest, (a, b) => a + b)
+                .CombineLatest(Offest, (cardOrder, offset) => cardOrder + offset)
                 .Subscribe(order => sortingGroup.sortingOrder = order)
                 .AddTo(this);
         }

@@ -17,9 +17,9 @@ namespace Pages.Minigames.IntelSort.UI.Debug
             get { return CardAnimators.First().DragAnimationSpeed; }
             set
             {
-                foreach (var v in CardAnimators)
+                foreach (var cardAnimator in CardAnimators)
                 {
-                    v.DragAnimationSpeed = value;
+                    cardAnimator.DragAnimationSpeed = value;
                 }
             }
         }
