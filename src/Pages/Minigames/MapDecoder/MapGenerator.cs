@@ -155,8 +155,8 @@ namespace Pages.Minigames.MapDecoder
 
                 // Cells already on a path are no longer offered as through points, so later paths
                 // head for new areas.
-                throughPoints.RemoveAll(p1 => firstPart.Any(p2 => p2.Equals(p1.Position)));
-                throughPoints.RemoveAll(p1 => secondPart.Any(p2 => p2.Equals(p1.Position)));
+                throughPoints.RemoveAll(throughPoint => firstPart.Any(pathPoint => pathPoint.Equals(throughPoint.Position)));
+                throughPoints.RemoveAll(throughPoint => secondPart.Any(pathPoint => pathPoint.Equals(throughPoint.Position)));
 
                 yield return firstPart.Concat(secondPart);
             }

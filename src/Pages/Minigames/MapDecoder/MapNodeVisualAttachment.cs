@@ -31,10 +31,10 @@ namespace Pages.Minigames.MapDecoder
             }).AddTo(this);
 
             // Subscribing fires right away with false, so the graphic starts hidden.
-            IsVisible.Subscribe(UpdateImageColor).AddTo(this);
+            IsVisible.Subscribe(UpdateGraphicVisibility).AddTo(this);
         }
 
-        private void UpdateImageColor(bool isVisible)
+        private void UpdateGraphicVisibility(bool isVisible)
         {
             _graphic.enabled = isVisible;
         }

@@ -174,15 +174,15 @@ namespace Pages.Minigames.MapDecoder
                 _rectTransform.position = _from;
                 FixZPos();
                 _rectTransform.localEulerAngles = new Vector3(0, 0, 0);
-                var pointerRelativeVector = _rectTransform.InverseTransformPoint(_to);
-                pointerRelativeVector.z = 0;
+                var toRelativeVector = _rectTransform.InverseTransformPoint(_to);
+                toRelativeVector.z = 0;
 
-                var angleRad = Mathf.Atan2(pointerRelativeVector.y, pointerRelativeVector.x);
+                var angleRad = Mathf.Atan2(toRelativeVector.y, toRelativeVector.x);
                 var angleDeg = (180 / Mathf.PI) * angleRad;
                 _rectTransform.localEulerAngles = new Vector3(0, 0, angleDeg - 90);
 
                 // Half the width is added so consecutive segments overlap at corners.
-                _rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, _fill * (pointerRelativeVector.magnitude + (_width / 2.0f)));
+                _rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, _fill * (toRelativeVector.magnitude + (_width / 2.0f)));
             }
 
             private void FixZPos()

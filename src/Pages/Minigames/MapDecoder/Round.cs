@@ -318,22 +318,22 @@ namespace Pages.Minigames.MapDecoder
         /// </summary>
         private float GetRotationFromNodes(int indexA, int indexB)
         {
-            MapPosition nodeA = PlayerPath.Path[indexA].MapNode.Position;
-            MapPosition nodeB = PlayerPath.Path[indexB].MapNode.Position;
+            MapPosition positionA = PlayerPath.Path[indexA].MapNode.Position;
+            MapPosition positionB = PlayerPath.Path[indexB].MapNode.Position;
 
-            if (nodeA.X == nodeB.X && nodeA.Y == nodeB.Y - 1)
+            if (positionA.X == positionB.X && positionA.Y == positionB.Y - 1)
             {
                 return 0f;
             }
-            else if (nodeA.X == nodeB.X && nodeA.Y == nodeB.Y + 1)
+            else if (positionA.X == positionB.X && positionA.Y == positionB.Y + 1)
             {
                 return 180f;
             }
-            else if (nodeA.Y == nodeB.Y && nodeA.X == nodeB.X - 1)
+            else if (positionA.Y == positionB.Y && positionA.X == positionB.X - 1)
             {
                 return -90f;
             }
-            else if (nodeA.Y == nodeB.Y && nodeA.X == nodeB.X + 1)
+            else if (positionA.Y == positionB.Y && positionA.X == positionB.X + 1)
             {
                 return 90f;
             }
