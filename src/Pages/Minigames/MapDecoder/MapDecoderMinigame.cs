@@ -159,16 +159,14 @@ namespace Pages.Minigames.MapDecoder
 
 		private void SendScoreToLeaderboards()
 		{
-			var minigameResult = GetResult();
-			int totalScore = minigameResult.ScoreBreakdown.GetTotalScore();
+			int totalScore = GetResult().ScoreBreakdown.GetTotalScore();
 			// Only a higher total replaces the stored high score; the leaderboard always gets the
 			// stored best.
 			if (totalScore > GetHighscore ())
 			{
 				SetHighscore (totalScore);
 			}
-			int highscore = GetHighscore ();
-			Leaderboard.LeaderboardSelector.RecordScoreMapDecoder(highscore);
+			Leaderboard.LeaderboardSelector.RecordScoreMapDecoder(GetHighscore ());
 		}
 
 		public override string GameName { get { return MiniGameName; } }

@@ -277,7 +277,7 @@ namespace Pages.Minigames.MapDecoder
 
                 // The node's reveal threshold in the range [0, 1). With 4 nodes, index 3 gets 0
                 // and index 0 gets 0.75.
-                float normalAt = (float)(PlayerPath.Path.Count - 1 - i) / (float)PlayerPath.Path.Count;
+                float normalAt = (float)(PlayerPath.Path.Count - 1 - i) / PlayerPath.Path.Count;
 
                 if (normalAt < progress)
                 {
