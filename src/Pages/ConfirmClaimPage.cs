@@ -101,10 +101,10 @@ namespace Pages
             // throws.
             for (int i = 0; i < this.ranks.Length; i++)
             {
-                RankElement rankMeter = Instantiate(this.RankElement, rankContainers[i]);
-                (rankMeter.transform as RectTransform).anchoredPosition = Vector2.zero;
-                rankMeter.transform.localScale = Vector3.one;
-                rankMeter.SetUpElement(this.ranks[i]);
+                RankElement rankElement = Instantiate(this.RankElement, rankContainers[i]);
+                (rankElement.transform as RectTransform).anchoredPosition = Vector2.zero;
+                rankElement.transform.localScale = Vector3.one;
+                rankElement.SetUpElement(this.ranks[i]);
             }
 
             // The next rank is found by currentRank.Index + 1, which assumes each rank's Index
@@ -175,11 +175,11 @@ namespace Pages
         public override void OnNavigatedTo(NavigationParameters parameters)
         {
             // The cast throws if the page is opened with any other parameter type.
-            var statistics = (CodeRedemptionUserDetailsNavigationParameters)parameters;
+            var detailsParameters = (CodeRedemptionUserDetailsNavigationParameters)parameters;
 
             BackendCommunication.CheckDevicePhoneId();
 
-            codeReward = statistics.CodeReward;
+            codeReward = detailsParameters.CodeReward;
 
             // The debug button gets the same navigation and analytics as the claim button, but it
             // is never disabled by the release-date check.

@@ -381,10 +381,10 @@ namespace Pages
 				ProfileMinigameLevel minigameLevel = ProfileLevel.Instance.GetMinigameLevel( _minigame );
 				// The shield follows the level worked out from last observed XP, not from the
 				// stored level, so it does not jump ahead of the meter animation.
-				int levelReq = ProfileLevel.Instance.minigameProgressionData.GetLevelWithXP(minigameLevel.ExperienceLastObserved.Value);
-				missionLevelShield.sprite = ProfileLevel.Instance.levelShields.GetShieldWithLevel (levelReq);
+				int observedLevel = ProfileLevel.Instance.minigameProgressionData.GetLevelWithXP(minigameLevel.ExperienceLastObserved.Value);
+				missionLevelShield.sprite = ProfileLevel.Instance.levelShields.GetShieldWithLevel (observedLevel);
 
-				if (levelReq != 15) {
+				if (observedLevel != 15) {
 					LevelMeter.HideRankUpShield ();
 				}
 

@@ -61,15 +61,15 @@ namespace Pages
 
         private void RandomiseChallenge(Challenge[] challenges)
         {
-            // Despite the name, the list ends up holding only challenges not yet completed.
-            List<Challenge> completedChallenges = new List<Challenge>(challenges);
-            for (int i = completedChallenges.Count-1; i >= 0; i--)
+            // The list ends up holding only challenges not yet completed.
+            List<Challenge> unfinishedChallenges = new List<Challenge>(challenges);
+            for (int i = unfinishedChallenges.Count-1; i >= 0; i--)
             {
-                if(ChallengeSystem.instance.CheckChallengeStatus(completedChallenges[i]))
-                    completedChallenges.RemoveAt(i);
+                if(ChallengeSystem.instance.CheckChallengeStatus(unfinishedChallenges[i]))
+                    unfinishedChallenges.RemoveAt(i);
             }
-            if(completedChallenges.Count > 0)
-            this.ChallengeElement.SetUpElement(completedChallenges[Random.Range(0, completedChallenges.Count)]);
+            if(unfinishedChallenges.Count > 0)
+            this.ChallengeElement.SetUpElement(unfinishedChallenges[Random.Range(0, unfinishedChallenges.Count)]);
             else
             {
                 // With every challenge done, the challenge area is hidden instead of left empty.

@@ -49,10 +49,10 @@ namespace Pages
         {
             // The cast throws if other parameters are passed. The minigame is stored but not used
             // in the code shown.
-            ChooseDifficultySubPageNavigationParameters statistics =
+            ChooseDifficultySubPageNavigationParameters subPageParameters =
             (ChooseDifficultySubPageNavigationParameters)parameters;
 
-            minigame = statistics.minigame;
+            minigame = subPageParameters.minigame;
         }
 
         public void Start()
