@@ -39,8 +39,8 @@ namespace Pages{
 		private void InstantiateChallenges(){
 			int i = 0;
 			foreach(Challenge challenge in minigame.ChallengeManager.Challenges){
-				GameObject tmpGo = Instantiate(ChallengesElementPrefab, ChallengesLayoutTransform);
-				tmpGo.GetComponent<ChallengeElement>().SetUpElement(challenge);
+				GameObject challengeObject = Instantiate(ChallengesElementPrefab, ChallengesLayoutTransform);
+				challengeObject.GetComponent<ChallengeElement>().SetUpElement(challenge);
 				
 				
 				
@@ -49,11 +49,11 @@ namespace Pages{
 				if(ChallengeSystem.instance.CheckChallengeStatus(challenge)){
 					//is challenge done?
 					/* put it in top of list */
-					tmpGo.transform.SetAsFirstSibling();
-					ChallengeElement ce = tmpGo.GetComponent<ChallengeElement>();
-					ce.SetUpElement(challenge);
+					challengeObject.transform.SetAsFirstSibling();
+					ChallengeElement challengeElement = challengeObject.GetComponent<ChallengeElement>();
+					challengeElement.SetUpElement(challenge);
 					// Completed entries get full opacity.
-					ce.group.alpha = 1.0f;
+					challengeElement.group.alpha = 1.0f;
 				}
 				
 				i++;
@@ -67,8 +67,8 @@ namespace Pages{
 			if(stat != null){
 				int i = 0;
 				foreach(var record in stat.StatList){
-					GameObject tmpGo = Instantiate(StatRecordPrefab, MinigameStatsTransform);
-					tmpGo.GetComponent<ChallengesPageStatRecord>().SetUpRecord(record.StatKey, record.Value);
+					GameObject statRecordObject = Instantiate(StatRecordPrefab, MinigameStatsTransform);
+					statRecordObject.GetComponent<ChallengesPageStatRecord>().SetUpRecord(record.StatKey, record.Value);
 					
 					i++;
 				}

@@ -33,10 +33,10 @@ namespace Pages
 
         public override void OnNavigatedTo(NavigationParameters parameters)
         {
-            APIErrorNavigationParameters p = parameters as APIErrorNavigationParameters;
-            if (p != null)
+            APIErrorNavigationParameters errorParameters = parameters as APIErrorNavigationParameters;
+            if (errorParameters != null)
             {
-                ErrorMessage.text = p.error.errorMessage;
+                ErrorMessage.text = errorParameters.error.errorMessage;
             }
         }
     }

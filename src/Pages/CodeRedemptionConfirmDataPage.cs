@@ -119,12 +119,12 @@ namespace Pages
             ConfirmButton.interactable = true;
 
             // Coming back from an error page brings no parameters; the details stay as they were.
-            CodeRedemptionUserDetailsNavigationParameters p = parameters as CodeRedemptionUserDetailsNavigationParameters;
-            if (p != null)
+            CodeRedemptionUserDetailsNavigationParameters detailsParameters = parameters as CodeRedemptionUserDetailsNavigationParameters;
+            if (detailsParameters != null)
             {
-                details = p;
-                NameText.text = p.UserName;
-                EmailText.text = p.Email;
+                details = detailsParameters;
+                NameText.text = detailsParameters.UserName;
+                EmailText.text = detailsParameters.Email;
             }
         }
     }

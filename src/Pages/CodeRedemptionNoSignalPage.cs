@@ -47,10 +47,10 @@ namespace Pages
 
         public override void OnNavigatedTo(NavigationParameters parameters)
         {
-            CodeRedemptionParameterPageToShow p = parameters as CodeRedemptionParameterPageToShow;
-            if (p != null)
+            CodeRedemptionParameterPageToShow pageToShowParameters = parameters as CodeRedemptionParameterPageToShow;
+            if (pageToShowParameters != null)
             {
-                pageToShow = p;
+                pageToShow = pageToShowParameters;
             }
         }
     }

@@ -121,8 +121,8 @@ namespace Pages
         {
             // The form values are passed forward so that they can be restored if the user comes
             // back to this page.
-            CodeRedemptionUserDetailsNavigationParameters p = new CodeRedemptionUserDetailsNavigationParameters(codeReward, NameInputField.text, EmailInputField.text);
-            PageStack.Instance.Navigate<CodeRedemptionConfirmDataPage>(p, true, false, true);
+            CodeRedemptionUserDetailsNavigationParameters detailsParameters = new CodeRedemptionUserDetailsNavigationParameters(codeReward, NameInputField.text, EmailInputField.text);
+            PageStack.Instance.Navigate<CodeRedemptionConfirmDataPage>(detailsParameters, true, false, true);
         }
 
         public void ShowWhyNeedEmailPage()
@@ -148,18 +148,18 @@ namespace Pages
             // stack again later.
             viewingSubPage = false;
 
-            CodeRedemptionUserDetailsNavigationParameters p = parameters as CodeRedemptionUserDetailsNavigationParameters;
-            if (p != null)
+            CodeRedemptionUserDetailsNavigationParameters detailsParameters = parameters as CodeRedemptionUserDetailsNavigationParameters;
+            if (detailsParameters != null)
             {
                 // The fields are overwritten only when both values are present, so one null value
                 // leaves both fields as they are.
-                if (p.UserName != null && p.Email != null)
+                if (detailsParameters.UserName != null && detailsParameters.Email != null)
                 {
-                    NameInputField.text = p.UserName;
-                    EmailInputField.text = p.Email;
+                    NameInputField.text = detailsParameters.UserName;
+                    EmailInputField.text = detailsParameters.Email;
                 }
 
-                codeReward = p.CodeReward;
+                codeReward = detailsParameters.CodeReward;
 
                 // The listener of an earlier navigation is removed first, so one close press
                 // sends the cancel record once.

@@ -91,28 +91,28 @@ namespace Pages
 
         }
 
-        void BuildingLeaderboards(LeaderboardPageNavigationParameters p)
+        void BuildingLeaderboards(LeaderboardPageNavigationParameters leaderboardParameters)
         {
-            _pageTitle = p.MinigameName;
+            _pageTitle = leaderboardParameters.MinigameName;
 
             ExtensionMethods.DestroyAllChildren(ParentGlobal);
             ExtensionMethods.DestroyAllChildren(ParentFriend);
 
             // Both boards must have returned results successfully, otherwise nothing is built and
             // the error panel is shown.
-            if (p.GlobalLeaderboard.RecivedResults && p.GlobalLeaderboard.Result && p.FriendsLeaderboard.RecivedResults && p.FriendsLeaderboard.Result)
+            if (leaderboardParameters.GlobalLeaderboard.RecivedResults && leaderboardParameters.GlobalLeaderboard.Result && leaderboardParameters.FriendsLeaderboard.RecivedResults && leaderboardParameters.FriendsLeaderboard.Result)
             {
                 // The wait popup stays open across both async builds, and the friends build closes
                 // it through the nextAction chain.
                 PleaseWait.Show("GETTING SCORES", true, () => { PageStack.Instance.GoBack(true); });
-                numberOfGlobal = p.GlobalLeaderboard.Scores.Length;
-                numberOfFriends = p.FriendsLeaderboard.Scores.Length;
+                numberOfGlobal = leaderboardParameters.GlobalLeaderboard.Scores.Length;
+                numberOfFriends = leaderboardParameters.FriendsLeaderboard.Scores.Length;
                 // Refresh the visible tab's status text with the new counts.
                 (ContentFriends.activeSelf ? GoToFriends : GoToGlobal).onClick.Invoke();
 
                 // The friends board is built only after the global one completes, so only one
                 // user-profile load runs at a time.
-                CreateLeaderboard(p.GlobalLeaderboard, ParentGlobal, p.Minigame, () => { CreateLeaderboard(p.FriendsLeaderboard, ParentFriend, p.Minigame, null); });
+                CreateLeaderboard(leaderboardParameters.GlobalLeaderboard, ParentGlobal, leaderboardParameters.Minigame, () => { CreateLeaderboard(leaderboardParameters.FriendsLeaderboard, ParentFriend, leaderboardParameters.Minigame, null); });
 
 
             }
@@ -260,9 +260,9 @@ namespace Pages
 
             StartCoroutine(Utilities.WaitAndDoAction(0.1f, () =>
             {
-                // p is used without a null check, so this page must be given
+                // subPageParameters is used without a null check, so this page must be given
                 // ChooseDifficultySubPageNavigationParameters.
-                ChooseDifficultySubPageNavigationParameters p = parameters as ChooseDifficultySubPageNavigationParameters;
+                ChooseDifficultySubPageNavigationParameters subPageParameters = parameters as ChooseDifficultySubPageNavigationParameters;
 
                 // Invoking the handler opens the page on the global tab each time.
                 GoToGlobal.onClick.Invoke();
@@ -273,11 +273,11 @@ namespace Pages
 
                     StartCoroutine(BackendCommunication.CheckInternet(
                         () => {
-                            LeaderboardLoader.ShowLeaderboard(p.minigame,
-                                lPara => {
+                            LeaderboardLoader.ShowLeaderboard(subPageParameters.minigame,
+                                leaderboardParameters => {
                                     Debug.Log("building leaderboards");
                                     PleaseWait.Hide();
-                                    BuildingLeaderboards(lPara);
+                                    BuildingLeaderboards(leaderboardParameters);
                                 }, () => {
                                     PleaseWait.Hide();
                                     ShowErrorPage(string.Format("Failed to load leaderboard"));

@@ -25,10 +25,10 @@ namespace Pages
 		/// Starts with empty leaderboards, so HaveData is true at once even though nothing has been
 		/// received yet.
 		/// </summary>
-		public LeaderboardPageNavigationParameters(Minigame _Minigame)
+		public LeaderboardPageNavigationParameters(Minigame minigame)
 		{
-			MinigameName = _Minigame.GameName;
-			Minigame = _Minigame;
+			MinigameName = minigame.GameName;
+			Minigame = minigame;
 
 			FriendsLeaderboard = new Leaderboard();
 			GlobalLeaderboard = new Leaderboard();

@@ -62,17 +62,17 @@ namespace Pages
 
             // The amount comes from the level captured in OnNavigatedTo, not from the level after
             // this experience is added.
-            var val = Singleton<Profile.ProfileLevel>.Instance.IntelRewardData.GetIntelRewardValue(_minigameLevel, _minigame);
+            var intelPoints = Singleton<Profile.ProfileLevel>.Instance.IntelRewardData.GetIntelRewardValue(_minigameLevel, _minigame);
 
             var minigameLevel = Singleton<Profile.ProfileLevel>.Instance.GetMinigameLevel(_minigame);
             // The same amount goes to the minigame level and, below, to the overall profile level.
-            minigameLevel.AddExperience(val);
+            minigameLevel.AddExperience(intelPoints);
 
-            Singleton<Profile.ProfileLevel>.Instance.AddExperience(val);
+            Singleton<Profile.ProfileLevel>.Instance.AddExperience(intelPoints);
 
             MyRewardsButton.gameObject.SetActive(false);
             rewardTitle.text = "INTEL POINTS";
-            highlightedSubtitleTitle.text = string.Format("+{0:N0}", val);
+            highlightedSubtitleTitle.text = string.Format("+{0:N0}", intelPoints);
             highlightedSubtitleTitle.enabled = true;
             mutliplayerSubtitleTitle.enabled = false;
 

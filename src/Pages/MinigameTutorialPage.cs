@@ -125,7 +125,7 @@ namespace Pages
 
             // Both calls use the same type name, difficulty and current minigame level, so the
             // flag and message describe the same entry.
-            TutorialMessage tm = MinigamePreGameTexts.GetTutMessageForMinigame(_minigame.GetType().ToString(),
+            TutorialMessage tutorialMessage = MinigamePreGameTexts.GetTutMessageForMinigame(_minigame.GetType().ToString(),
                 navigationParameters.MinigameDifficulty,
                 Singleton<ProfileLevel>.Instance.GetMinigameLevel(_minigame).Level.Value);
 
@@ -142,7 +142,7 @@ namespace Pages
             // "did you know" message; showing one marks it instead.
             if (isMinigameTutorial)
             {
-                SetupTutMessage(tm);
+                SetupTutMessage(tutorialMessage);
 
                 if (!showDidYouKnow)
                 {
@@ -158,20 +158,20 @@ namespace Pages
             else
             {
                 this.dykMessages.IncremenetMessageCounter();
-                SetupTutMessage(tm);
+                SetupTutMessage(tutorialMessage);
             }
         }
 
-        void SetupTutMessage(TutorialMessage t)
+        void SetupTutMessage(TutorialMessage tutorialMessage)
         {
             // A null message leaves the page's previous texts and images in place.
-            if (t == null)
+            if (tutorialMessage == null)
             {
                 Debug.LogError("Can not set tutorial page, Could not find MinigamePreGameText, check if JSON file have correct minigame ID set up");
                 return;
             }
 
-            if (t.IsPoster())
+            if (tutorialMessage.IsPoster())
             {
                 this.titleText.text = "JOIN THE RAIDERS";
                 this.TutorialImage.enabled = false;
@@ -180,17 +180,17 @@ namespace Pages
             }
             else
             {
-                this.titleText.text = t.Title.ToUpper();
-                this.TutorialText.text = string.Format("{0}", t.TutorialString);
+                this.titleText.text = tutorialMessage.Title.ToUpper();
+                this.TutorialText.text = string.Format("{0}", tutorialMessage.TutorialString);
                 this.TutorialImage.enabled = true;
                 this.TutorialText.enabled = true;
                 this.poster.enabled = false;
 
                 // With no image path the previous sprite stays shown and the asset is not marked
                 // for unloading.
-                if (!string.IsNullOrEmpty(t.PathToImage))
+                if (!string.IsNullOrEmpty(tutorialMessage.PathToImage))
                 {
-                    TutorialImage.sprite = Resources.Load<Sprite>(t.PathToImage);
+                    TutorialImage.sprite = Resources.Load<Sprite>(tutorialMessage.PathToImage);
                     _unloadOnDestroy = true;
                 }
                 else

@@ -60,9 +60,9 @@ namespace Pages
 
         private void OnDisable()
         {
-            foreach (var obj in objectsCreated)
+            foreach (var createdObject in objectsCreated)
             {
-                Destroy(obj);
+                Destroy(createdObject);
             }
             objectsCreated.Clear();
         }
@@ -90,8 +90,8 @@ namespace Pages
             var ranks = Singleton<Profile.ProfileLevel>.Instance.Ranks;
             for (int i = 0; i < ranks.Length; i++)
             {
-                var obj = Instantiate(this.RankMeterPrefab, this.RankLayoutTransform);
-                obj.GetComponent<RankMeter>().SetUpMeter(ranks[i]);
+                var rankMeterObject = Instantiate(this.RankMeterPrefab, this.RankLayoutTransform);
+                rankMeterObject.GetComponent<RankMeter>().SetUpMeter(ranks[i]);
 
                 if (ranks[i].Unlocked)
                 {
@@ -112,19 +112,19 @@ namespace Pages
             // claim.
             for (int i = 0; i < rewardData.TokenCodes.Count + rewardData.CodesToReedem.Count; i++)
             {
-                var obj = Instantiate(this.RewardPrefab, this.RewardHolderTransform);
-                obj.GetComponent<RewardElement>().SetUpReward(false);
+                var rewardObject = Instantiate(this.RewardPrefab, this.RewardHolderTransform);
+                rewardObject.GetComponent<RewardElement>().SetUpReward(false);
 
-                objectsCreated.Add(obj);
+                objectsCreated.Add(rewardObject);
                 objectsCount++;
             }
 
             for (int i = 0; i < rewardData.ClaimedRewards; i++)
             {
-                var obj = Instantiate(this.RewardPrefab, this.RewardHolderTransform);
-                obj.GetComponent<RewardElement>().SetUpReward(true);
+                var rewardObject = Instantiate(this.RewardPrefab, this.RewardHolderTransform);
+                rewardObject.GetComponent<RewardElement>().SetUpReward(true);
 
-                objectsCreated.Add(obj);
+                objectsCreated.Add(rewardObject);
                 objectsCount++;
             }
 
