@@ -98,7 +98,7 @@ namespace Pages
 
                 CurrentLevel.text = observedLevel.ToString();
                 ExpAmount.text = string.Format("<color=#AE9A3FFF>{0:N0}</color> / {1:N0}", levelCurrentXP, levelTotalXPRange);
-                Progressbar.fillAmount = Mathf.Clamp01((float)levelCurrentXP / (float)levelTotalXPRange);
+                Progressbar.fillAmount = Mathf.Clamp01((float)levelCurrentXP / levelTotalXPRange);
             }
             else
             {

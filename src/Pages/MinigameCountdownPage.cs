@@ -116,8 +116,6 @@ namespace Pages
 
         public void OnPageAnimateTransition( float animationProgress, float easedAnimationProgress, PageAnimationTransitionDirection transitionDirection )
         {
-            float easedTransitionDuration = transitionDirection == PageAnimationTransitionDirection.In ? animationProgress : 1 - animationProgress;
-
             // Content fades out as the transition runs in either direction, because raw progress
             // is used.
             contentGroup.alpha = 1 - animationProgress;
