@@ -200,11 +200,11 @@ public class ChallengePopup : MonoBehaviour
     private static void CreateChallengePopup()
     {
         GameObject prefab = Resources.Load<GameObject>("Challenges/ChallengePopup");
-        GameObject gameobject = Instantiate(prefab);
+        GameObject popupObject = Instantiate(prefab);
 
-        _instance = gameobject.GetComponent<ChallengePopup>();
+        _instance = popupObject.GetComponent<ChallengePopup>();
 
-        gameobject.name = "ChallengePopup";
+        popupObject.name = "ChallengePopup";
     }
 
 #endregion

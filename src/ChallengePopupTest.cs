@@ -25,11 +25,11 @@ public class ChallengePopupTest : MonoBehaviour
             ChallengePopup challengePopup = GetComponent<ChallengePopup>();
             // This instance is passed as the prefab, so CreateChallengeElement instantiates it
             // again and this copy stays unparented.
-            var test = Instantiate(challenge);
-            test.SetUpElement(challengeDef);
-            test.group.alpha = 1;
+            var testElement = Instantiate(challenge);
+            testElement.SetUpElement(challengeDef);
+            testElement.group.alpha = 1;
             challengePopup.RemoveChallenge();
-            challengePopup.CreateChallengeElement(challengeDef,test);
+            challengePopup.CreateChallengeElement(challengeDef,testElement);
  
         }
     }

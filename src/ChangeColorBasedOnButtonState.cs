@@ -35,13 +35,13 @@ public static class ChangeColorBasedOnButtonStateExtension
     /// <summary>
     /// An empty array does nothing, and a null array throws on Length.
     /// </summary>
-    public static void OnButtonStateChanged(this ChangeColorBasedOnButtonState[] bla, Button button)
+    public static void OnButtonStateChanged(this ChangeColorBasedOnButtonState[] elements, Button button)
     {
-        if(bla.Length > 0)
+        if(elements.Length > 0)
         {
-            for (int id = 0; id < bla.Length; id++)
+            for (int id = 0; id < elements.Length; id++)
             {
-                bla[id].OnButtonStateChanged(button);
+                elements[id].OnButtonStateChanged(button);
             }
         }
     }

@@ -31,19 +31,19 @@ public class DidYouKnowMessages : ScriptableObject
     public bool CanShowMessage()
     {
         // This reads the tip index, and the tips are exhausted once it reaches messages.Length.
-        int messageCounter = ObscuredPrefs.GetInt(key: kMessageIndex, defaultValue: 0);
+        int messageIndex = ObscuredPrefs.GetInt(key: kMessageIndex, defaultValue: 0);
 
-        bool toReturn = (messageCounter >= 0 && messageCounter < messages.Length);
+        bool canShow = (messageIndex >= 0 && messageIndex < messages.Length);
 
-        if (toReturn)
+        if (canShow)
         {
-            int counter = ObscuredPrefs.GetInt(key: kMessageCounter, defaultValue: 1);
+            int messageCounter = ObscuredPrefs.GetInt(key: kMessageCounter, defaultValue: 1);
 
             // The counter starts at 1. With a frequency of 3, the first tip shows after two
             // increments, when the counter reaches 3.
-            toReturn = (counter % messageFrequency == 0);
+            canShow = (messageCounter % messageFrequency == 0);
         }
-        return toReturn;
+        return canShow;
     }
 
     /// <summary>
@@ -51,17 +51,17 @@ public class DidYouKnowMessages : ScriptableObject
     /// </summary>
     public Message GetMessage()
     {
-        int messageCounter = ObscuredPrefs.GetInt(key: kMessageIndex, defaultValue: 0);
+        int messageIndex = ObscuredPrefs.GetInt(key: kMessageIndex, defaultValue: 0);
 
-        return messages[messageCounter];
+        return messages[messageIndex];
     }
 
     public void MarkCurrentMessage()
     {
-        int messageCounter = ObscuredPrefs.GetInt(key: kMessageIndex, defaultValue: 0);
+        int messageIndex = ObscuredPrefs.GetInt(key: kMessageIndex, defaultValue: 0);
 
-        ++messageCounter;
-        ObscuredPrefs.SetInt(kMessageIndex, messageCounter);
+        ++messageIndex;
+        ObscuredPrefs.SetInt(kMessageIndex, messageIndex);
         // The counter is reset to 1 so that the next tip again needs messageFrequency minus one
         // increments.
         ObscuredPrefs.SetInt(kMessageCounter, 1);

@@ -25,7 +25,7 @@ public class LeaderboardRecord : MonoBehaviour
     private UnityEngine.SocialPlatforms.IScore _score;
     private string _leaderboardID;
 
-    public void SetUp(UnityEngine.SocialPlatforms.IUserProfile userProfile, UnityEngine.SocialPlatforms.IScore scoreRecord, long userScore, string leaderscoreID, string minigameName)
+    public void SetUp(UnityEngine.SocialPlatforms.IUserProfile userProfile, UnityEngine.SocialPlatforms.IScore scoreRecord, long userScore, string leaderboardID, string minigameName)
     {
         _profile = userProfile;
         _score = scoreRecord;
@@ -34,7 +34,7 @@ public class LeaderboardRecord : MonoBehaviour
         Name.text = userProfile.userName;
         Score.text = scoreRecord.formattedValue;
 
-        _leaderboardID = leaderscoreID;
+        _leaderboardID = leaderboardID;
 
         // The marker shows only on the row whose profile id matches the signed-in local user.
         IsPlayerscoreMarker.enabled = UnityEngine.Social.localUser.id == userProfile.id;

@@ -31,8 +31,8 @@ public class ProfileLevelIndicators : MonoBehaviour
     {
         // The level is stored under the PlayerPrefs key "<missionName>Level". A missing key reads
         // as level 0.
-        string missionString = string.Format("{0}Level", missionName);
-        string missionLevel = PlayerPrefs.GetInt(missionString, 0).ToString();
+        string levelKey = string.Format("{0}Level", missionName);
+        string missionLevel = PlayerPrefs.GetInt(levelKey, 0).ToString();
 
         return missionLevel;
     }

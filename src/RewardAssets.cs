@@ -23,9 +23,9 @@ public class RewardAssets : ScriptableObject
 	/// </summary>
 	public Sprite GetDifficultyUnlock ( Minigame minigame, MinigameDifficulty difficulty )
 	{
-		var list = GetDifficultyList (minigame);
-		var newDifficulty = Mathf.Clamp ((int)difficulty - 1, 0, 2);
-		return list [newDifficulty];
+		var sprites = GetDifficultyList (minigame);
+		var spriteIndex = Mathf.Clamp ((int)difficulty - 1, 0, 2);
+		return sprites [spriteIndex];
 
 	}
 

@@ -86,11 +86,11 @@ public static class Utilities
 
 
 
-	public static bool HasInvalidEmailCharacters ( string str )
+	public static bool HasInvalidEmailCharacters ( string address )
 	{
 		string chars = "%!#$%^&*()?/><,:;'\\|}]{[~`+=\"";
 		char[] charArray = chars.ToCharArray ();
-		int pos = str.IndexOfAny (charArray);
+		int pos = address.IndexOfAny (charArray);
 		if (pos == -1)
 			//doesn't have invalid characters, just return successfully.
 			return false;
@@ -111,13 +111,13 @@ public static class Utilities
 	/// Splits into 4-5-4 groups; e.g. "ABCDEFGHIJKLM" gives "ABCD-EFGHI-JKLM". A wrong length is
 	/// only logged, and shorter input throws in Substring.
 	/// </summary>
-	public static string StringToCode ( string x )
+	public static string StringToCode ( string code )
 	{
-		if (x.Length != 13)
+		if (code.Length != 13)
 		{
 			Debug.Log ("Code does not have proper size");
 		}
-		return string.Format ("{0}-{1}-{2}", x.Substring(0, 4),x.Substring(4, 5),x.Substring(9,4));
+		return string.Format ("{0}-{1}-{2}", code.Substring(0, 4),code.Substring(4, 5),code.Substring(9,4));
 	}
 
 	/// <summary>

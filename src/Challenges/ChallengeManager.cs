@@ -16,13 +16,13 @@ namespace Challenges
         }
         public void TryCompleteChallenge(string tag)
         {
-            var tempChallenge = ChallengeSystem.instance.FindSpecificChallenge(Challenges, tag);
+            var challenge = ChallengeSystem.instance.FindSpecificChallenge(Challenges, tag);
 
             // A popup appears only for a found challenge that is not yet completed, so finishing
             // again shows nothing.
-            if(tempChallenge != null && !ChallengeSystem.instance.CheckChallengeStatus(tempChallenge))
+            if(challenge != null && !ChallengeSystem.instance.CheckChallengeStatus(challenge))
             {
-                ChallengePopup.CreateChallengeElement(tempChallenge, ChallengeElementPrefab);
+                ChallengePopup.CreateChallengeElement(challenge, ChallengeElementPrefab);
             }
         }
 

@@ -59,9 +59,9 @@ namespace Challenges{
 		}
 
 		private static void CreateChallengeSystem(){
-			var tmpGo = Instantiate(Resources.Load<GameObject>("Challenges/ChallengeSystem")) as GameObject;
-			_instance = tmpGo.GetComponent<ChallengeSystem>();
-			tmpGo.name = "ChallengeSystem";
+			var challengeSystemObject = Instantiate(Resources.Load<GameObject>("Challenges/ChallengeSystem")) as GameObject;
+			_instance = challengeSystemObject.GetComponent<ChallengeSystem>();
+			challengeSystemObject.name = "ChallengeSystem";
 		}
 	}
 }

@@ -327,7 +327,7 @@ namespace Leaderboard
 			// reloaded in the coroutine.
 			if (!leaderboardFriendly.NeedUpdate() && !leaderboardGlobal.NeedUpdate())
 			{
-				var p = new LeaderboardPageNavigationParameters(minigame);
+				var parameters = new LeaderboardPageNavigationParameters(minigame);
 
 				if (leaderboardFriendly == null)
 					Debug.LogWarning("leaderboardFriendly is null");
@@ -349,13 +349,13 @@ namespace Leaderboard
 				}
 				// These lines dereference both caches even when the warnings above have just
 				// reported one of them as null.
-				p.FriendsLeaderboard.FillFrom(leaderboardFriendly.Leaderboard);
-				p.GlobalLeaderboard.FillFrom(leaderboardGlobal.Leaderboard);
+				parameters.FriendsLeaderboard.FillFrom(leaderboardFriendly.Leaderboard);
+				parameters.GlobalLeaderboard.FillFrom(leaderboardGlobal.Leaderboard);
 
 				PleaseWait.Hide();
 				if (OnSuccesfullLoad != null)
 				{
-					OnSuccesfullLoad(p);
+					OnSuccesfullLoad(parameters);
 				}
 			}
 			else
@@ -384,7 +384,7 @@ namespace Leaderboard
 				Debug.Log("we do not wait for leaderboard");
 			}
 
-			var p = new LeaderboardPageNavigationParameters(minigame);
+			var parameters = new LeaderboardPageNavigationParameters(minigame);
 
 			if (leaderboardFriendly == null)
 				Debug.LogWarning("leaderboardFriendly is null");
@@ -395,21 +395,21 @@ namespace Leaderboard
 
 			// Both boards load here on the main thread, as the social API requires; the two
 			// callbacks set RecivedResults, and the polling loop below waits for both.
-			OnLeaderboardLoad(p.GlobalLeaderboard, leaderboardGlobal);
-			OnLeaderboardLoad(p.FriendsLeaderboard, leaderboardFriendly);
+			OnLeaderboardLoad(parameters.GlobalLeaderboard, leaderboardGlobal);
+			OnLeaderboardLoad(parameters.FriendsLeaderboard, leaderboardFriendly);
 
 			do
 			{
 				// This loop has no timeout, so if either LoadScores callback never fires, the
 				// coroutine keeps polling forever.
 				yield return new WaitForSeconds(0.5f);
-			} while (!p.FriendsLeaderboard.RecivedResults || !p.GlobalLeaderboard.RecivedResults);
+			} while (!parameters.FriendsLeaderboard.RecivedResults || !parameters.GlobalLeaderboard.RecivedResults);
 
 			PleaseWait.Hide();
 
 			// The page is shown only when both boards loaded successfully; if either one failed,
 			// the whole load counts as failed.
-			if (p == null || p.FriendsLeaderboard == null || p.GlobalLeaderboard == null || p.FriendsLeaderboard.Scores == null || p.GlobalLeaderboard.Scores == null || p.GlobalLeaderboard.Result == false || p.FriendsLeaderboard.Result == false)
+			if (parameters == null || parameters.FriendsLeaderboard == null || parameters.GlobalLeaderboard == null || parameters.FriendsLeaderboard.Scores == null || parameters.GlobalLeaderboard.Scores == null || parameters.GlobalLeaderboard.Result == false || parameters.FriendsLeaderboard.Result == false)
 			{
 				if (FailedToLoadLeaderboards != null)
 				{
@@ -419,23 +419,23 @@ namespace Leaderboard
 			}
 			else
 			{
-				Debug.LogFormat("TKOU LEADERBOARD TEST {0} - {1}, {2} {3}", p.GlobalLeaderboard.Scores.Length, p.FriendsLeaderboard.Scores.Length, p.GlobalLeaderboard.GetStringState(), p.FriendsLeaderboard.GetStringState());
+				Debug.LogFormat("TKOU LEADERBOARD TEST {0} - {1}, {2} {3}", parameters.GlobalLeaderboard.Scores.Length, parameters.FriendsLeaderboard.Scores.Length, parameters.GlobalLeaderboard.GetStringState(), parameters.FriendsLeaderboard.GetStringState());
 
 				// As on the cache path, the friends board's copy of the player's score raises the
 				// local high score and never lowers it.
-				if (p.FriendsLeaderboard.PlayerScore != null && minigame.GetHighscore() < p.FriendsLeaderboard.PlayerScore.value)
+				if (parameters.FriendsLeaderboard.PlayerScore != null && minigame.GetHighscore() < parameters.FriendsLeaderboard.PlayerScore.value)
 				{
-					minigame.SetHighscore((int) p.FriendsLeaderboard.PlayerScore.value);
+					minigame.SetHighscore((int) parameters.FriendsLeaderboard.PlayerScore.value);
 				}
 
 				if (OnSuccesfullLoad != null)
 				{
-					OnSuccesfullLoad(p);
+					OnSuccesfullLoad(parameters);
 				}
 			}
 		}
 
-		private static void OnLeaderboardLoad(LeaderboardPageNavigationParameters.Leaderboard p, LeaderboardCache cacheLeaderboard)
+		private static void OnLeaderboardLoad(LeaderboardPageNavigationParameters.Leaderboard pageLeaderboard, LeaderboardCache cacheLeaderboard)
 		{
 			Debug.LogFormat("cacheLeaderboard to load {0} ({1},{2}) {3} {4}", cacheLeaderboard.Leaderboard.id, cacheLeaderboard.Leaderboard.range.from, cacheLeaderboard.Leaderboard.range.count, cacheLeaderboard.Leaderboard.maxRange, cacheLeaderboard.Leaderboard.userScope);
 
@@ -452,14 +452,14 @@ namespace Leaderboard
 					                                        // one-minute freshness window in LeaderboardCache.
 					                                        cacheLeaderboard.LastUpdateTime = DateTime.UtcNow;
 
-					                                        p.PlayerScore = cacheLeaderboard.Leaderboard.localUserScore;
-					                                        p.Scores = cacheLeaderboard.Leaderboard.scores;
+					                                        pageLeaderboard.PlayerScore = cacheLeaderboard.Leaderboard.localUserScore;
+					                                        pageLeaderboard.Scores = cacheLeaderboard.Leaderboard.scores;
 				                                        }
 				                                        else
 				                                        {
 					                                        Debug.LogFormat("Failed to load OnLeaderboardLoad {0}", cacheLeaderboard.Leaderboard.title, cacheLeaderboard.Leaderboard);
-					                                        p.Scores = new IScore[0];
-					                                        p.Error = true;
+					                                        pageLeaderboard.Scores = new IScore[0];
+					                                        pageLeaderboard.Error = true;
 				                                        }
 
 				                                        Debug.LogFormat("AFTER cacheLeaderboard to load {0} ({1},{2}) {3} {4}", cacheLeaderboard.Leaderboard.title, cacheLeaderboard.Leaderboard.range.from, cacheLeaderboard.Leaderboard.range.count, cacheLeaderboard.Leaderboard.maxRange, cacheLeaderboard.Leaderboard.userScope);
@@ -467,11 +467,11 @@ namespace Leaderboard
 				                                        // reported success.
 				                                        cacheLeaderboard.IsUpToDate = result;
 
-				                                        p.Result = result;
+				                                        pageLeaderboard.Result = result;
 				                                        // This is set last, after Scores and Result, because
 				                                        // the polling coroutine reads those fields as soon
 				                                        // as it sees this flag.
-				                                        p.RecivedResults = true;
+				                                        pageLeaderboard.RecivedResults = true;
 			                                        });
 		}
 

@@ -47,10 +47,10 @@ namespace Profile
 
             RankIcon.sprite = currentRank.Icon;
 
-            Rewards.RewardData rD = Rewards.RewardData.ReadFromPrefs();
+            Rewards.RewardData rewardData = Rewards.RewardData.ReadFromPrefs();
 
             // The count is codes to redeem plus token codes.
-            RewardQuantity.text = (rD.CodesToReedem.Count + rD.TokenCodes.Count).ToString();
+            RewardQuantity.text = (rewardData.CodesToReedem.Count + rewardData.TokenCodes.Count).ToString();
         }
 	}
 }

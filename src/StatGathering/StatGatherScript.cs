@@ -35,20 +35,20 @@ namespace StatGathering
 
 		public static void SaveJson ()
 		{
-			string str_json = JsonUtility.ToJson (instance, true);
-			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString (PLAYER_PREFS_JSON, str_json);
+			string json = JsonUtility.ToJson (instance, true);
+			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString (PLAYER_PREFS_JSON, json);
 		}
 
 		private static StatGatherScript ReadFromPrefs ()
 		{
-			string strJson = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString (PLAYER_PREFS_JSON);
-			var info = JsonUtility.FromJson<StatGatherScript> (strJson);
+			string json = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString (PLAYER_PREFS_JSON);
+			var stats = JsonUtility.FromJson<StatGatherScript> (json);
 			// Missing or empty saved data gives a fresh, empty store.
-			if (info == null)
+			if (stats == null)
 			{
 				return new StatGatherScript ();
 			}
-			return info;
+			return stats;
 		}
 
 		public List<MinigameStat> ListOfStats;
