@@ -141,7 +141,7 @@ namespace Leaderboard
 			if (DebugHelpers.DebugMode.DebugModeState && Input.touchCount >= 2) //If we are in debugmodestate and we touch the screen with 2 or more fingers.
 			{
 				PleaseWait.Hide();
-				LeaderboardSelector.ShowLeaderboardMapDetector();
+				LeaderboardSelector.ShowLeaderboardMapDecoder();
 				return;
 			}
 			LeaderboardCache leaderboardGlobal = LeaderboardSelector.GetLeaderboardMapDecoder(UserScope.Global);
@@ -257,7 +257,7 @@ namespace Leaderboard
 			}
 			if (DebugHelpers.DebugMode.DebugModeState && Input.touchCount >= 2) //If we are in debugmodestate and we touch the screen with 2 or more fingers.
 			{
-				LeaderboardSelector.ShowLeaderboardMapDetector();
+				LeaderboardSelector.ShowLeaderboardMapDecoder();
 				PleaseWait.Hide();
 				return;
 			}

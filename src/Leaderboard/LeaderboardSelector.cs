@@ -62,7 +62,7 @@ namespace Leaderboard
 			_leaderboardBackend.ShowLeaderboardTransmission();
 		}
 
-		public static void ShowLeaderboardMapDetector()
+		public static void ShowLeaderboardMapDecoder()
 		{
 			_leaderboardBackend.ShowLeaderboardMapDecoder();
 		}
