@@ -14,7 +14,6 @@ public struct BackendError
     /// </summary>
     public override string ToString()
     {
-        string result = $"[Error({errorShortcode}) = {errorMessage}]";
-        return result;
+        return $"[Error({errorShortcode}) = {errorMessage}]";
     }
 }

@@ -47,8 +47,7 @@ public class CipherButton : MonoBehaviour
 		}
 		else {
 			// E.g. 2500 experience fills the image to 0.5.
-			float progress = currentExperience / kUnlockExperience;
-			unlockProgressImage.fillAmount = progress;
+			unlockProgressImage.fillAmount = currentExperience / kUnlockExperience;
 			unlockProgressImage.enabled = true;
 			button.interactable = false;
 			buttonText.text = string.Format("UNLOCKS AT {0} INTEL", kUnlockExperience);

@@ -32,8 +32,6 @@ public class ProfileLevelIndicators : MonoBehaviour
         // The level is stored under the PlayerPrefs key "<missionName>Level". A missing key reads
         // as level 0.
         string levelKey = string.Format("{0}Level", missionName);
-        string missionLevel = PlayerPrefs.GetInt(levelKey, 0).ToString();
-
-        return missionLevel;
+        return PlayerPrefs.GetInt(levelKey, 0).ToString();
     }
 }

@@ -9,8 +9,7 @@ public class ScoreCounterTest : MonoBehaviour
     {
         if (GUILayout.Button("Run breakdown"))
         {
-            ScoreCounter scoreCounter = GetComponent<ScoreCounter>();
-            scoreCounter.RunBreakdownAnimation();
+            GetComponent<ScoreCounter>().RunBreakdownAnimation();
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Challenges{
 		}
 
 		private static void CreateChallengeSystem(){
-			var challengeSystemObject = Instantiate(Resources.Load<GameObject>("Challenges/ChallengeSystem")) as GameObject;
+			var challengeSystemObject = Instantiate(Resources.Load<GameObject>("Challenges/ChallengeSystem"));
 			_instance = challengeSystemObject.GetComponent<ChallengeSystem>();
 			challengeSystemObject.name = "ChallengeSystem";
 		}

@@ -37,7 +37,7 @@ namespace Profile
             {
                 // Total experience divided by the next rank's requirement, e.g. 300 of 1200 gives
                 // 0.25.
-                rankProgress.fillAmount = ((float)ProfileLevel.Instance.GetExperience()) / ProfileLevel.Instance.Ranks[currentRank.Index + 1].RequiredExperience;
+                rankProgress.fillAmount = ProfileLevel.Instance.GetExperience() / ProfileLevel.Instance.Ranks[currentRank.Index + 1].RequiredExperience;
             }
             else
             {
