@@ -37,7 +37,7 @@ namespace Profile
             {
                 // Total experience divided by the next rank's requirement, e.g. 300 of 1200 gives
                 // 0.25.
-                rankProgress.fillAmount = ((float)ProfileLevel.Instance.GetExperience()) / ProfileLevel.Instance.Ranks[currentRank.Index + 1].RequiredExperience;
+                rankProgress.fillAmount = ProfileLevel.Instance.GetExperience() / ProfileLevel.Instance.Ranks[currentRank.Index + 1].RequiredExperience;
             }
             else
             {
@@ -47,10 +47,10 @@ namespace Profile
 
             RankIcon.sprite = currentRank.Icon;
 
-            Rewards.RewardData rD = Rewards.RewardData.ReadFromPrefs();
+            Rewards.RewardData rewardData = Rewards.RewardData.ReadFromPrefs();
 
             // The count is codes to redeem plus token codes.
-            RewardQuantity.text = (rD.CodesToReedem.Count + rD.TokenCodes.Count).ToString();
+            RewardQuantity.text = (rewardData.CodesToReedem.Count + rewardData.TokenCodes.Count).ToString();
         }
 	}
 }
