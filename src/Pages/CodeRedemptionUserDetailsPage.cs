@@ -56,7 +56,7 @@ namespace Pages
             EmailUsageExplanationButton.onClick.AddListener(ShowWhyNeedEmailPage);
             TermsAndConditionsViewButton.onClick.AddListener(ShowTermsAndConditionsPage);
 
-            GetProductIndex();
+            ShowProductBackground();
 
             // Submit is enabled only while all three conditions hold, and each input re-checks it
             // so the button state follows every edit.
@@ -80,7 +80,7 @@ namespace Pages
             );
         }
 
-        public void GetProductIndex()
+        public void ShowProductBackground()
         {
             // Any stored index other than 0 picks the second sprite, so BackgroundTypes needs at
             // least two entries.
